@@ -1,0 +1,247 @@
+using Welririx.Core.AccessControl;
+using System;
+using Welririx.Core.Calendar;
+using Welririx.Resources;
+using Welririx.Core.Data;
+using Welririx.Core.Configuration;
+using Welririx.UI.Web;
+using Welririx.Core;
+using Welririx.UI.Web.Toolkit;
+using Welririx.UI.Web.Events;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Controls.EventArgs;
+using System.Collections;
+using Welririx.Core.Business;
+
+namespace Welririx.CDR.BusinessLicense
+{
+    /// <summary>
+    /// Feeds the inspection calendar: monthly counts, daily entries, zoom into one inspection and
+    /// drag-to-reschedule.
+    /// </summary>
+    public class LicenseInspectionCalendarApplet : ContainedVisualApplet, ICalendarPopulator
+    {
+        public LicenseInspectionCalendarApplet()
+            : base()
+        {
+        }
+
+        public override Result InitView()
+        {
+            return Result.Success;
+        }
+
+        /// <summary>
+        /// Adds one summary item per day in the range that has at least one matching inspection,
+        /// labelled with that day's count.
+        /// </summary>
+        public Result GetSummaryCalendarItems(ISummaryCalendarItemCollection oItems, string[] oEmployeeIds, bool showCompleted, bool showUnassigned)
+        {
+            Result result = Result.Success;
+            string str = "InspectionMonthAssignedDisplay";
+
+            // With no employee ids nothing is queried and the calendar stays empty, even when
+            // showUnassigned is set.
+            if (oEmployeeIds.Length > 0)
+            {
+                ArrayList arrayList = new ArrayList();
+                foreach (string value in oEmployeeIds)
+                {
+                    arrayList.Add(value);
+                }
+                if (showUnassigned)
+                {
+                    // A single space is the employee id used for unassigned inspections, so adding
+                    // it pulls those in too.
+                    arrayList.Add((object)" ");
+                }
+
+                IInspectionCollection inspections = ((IInspectionCollection)(NewComponent("Welririx.CDR.BusinessLicense.InspectionCollection")));
+                ((IReadOnlyComponent)inspections).Clear();
+                DBOperativeCollection dBOperativeCollection = new DBOperativeCollection();
+                dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.AssignedTo.EmployeeID", ComparisonOperator.InArray, arrayList));
+                // The range is widened to whole days: midnight on the first day through 23:59:59
+                // on the last.
+                dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.ScheduledDateTime", ComparisonOperator.GreaterThanEqual, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day, 0, 0, 0)));
+                dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.ScheduledDateTime", ComparisonOperator.LessThanEqual, new DateTime(oItems.EndRange.Year, oItems.EndRange.Month, oItems.EndRange.Day, 23, 59, 59)));
+                if (!showCompleted)
+                {
+                    // A single-space result code marks an inspection with no result yet; this
+                    // filter is skipped when showCompleted is true.
+                    dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.InspectionResult.Code", ComparisonOperator.NotEqual, " "));
+                }
+                result += (inspections).Load(dBOperativeCollection);
+                if (result.IsSuccess && (inspections as ICollection).Count > 0)
+                {
+                    // The loop stops before EndRange, so inspections on the EndRange day are
+                    // loaded but never counted. Each day rescans every inspection, so the cost is
+                    // days times inspections.
+                    for (DateTime dateTime = oItems.BeginRange; dateTime < oItems.EndRange; dateTime = dateTime.AddDays(1.0))
+                    {
+                        int num = 0;
+                        foreach (IInspection inspection in inspections)
+                        {
+                            if (inspection.ScheduledDateTime.Date == dateTime.Date)
+                                num++;
+                        }
+                        if (num > 0)
+                        {
+                            // The key is reset each time because LoadLocalString overwrites it
+                            // through the ref argument.
+                            str = "InspectionMonthAssignedDisplay";
+                            // The day's count is the only format argument, so 3 inspections yields
+                            // the localized text for "3".
+                            result += LoadLocalString(ref str, str, new string[1]
+                            {
+              num.ToString()
+                            });
+                            oItems.Add(new SummaryCalendarItem(dateTime, str));
+                        }
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Adds one detail entry per matching inspection, keyed by InspectionKey and starting and
+        /// ending at its scheduled time.
+        /// </summary>
+        public Result GetDetailCalendarItems(IDetailCalendarItemCollection oItems, string[] oEmployeeIds, bool showCompleted, bool showUnassigned)
+        {
+            Result result = Result.Success;
+            string str1 = "InspectionAssignedDailyType";
+            string str2 = "InspectionAssignedDailyDesc";
+            if (oEmployeeIds.Length > 0)
+            {
+                ArrayList arrayList = new ArrayList();
+                foreach (string value in oEmployeeIds)
+                {
+                    arrayList.Add(value);
+                }
+                if (showUnassigned)
+                {
+                    arrayList.Add((object)" ");
+                }
+                IInspectionCollection inspections = ((IInspectionCollection)(NewComponent("Welririx.CDR.BusinessLicense.InspectionCollection")));
+                if (inspections != null)
+                {
+                    ((IReadOnlyComponent)inspections).Clear();
+                    DBOperativeCollection dBOperativeCollection = new DBOperativeCollection();
+                    dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.ScheduledDateTime", ComparisonOperator.GreaterThanEqual, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day, 0, 0, 0)));
+                    dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.ScheduledDateTime", ComparisonOperator.LessThanEqual, new DateTime(oItems.EndRange.Year, oItems.EndRange.Month, oItems.EndRange.Day, 23, 59, 59)));
+                    dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.AssignedTo.EmployeeID", ComparisonOperator.InArray, arrayList));
+                    if (!showCompleted)
+                    {
+                        dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.InspectionResult.Code", ComparisonOperator.NotEqual, " "));
+                    }
+                    result += (inspections).Load(dBOperativeCollection);
+                    if (result.IsSuccess && (inspections as ICollection).Count > 0)
+                    {
+                        foreach (IInspection inspection in inspections)
+                        {
+                            // Both keys are reset because the previous iteration replaced them
+                            // with localized text.
+                            str1 = "InspectionAssignedDailyType";
+                            str2 = "InspectionAssignedDailyDesc";
+
+                            // The results of these lookups are not added to the returned result,
+                            // so a missing string does not fail the load.
+                            LoadLocalString(ref str1, str1, new string[0]);
+                            LoadLocalString(ref str2, str2, new string[1]
+                            {
+                                inspection.InspectionType.Code
+                            });
+
+                            DetailCalendarItem scheduledCalendarItem1 = new DetailCalendarItem(inspection.InspectionKey.ToString(), inspection.ScheduledDateTime, inspection.ScheduledDateTime, str1, inspection.AssignedTo.EmployeeID, str2, inspection);
+                            oItems.Add(scheduledCalendarItem1);
+                        }
+                        // The label passed here is whatever str1 holds after the last inspection.
+                        oItems.SetCanReschedule(true, str1);
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// sKey is the InspectionKey string set as the item key above; it is converted to an int
+        /// for the viewer applet.
+        /// </summary>
+        public Result OnZoom(string sKey)
+        {
+            Result result = Result.Success;
+            result += CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionViewerApplet", new EventDelegate(this.ViewerClosed), new object[2]
+            {
+                Converter.CastToInt(sKey),
+        true
+            });
+            return result;
+        }
+
+        public Result ViewerClosed(params object[] returnValues)
+        {
+            // When the viewer closes, the parent is asked to refresh so any edits show on the
+            // calendar.
+            return CallParentDelegate("RefreshForChild", new object[0]);
+        }
+
+        /// <summary>
+        /// Moves an inspection to a new employee and start time, but only after the inspection
+        /// type's schedule condition allows it.
+        /// </summary>
+        public Result OnRescheduleItem(string key, string empid, DateTime startDate, IDetailCalendarItemCollection items)
+        {
+            Result result = Result.Success;
+            IInspection inspection = (IInspection)NewComponent("Welririx.CDR.BusinessLicense.Inspection");
+            // int.Parse throws if the key is not numeric; keys built by this applet are always
+            // InspectionKey values.
+            inspection.InspectionKey = int.Parse(key);
+            result = inspection.LoadByKey();
+            if (result.IsSuccess)
+            {
+                object retVal;
+                // Runs the type's schedule-condition handler with the licence application and the
+                // inspection as arguments.
+                result = ServerApplication.InvokeSpecificEvent(inspection.InspectionType.ScheduleConditionFormula.HandlerKey, CurrentUser.UserInfo, out retVal, new object[2]
+                {
+                    inspection.LicenseApplication,
+                    inspection
+                });
+                // Scheduling is blocked only when the handler explicitly returns false; a null or
+                // non-bool return value allows it.
+                if (result.IsSuccess && retVal != null && (retVal.GetType() == typeof(bool) && !(bool)retVal))
+                {
+                    result = new Result(4115992L, ResultSeverity.Error, inspection.InspectionType.Code + " cannot be scheduled.");
+                }
+                if (result.IsSuccess)
+                {
+                    inspection.AssignedTo.EmployeeID = empid;
+                    inspection.ScheduledDateTime = startDate;
+                    // The current user is recorded as the scheduler, so that user must have a
+                    // linked employee.
+                    inspection.ScheduledBy.EmployeeID = ((IAccessUser)CurrentUser).Employee.EmployeeID;
+                    result = (inspection).Update();
+                    if (result.IsSuccess)
+                    {
+                        string str1 = "InspectionAssignedDailyType";
+                        string str2 = "InspectionAssignedDailyDesc";
+
+                        LoadLocalString(ref str1, str1, new string[0]);
+                        LoadLocalString(ref str2, str2, new string[1]
+                        {
+                            inspection.InspectionType.Code
+                        });
+
+                        DetailCalendarItem detailCalendarItem1 = new DetailCalendarItem(inspection.InspectionKey.ToString(), inspection.ScheduledDateTime, inspection.ScheduledDateTime, str1, inspection.AssignedTo.EmployeeID, str2, inspection);
+                        // The rebuilt entry is added so the calendar shows the new slot without a
+                        // reload.
+                        detailCalendarItem1.CanReschedule = true;
+                        items.Add(detailCalendarItem1);
+                    }
+                }
+            }
+            return result;
+        }
+    }
+}
