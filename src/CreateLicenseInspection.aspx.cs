@@ -64,7 +64,7 @@ namespace Welririx.CDR.BusinessLicense
             this.ebInspectionType.TextChanged += new System.EventHandler(this.ebInspectionType_TextChanged);
             this.ebCallDateTime.TextChanged += new System.EventHandler(this.EditBox2_TextChanged);
             this.ebTimePreference.TextChanged += new System.EventHandler(this.ebTimePreference_TextChanged);
-            this.Applet = "Welririx.CDR.BusinessLicense.CreateBldgInspectionApplet";
+            this.Applet = "Welririx.CDR.BusinessLicense.CreateLicenseInspectionApplet";
             this.HeaderTitle = "Create License Inspection";
             this.Load += new System.EventHandler(this.Page_Load);
         }

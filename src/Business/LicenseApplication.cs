@@ -1,0 +1,235 @@
+using System;
+
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Property;
+
+namespace Welririx.CDR.BusinessLicense
+{
+    /// <summary>
+    /// A business licence (application); LoadByID loads it by licence number.
+    /// </summary>
+    public class LicenseApplication : BusinessComponent, ILicenseApplication
+    {
+        #region Properties
+        public int LicenseKey
+        {
+            get { return GetValue<int>("LicenseKey"); }
+            set { SetValue("LicenseKey", value); }
+        }
+
+        public string LicenseNumber
+        {
+            get { return GetValue<string>("LicenseNumber"); }
+            set { SetValue("LicenseNumber", value); }
+        }
+
+        public string BusinessName
+        {
+            get { return GetValue<string>("BusinessName"); }
+            set { SetValue("BusinessName", value); }
+        }
+
+        public string DBAName
+        {
+            get { return GetValue<string>("DBAName"); }
+            set { SetValue("DBAName", value); }
+        }
+
+        public string TypeOfBusiness
+        {
+            get { return GetValue<string>("TypeOfBusiness"); }
+            set { SetValue("TypeOfBusiness", value); }
+        }
+
+        public string LicenseCategory
+        {
+            get { return GetValue<string>("LicenseCategory"); }
+            set { SetValue("LicenseCategory", value); }
+        }
+
+        public string Location
+        {
+            get { return GetValue<string>("Location"); }
+            set { SetValue("Location", value); }
+        }
+
+        public string Priority
+        {
+            get { return GetValue<string>("Priority"); }
+            set { SetValue("Priority", value); }
+        }
+
+        public string Comments
+        {
+            get { return GetValue<string>("Comments"); }
+            set { SetValue("Comments", value); }
+        }
+
+        public DateTime? GracePeriodExpireDate
+        {
+            get { return GetValue<DateTime?>("GracePeriodExpireDate"); }
+        }
+
+        public int LinearFromFeet
+        {
+            get { return GetValue<int>("LinearFromFeet"); }
+        }
+
+        public int LinearToFeet
+        {
+            get { return GetValue<int>("LinearToFeet"); }
+        }
+
+        public ILicenseType LicenseType
+        {
+            get { return GetReference<ILicenseType>("LicenseType"); }
+        }
+
+        public ICodeValue BusinessLicenseStatus
+        {
+            get { return GetReference<ICodeValue>("BusinessLicenseStatus"); }
+        }
+
+        public IProcessState ProcessState
+        {
+            get { return GetReference<IProcessState>("ProcessState"); }
+        }
+
+        public IAddress Address
+        {
+            get { return GetReference<IAddress>("Address"); }
+        }
+
+        public IAsset Asset
+        {
+            get { return GetReference<IAsset>("Asset"); }
+        }
+
+        public ILicenseDetailCollection LicenseDetails
+        {
+            get { return GetChildren<ILicenseDetailCollection>("LicenseDetails"); }
+        }
+
+        string ILicenseApplicationBase.LicenseNumber
+        {
+            get { return LicenseNumber; }
+        }
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// Adds the inspection under this licence: the inspection type must exist and be effective
+        /// (4115003 otherwise); the new inspection gets its defaults.
+        /// </summary>
+        public Result AddInspection(IInspection inspection)
+        {
+            Result res = IsLoaded ? Result.Success : LoadByID();
+            if (!res.IsSuccess || res.IsNoDataFound)
+            {
+                return new Result(4115004L, ResultSeverity.Error, "No licence " + LicenseNumber);
+            }
+            res = inspection.InspectionType.ValidateInspectionType();
+            if (res.HasFailed)
+            {
+                return res;
+            }
+            Inspection insp = (Inspection)inspection;
+            insp.LicenseApplication = this;
+            insp.SetNewDefaults();
+            return insp.Add();
+        }
+
+        /// <summary>
+        /// Moves the licence to the next state of its process state, when there is one.
+        /// </summary>
+        public Result ProcessNextState()
+        {
+            IProcessState next = ((ProcessState)ProcessState).NextProcessState;
+            if (next.ProcessStateKey <= 1)
+            {
+                return Result.Success;
+            }
+            SetReference("ProcessState", next);
+            return Update();
+        }
+        #endregion
+    }
+
+    public class LicenseType : BusinessComponent, ILicenseType
+    {
+        public int LicenseTypeKey
+        {
+            get { return GetValue<int>("LicenseTypeKey"); }
+            set { SetValue("LicenseTypeKey", value); }
+        }
+
+        string ILicenseType.LicenseType
+        {
+            get { return GetValue<string>("LicenseType"); }
+        }
+    }
+
+    /// <summary>
+    /// A detail row of a licence. The files also call it "ApplicationDetail" (see that class).
+    /// </summary>
+    public class LicenseDetail : BusinessComponent, ILicenseDetail
+    {
+        public override string CommonID
+        {
+            get { return "LicenseDetail"; }
+        }
+
+        public int LicenseDetailKey
+        {
+            get { return GetValue<int>("LicenseDetailKey"); }
+            set { SetValue("LicenseDetailKey", value); }
+        }
+
+        public ILicenseApplication LicenseApplication
+        {
+            get { return GetReference<ILicenseApplication>("LicenseApplication"); }
+        }
+
+        public ILicenseDetailType LicenseDetailType
+        {
+            get { return GetReference<ILicenseDetailType>("LicenseDetailType"); }
+        }
+
+        public Result AddApplicationDetail()
+        {
+            return Add();
+        }
+    }
+
+    /// <summary>
+    /// The moniker "ApplicationDetail" names the same component as "LicenseDetail": the platform
+    /// resolves a moniker to a class by full name, so this empty subclass shares its map entry.
+    /// </summary>
+    public class ApplicationDetail : LicenseDetail
+    {
+    }
+
+    public class LicenseDetailType : BusinessComponent, ILicenseDetailType
+    {
+        public int LicenseDetailTypeKey
+        {
+            get { return GetValue<int>("LicenseDetailTypeKey"); }
+            set { SetValue("LicenseDetailTypeKey", value); }
+        }
+
+        public string Description
+        {
+            get { return GetValue<string>("Description"); }
+        }
+
+        public IAccessItem AccessItem
+        {
+            get { return GetReference<IAccessItem>("AccessItem"); }
+        }
+    }
+
+    public class LicenseDetailCollection : BusinessComponentCollection<ILicenseDetail>, ILicenseDetailCollection
+    {
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for the Welririx platform (not the real product): result tables of selects.
+using System.Collections.Generic;
+using System.Data;
+
+namespace Welririx.Core.Data.Paging
+{
+    /// <summary>One result table; column names are the database column names (or the alias given).</summary>
+    public class DataTablePager : DataTable
+    {
+    }
+
+    public class DataTablePagerCollection
+    {
+        private readonly List<DataTablePager> m_Tables = new List<DataTablePager>();
+
+        public int Count
+        {
+            get { return m_Tables.Count; }
+        }
+
+        public DataTablePager this[int i]
+        {
+            get { return m_Tables[i]; }
+        }
+
+        public void Add(DataTablePager table)
+        {
+            m_Tables.Add(table);
+        }
+    }
+
+    public class DataSetPager
+    {
+        public DataSetPager(DataTablePager table)
+        {
+            Tables.Add(table);
+        }
+
+        public DataTablePagerCollection Tables { get; } = new DataTablePagerCollection();
+    }
+}
