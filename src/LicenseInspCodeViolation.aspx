@@ -3,7 +3,9 @@
 <head><title>Inspection Code Violation</title></head>
 <body>
 <form id="form1" runat="server">
-    <wx:NavigationBar ID="NBBldgConditions" runat="server" />
+    <wx:NavigationBar ID="NBBldgConditions" runat="server">
+        <wx:Button ID="btnCodeViolClose" runat="server" Text="Close" Method="CloseView" />
+    </wx:NavigationBar>
     <wx:GroupBox ID="GroupBox5" runat="server" Caption="Code Violation">
         <wx:EditBox ID="ebCodeViolation" runat="server" Caption="Code Violation" Bind="InspectionCodeViolation.CodeViolation" ReadOnly="true" />
         <wx:EditBox ID="Editbox1" runat="server" Caption="Description" Bind="InspectionCodeViolation.Description" ReadOnly="true" />

@@ -1,2 +1,2 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="System.Web.UI.UserControl" %>
-<wx:HTMLComments ID="hcInspComments" runat="server" Caption="Comments" Bind="Inspection.Comments" />
+<wx:EditBox ID="ebInspComments" runat="server" Caption="Comments" Bind="Inspection.Comments" TextMode="MultiLine" Rows="3" />

@@ -11,4 +11,4 @@
 <wx:EditBox ID="ebInspAssignedTo" runat="server" Caption="Assigned To" Bind="Inspection.AssignedTo.EmployeeID" />
 <wx:EditBox ID="ebInspScheduledBy" runat="server" Caption="Scheduled By" Bind="Inspection.ScheduledBy.EmployeeID" ReadOnly="true" />
 <wx:EditBox ID="ebInspSameTripInsp" runat="server" Caption="Same Trip Inspection #" Bind="Inspection.SameTripInspection" DataType="int" PopupMethod="OnLicInspectionPopup" />
-<wx:HTMLComments ID="hcInspComments" runat="server" Caption="Comments" Bind="Inspection.Comments" />
+<wx:EditBox ID="ebInspComments" runat="server" Caption="Comments" Bind="Inspection.Comments" TextMode="MultiLine" Rows="3" />

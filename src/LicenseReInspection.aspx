@@ -6,7 +6,7 @@
     <wx:EditBox ID="ebReInspScheduledDateTime" runat="server" Caption="Scheduled Date/Time" Bind="ReInspection.ScheduledDateTime" DataType="datetime" />
     <wx:EditBox ID="ebReInspTimePreference" runat="server" Caption="Time Preference" Bind="ReInspection.TimePreference" />
     <wx:EditBox ID="ebReInspAssignedTo" runat="server" Caption="Assigned To" Bind="ReInspection.AssignedTo.EmployeeID" />
-    <wx:HTMLComments ID="hcReInspComments" runat="server" Caption="Comments" Bind="ReInspection.Comments" />
+    <wx:EditBox ID="ebReInspComments" runat="server" Caption="Comments" Bind="ReInspection.Comments" TextMode="MultiLine" Rows="3" />
     <wx:NavigationBar ID="nbReInspection" runat="server">
         <wx:Button ID="btnReInspectionOkay" runat="server" Text="OK" Method="OnReInspectionOkay" />
         <wx:Button ID="btnReInspectionCancel" runat="server" Text="Cancel" Method="OnCancelClick" />

@@ -123,12 +123,19 @@ INSERT INTO EVENTHANDLER VALUES (5,'Welririx.Tests.DataLayer.DataLayerTests','Su
         }
 
         [Fact]
-        public void NestsUseInnerJoinerInsideAndOuterJoinerBefore()
+        public void NestsJoinMembersByTheirOrJoinerAndTheNestByTheOther()
         {
-            // i4 OR (Ann AND F): an outer OR joins the nest to what precedes, the inner AND its members.
-            Assert.Equal(new[] { 4, 5 }, Keys(Ops(Op("TstItem.Name", ComparisonOperator.EQ, "i4"),
-                new IDOpNestCollection(Ops(Op("TstItem.Owner.Name", ComparisonOperator.EQ, "Ann"), Op("TstItem.Result.Code", ComparisonOperator.EQ, "F")),
-                    Concatinator.AND, Concatinator.OR))));
+            // (AND, OR) as the result-code popup passes it and (Or, And) as the to-do list passes it both mean
+            // "name <> i4 AND (Ann OR P)".
+            foreach (Concatinator[] j in new[] { new[] { Concatinator.AND, Concatinator.OR }, new[] { Concatinator.Or, Concatinator.And } })
+            {
+                Assert.Equal(new[] { 2, 5 }, Keys(Ops(Op("TstItem.Name", ComparisonOperator.NotEqual, "i4"),
+                    new IDOpNestCollection(Ops(Op("TstItem.Owner.Name", ComparisonOperator.EQ, "Ann"), Op("TstItem.Result.Code", ComparisonOperator.EQ, "P")),
+                        j[0], j[1]))));
+            }
+            // Two Or-type joiners: the nest is ORed to what precedes.
+            Assert.Equal(new[] { 2, 4, 5 }, Keys(Ops(Op("TstItem.Name", ComparisonOperator.EQ, "i4"),
+                new IDOpNestCollection(Ops(Op("TstItem.Owner.Name", ComparisonOperator.EQ, "Ann")), Concatinator.Union, Concatinator.OR))));
             // (Bob Union Cy) then a plain operative: plain operatives join with AND.
             Assert.Equal(new[] { 3, 6 }, Keys(Ops(new IDOpNestCollection(Ops(Op("TstItem.Owner.Name", ComparisonOperator.Equal, "Bob"),
                 Op("TstItem.Owner.Name", ComparisonOperator.Equal, "Cy")), Concatinator.Union, Concatinator.And),

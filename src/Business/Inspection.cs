@@ -21,6 +21,12 @@ namespace Welririx.CDR.BusinessLicense
             set { SetValue("InspectionKey", value); }
         }
 
+        public int InspectionTypeNumber
+        {
+            get { return GetValue<int>("InspectionTypeNumber"); }
+            set { SetValue("InspectionTypeNumber", value); }
+        }
+
         public ILicenseApplication LicenseApplication
         {
             get { return GetReference<ILicenseApplication>("LicenseApplication"); }

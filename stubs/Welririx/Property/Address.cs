@@ -25,6 +25,11 @@ namespace Welririx.Property
             get { return GetValue<int>("AddressKey"); }
         }
 
+        public string FullAddress
+        {
+            get { return GetValue<string>("FullAddress"); }
+        }
+
         /// <summary>
         /// Adds the address table reached by commonId (e.g. "Inspection.LicenseApplication.Address") to the schema.
         /// </summary>

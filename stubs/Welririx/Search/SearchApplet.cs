@@ -127,27 +127,15 @@ namespace Welririx.Search
         /// <summary>The result grid's state (ControlValues[EditBoxGridName] names it).</summary>
         internal GridState ResultGrid()
         {
-            string id = VContext.ControlValues[EditBoxGridName] as string;
-            if (id == null)
+            Grid g = Page != null && Page.AppletInstance == this ? FindFirst<Grid>(Page) : null;
+            if (g != null)
             {
-                Grid g = FindFirst<Grid>(Page);
-                if (g == null)
-                {
-                    return null;
-                }
-                id = GetDecoratedKey(g.ID);
-                VContext.ControlValues[EditBoxGridName] = id;
+                VContext.ControlValues[EditBoxGridName] = GetDecoratedKey(g.ID);
+                SaveStateValue(EditBoxGridName, GetDecoratedKey(g.ID));
                 return g.State;
             }
-            if (Page != null)
-            {
-                Grid g = FindControl(id) as Grid;
-                if (g != null)
-                {
-                    return g.State;
-                }
-            }
-            return VContext.ControlValues[id] as GridState;
+            string id = GetStateValue(EditBoxGridName) as string;
+            return id == null ? null : VContext.ControlValues[id] as GridState;
         }
 
         internal static T FindFirst<T>(Control root) where T : Control

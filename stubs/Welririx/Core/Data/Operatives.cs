@@ -103,20 +103,34 @@ namespace Welririx.Core.Data
         public ComparisonOperator? Operator { get; set; }
     }
 
-    /// <summary>A group of operatives: innerJoin between its members, outerJoin to what precedes it.</summary>
+    /// <summary>
+    /// A group of operatives. Every caller passes one Or-type joiner (Or, OR, Union) and one And-type
+    /// (And, AND, NONE), in either order, and means the same by both orders: the Or-type one joins the
+    /// members, the And-type one joins the nest to what precedes it (e.g. (Or, And) in the to-do list and
+    /// (AND, OR) in the result-code popup both give "... AND (a OR b)"). Two And-types join all with AND,
+    /// two Or-types all with OR.
+    /// </summary>
     public class IDOpNestCollection : IDOperative
     {
-        public IDOpNestCollection(DBOperativeCollection inner, Concatinator innerJoin, Concatinator outerJoin)
+        public IDOpNestCollection(DBOperativeCollection inner, Concatinator first, Concatinator second)
         {
             Operatives = inner ?? new DBOperativeCollection();
-            InnerJoin = innerJoin;
-            OuterJoin = outerJoin;
+            bool a = IsOr(first), b = IsOr(second);
+            InnerJoin = a || b ? Concatinator.Or : Concatinator.And;
+            OuterJoin = a && b ? Concatinator.Or : Concatinator.And;
+        }
+
+        internal static bool IsOr(Concatinator c)
+        {
+            return c == Concatinator.Or || c == Concatinator.Union;
         }
 
         public DBOperativeCollection Operatives { get; }
 
+        /// <summary>Joiner between the members (Or or And).</summary>
         public Concatinator InnerJoin { get; }
 
+        /// <summary>Joiner of the nest to what precedes it (Or or And).</summary>
         public Concatinator OuterJoin { get; }
     }
 

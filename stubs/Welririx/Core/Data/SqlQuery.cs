@@ -163,16 +163,11 @@ namespace Welririx.Core.Data
                 if (sb.Length > 0)
                 {
                     IDOpNestCollection nest = op as IDOpNestCollection;
-                    sb.Append(IsOr(nest != null ? nest.OuterJoin : joiner) ? " OR " : " AND ");
+                    sb.Append(IDOpNestCollection.IsOr(nest != null ? nest.OuterJoin : joiner) ? " OR " : " AND ");
                 }
                 sb.Append(cond);
             }
             return sb.ToString();
-        }
-
-        private static bool IsOr(Concatinator c)
-        {
-            return c == Concatinator.Or || c == Concatinator.Union;
         }
 
         private string Condition(IDOperative op)

@@ -6,6 +6,8 @@ using System.Reflection;
 using System.Web.SessionState;
 using Welririx.Core;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Welririx.CDR.BusinessLicense.Tests")]
+
 namespace Welririx.UI.Web
 {
     /// <summary>
@@ -18,6 +20,9 @@ namespace Welririx.UI.Web
         private readonly Hashtable m_Values = new Hashtable();
 
         internal Dictionary<string, VisualApplet> Applets { get; } = new Dictionary<string, VisualApplet>();
+
+        /// <summary>Control values of all applets of the session, keyed &lt;instanceId&gt;_&lt;controlId&gt;.</summary>
+        public Hashtable ControlValues { get; } = new Hashtable();
 
         /// <summary>URL the browser goes to next (set by OpenWindow, SetViewPage, CloseView, ...).</summary>
         public string NextUrl { get; set; }
@@ -102,11 +107,29 @@ namespace Welririx.UI.Web
 
         internal static void Remove(VisualApplet a)
         {
+            string prefix = a.VContext.InstanceId + "_";
+            foreach (object k in new ArrayList(a.Session.ControlValues.Keys))
+            {
+                if (k.ToString().StartsWith(prefix, StringComparison.Ordinal))
+                {
+                    a.Session.ControlValues.Remove(k);
+                }
+            }
             a.Session.Applets.Remove(a.VContext.InstanceId);
             lock (s_All)
             {
                 s_All.Remove(a.VContext.InstanceId);
             }
+        }
+
+        /// <summary>Drops every applet of the session (a new job from the launcher).</summary>
+        public static void Clear(AppletSession s)
+        {
+            foreach (VisualApplet a in new List<VisualApplet>(s.Applets.Values))
+            {
+                Remove(a);
+            }
+            s.ControlValues.Clear();
         }
 
         /// <summary>SetDefaultValues, then the InitView overload that fits the arguments (else InitView(object[]) with them packed).</summary>
@@ -272,7 +295,7 @@ namespace Welririx.UI.Web
                 try
                 {
                     value = Convert.ChangeType(arg, u);
-                    score = 1;
+                    score = 1.8;
                     return true;
                 }
                 catch (OverflowException)

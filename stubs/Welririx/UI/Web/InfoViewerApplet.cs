@@ -13,43 +13,66 @@ namespace Welririx.UI.Web
     /// </summary>
     public abstract class InfoViewerApplet : ChildVisualApplet
     {
-        private const string m_KEYS = "Welririx.InfoViewer.Keys";
-        private const string m_KEY = "Welririx.InfoViewer.Key";
-        private const string m_COMP = "Welririx.InfoViewer.Component";
+        // state keys of the viewer's record and the grid it was opened from (subclasses set them too)
+        private const string m_KEY = "InfoViewerInitVal";
+        private const string m_COMP = "InfoViewerComponentName";
+        private const string m_GRID = "InfoViewerGridName";
+        private const string m_ZOOM = "LastZoomColumn";
         private const string m_EDIT = "Welririx.InfoViewer.Edit";
 
-        /// <summary>The record shown: its key, the CompList id of its component, the keys of the opener's grid.</summary>
+        /// <summary>The record shown (key, CompList id of its component) and the grid of the opener holding the key.</summary>
         public virtual Result InitInfoViewer(object key, string componentName)
         {
             key = GridState.NormalizeKey(UnwrapArray(key));
             SaveStateValue(m_KEY, key);
             SaveStateValue(m_COMP, componentName);
-            ArrayList keys = null;
-            VisualApplet parent = AppletManager.Find(ParentId);
-            if (parent != null)
+            GridState gs = OpenerGrid(key);
+            if (gs != null)
             {
-                foreach (DictionaryEntry e in parent.VContext.ControlValues)
-                {
-                    GridState gs = e.Value as GridState;
-                    if (gs != null && ContainsKey(gs.Keys, key)
-                        && (keys == null || (parent.VContext.SourceID != null && e.Key.ToString().EndsWith("_" + parent.VContext.SourceID, StringComparison.Ordinal))))
-                    {
-                        keys = gs.Keys;
-                    }
-                }
+                SaveStateValue(m_GRID, gs.ID);
             }
-            SaveStateValue(m_KEYS, keys ?? new ArrayList { key });
             return Result.Success;
         }
 
-        /// <summary>The key next to the current one (step +1 / -1) in the opener's grid; null at the end.</summary>
-        internal object NeighbourKey(int step)
+        /// <summary>The parent's grid holding key (the one of the parent's SourceID first).</summary>
+        private GridState OpenerGrid(object key)
         {
-            ArrayList keys = GetStateValue(m_KEYS) as ArrayList;
-            object cur = GetStateValue(m_KEY);
-            if (keys == null)
+            VisualApplet parent = AppletManager.Find(ParentId);
+            if (parent == null)
             {
                 return null;
+            }
+            GridState found = null;
+            string prefix = parent.VContext.InstanceId + "_";
+            foreach (DictionaryEntry e in parent.VContext.ControlValues)
+            {
+                GridState gs = e.Value as GridState;
+                string k = e.Key.ToString();
+                if (gs != null && k.StartsWith(prefix, StringComparison.Ordinal) && ContainsKey(gs.Keys, key)
+                    && (found == null || (parent.VContext.SourceID != null && k.EndsWith("_" + parent.VContext.SourceID, StringComparison.Ordinal))))
+                {
+                    found = gs;
+                }
+            }
+            return found;
+        }
+
+        /// <summary>The key next to the current one (step +1 / -1) among the opener grid's keys; null at either end.</summary>
+        internal object NeighbourKey(int step)
+        {
+            object cur = GridState.NormalizeKey(UnwrapArray(GetStateValue(m_KEY)));
+            string gridId = GetStateValue(m_GRID) as string;
+            GridState gs = (gridId == null ? null : VContext.ControlValues[gridId] as GridState) ?? OpenerGrid(cur);
+            if (gs == null)
+            {
+                return null;
+            }
+            string zoom = GetStateValue(m_ZOOM) as string;
+            ArrayList keys = new ArrayList();
+            foreach (GridState.GridRow r in gs.Rows)
+            {
+                GridState.GridCell cell = zoom == null ? null : r.Cells[zoom];
+                keys.Add(GridState.NormalizeKey(cell != null ? cell.Value : r.Key));
             }
             for (int i = 0; i < keys.Count; i++)
             {

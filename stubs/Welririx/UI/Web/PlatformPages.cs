@@ -43,6 +43,10 @@ namespace Welririx.UI.Web
             if (layout != null)
             {
                 form.Controls.Add(LoadControl(layout));
+                if (s != null)
+                {
+                    s.ResultGrid();
+                }
             }
             if (a.ParentId != null)
             {
@@ -126,6 +130,7 @@ namespace Welririx.UI.Web
             string url;
             try
             {
+                AppletManager.Clear(s);
                 VisualApplet a = AppletManager.Create(start, s);
                 Result res = AppletManager.Start(a, ParseArgs(Request.QueryString["args"]));
                 if (res.HasFailed && res.Description.Length > 0)
@@ -220,6 +225,26 @@ namespace Welririx.UI.Web
             }
             sb.Append("</ul></body></html>");
             w.Write(sb.ToString());
+        }
+    }
+
+    /// <summary>/Welririx/ToDo.aspx: the inspector's to-do list (an IToDoList applet).</summary>
+    public class ToDoPage : Controls.Page, IRequiresSessionState
+    {
+        internal override void BuildView(VisualApplet a)
+        {
+            HeaderTitle = "To-do list";
+            PageFrame.Build(this, HeaderTitle);
+        }
+    }
+
+    /// <summary>/Welririx/Calendar.aspx: the inspection calendar (an ICalendarPopulator applet).</summary>
+    public class CalendarPage : Controls.Page, IRequiresSessionState
+    {
+        internal override void BuildView(VisualApplet a)
+        {
+            HeaderTitle = "Calendar";
+            PageFrame.Build(this, HeaderTitle);
         }
     }
 }

@@ -56,10 +56,16 @@ namespace Welririx.UI.Web
             Session = session;
         }
 
+        private readonly Hashtable m_ControlValues = new Hashtable();
+
         public AppletSession Session { get; internal set; }
         public Controls.Page Page { get; internal set; }
-        /// <summary>Control values keyed &lt;instanceId&gt;_&lt;controlId&gt;: strings, bools, GridStates.</summary>
-        public Hashtable ControlValues { get; } = new Hashtable();
+
+        /// <summary>Control values of the session's applets keyed &lt;instanceId&gt;_&lt;controlId&gt;: strings, bools, GridStates.</summary>
+        public Hashtable ControlValues
+        {
+            get { return Session != null ? Session.ControlValues : m_ControlValues; }
+        }
         public string SourceID { get; set; }
         /// <summary>Target applet of CallEventProc.</summary>
         public string AppletID { get; }
@@ -365,6 +371,13 @@ namespace Welririx.UI.Web
             return ComponentPath.GetValue(root, bind.Substring(dot + 1));
         }
 
+        /// <summary>The component collection a grid's Bind names (CompList id, optionally with a path); null when it names none.</summary>
+        internal IEnumerable BoundRows(string bind)
+        {
+            object source = ResolveBind(bind);
+            return source is string ? null : source as IEnumerable;
+        }
+
         /// <summary>Writes a value into the component a common-ID path names; false when there is none or the value does not convert.</summary>
         internal bool WriteBind(string bind, object value)
         {
@@ -426,7 +439,10 @@ namespace Welririx.UI.Web
             return VContext.ControlValues.ContainsKey(key) ? VContext.ControlValues[key] : VContext.ControlValues[id];
         }
 
-        /// <summary>Key of the first control value whose key ends with _partialId, else contains partialId.</summary>
+        /// <summary>
+        /// Key of a control value for partialId: this applet's exact key, else this applet's key containing
+        /// it, else another applet's key ending with _partialId, else any key containing it.
+        /// </summary>
         private string FindKeyContaining(string partialId)
         {
             if (partialId == null)
@@ -438,20 +454,29 @@ namespace Welririx.UI.Web
             {
                 return exact;
             }
-            string found = null;
+            string own = null, other = null, any = null;
+            string prefix = VContext.InstanceId + "_";
             foreach (DictionaryEntry e in VContext.ControlValues)
             {
                 string k = e.Key.ToString();
-                if (k.EndsWith("_" + partialId, StringComparison.Ordinal))
+                if (!k.Contains(partialId))
                 {
-                    return k;
+                    continue;
                 }
-                if (found == null && k.Contains(partialId))
+                if (k.StartsWith(prefix, StringComparison.Ordinal))
                 {
-                    found = k;
+                    own = own ?? k;
+                }
+                else if (k.EndsWith("_" + partialId, StringComparison.Ordinal))
+                {
+                    other = other ?? k;
+                }
+                else
+                {
+                    any = any ?? k;
                 }
             }
-            return found;
+            return own ?? other ?? any;
         }
 
         public object GetControlValueContaining(string partialId)

@@ -139,8 +139,9 @@ namespace Welririx.UI.Web.Controls
                 {
                     gs = new GridState(key, this, a);
                     a.VContext.ControlValues[key] = gs;
-                    if (!string.IsNullOrEmpty(Bind) && Bind.Contains("."))
+                    if (a.BoundRows(Bind) != null)
                     {
+                        gs.LoadSource();
                         gs.Refresh(true);
                     }
                 }
@@ -387,6 +388,18 @@ namespace Welririx.UI.Web.Controls
             return Result.Success;
         }
 
+        /// <summary>First show of a bound grid: an empty child collection is loaded from the database.</summary>
+        internal void LoadSource()
+        {
+            object source = m_Applet == null || string.IsNullOrEmpty(Bind) ? null : m_Applet.ResolveBind(Bind);
+            ICollection items = source as ICollection;
+            System.Reflection.MethodInfo load = source == null ? null : source.GetType().GetMethod("Load", Type.EmptyTypes);
+            if (items != null && items.Count == 0 && load != null)
+            {
+                load.Invoke(source, null);
+            }
+        }
+
         /// <summary>Reloads the rows from the bound component collection (Bind = "&lt;CompList id&gt;.&lt;path&gt;").</summary>
         public Result Refresh(bool reload)
         {
@@ -394,9 +407,8 @@ namespace Welririx.UI.Web.Controls
             {
                 return Result.Success;
             }
-            object source = m_Applet.ResolveBind(Bind);
-            IEnumerable items = source as IEnumerable;
-            if (items == null || source is string)
+            IEnumerable items = m_Applet.BoundRows(Bind);
+            if (items == null)
             {
                 return Result.Success;
             }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Globalization;
 using System.Text;
 using System.Web;
@@ -100,7 +101,7 @@ namespace Welririx.UI.Web.Controls
             RegisterControls(this);
             if (Request.HttpMethod == "POST")
             {
-                ReadPostedValues(this);
+                ReadPostedValues(this, Request.Form);
                 base.OnLoad(e);
                 HandleEvent();
             }
@@ -118,7 +119,58 @@ namespace Welririx.UI.Web.Controls
                 }
             }
             AppletManager.RunPending(a.VContext.Session);
+            if (a.VContext.Session.NextUrl == null)
+            {
+                ApplyCommands(a);
+                ShowCurrentTabs(a);
+                AppletManager.RunPending(a.VContext.Session);
+            }
             RedirectIfNeeded();
+        }
+
+        private void ApplyCommands(VisualApplet a)
+        {
+            foreach (ClientCommand cmd in a.PendingCommands.ToArray())
+            {
+                cmd.Apply(this);
+            }
+            a.PendingCommands.Clear();
+        }
+
+        /// <summary>The tab shown in each pane (the chosen one, else the first visible) gets its content from its Method when it has none.</summary>
+        private void ShowCurrentTabs(VisualApplet a)
+        {
+            foreach (Control c in new List<Control>(All(this)))
+            {
+                TabPane pane = c as TabPane;
+                if (pane == null || pane.ID == null)
+                {
+                    continue;
+                }
+                TabPage current = FindWx(a.GetStateValue("Welririx.Tab:" + pane.ID) as string) as TabPage;
+                if (current == null || !current.Visible)
+                {
+                    current = null;
+                    foreach (Control t in pane.Controls)
+                    {
+                        if (t is TabPage && t.Visible)
+                        {
+                            current = (TabPage)t;
+                            break;
+                        }
+                    }
+                }
+                if (current == null)
+                {
+                    continue;
+                }
+                a.SetCurrentTab(pane.ID, current.ID);
+                if (current.ContentPath == null && !string.IsNullOrEmpty(current.Method)
+                    && (string.IsNullOrEmpty(current.Moniker) || current.Moniker == a.AppletMoniker))
+                {
+                    Run(a, pane.ID, current.Method, new object[] { current.ID });
+                }
+            }
         }
 
         private void RedirectIfNeeded()
@@ -154,11 +206,7 @@ namespace Welririx.UI.Web.Controls
             }
             a.PendingValues.Clear();
             CaptureValues(this);
-            foreach (ClientCommand cmd in a.PendingCommands.ToArray())
-            {
-                cmd.Apply(this);
-            }
-            a.PendingCommands.Clear();
+            ApplyCommands(a);
             foreach (ClientCommand cmd in m_LocalCommands)
             {
                 cmd.Apply(this);
@@ -360,7 +408,7 @@ namespace Welririx.UI.Web.Controls
                     continue;
                 }
                 Grid g = c as Grid;
-                if (g != null && g.Bind != null && g.Bind.Contains(".") && HasBindRoot(g.Bind))
+                if (g != null && AppletInstance.BoundRows(g.Bind) != null)
                 {
                     g.State.Refresh(true);
                 }
@@ -393,7 +441,14 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
-        private void ReadPostedValues(Control root)
+        /// <summary>Posted values (form) of this page's controls into ControlValues, the bound components and the grid selections.</summary>
+        internal void ApplyPosted(NameValueCollection form)
+        {
+            RegisterControls(this);
+            ReadPostedValues(this, form);
+        }
+
+        private void ReadPostedValues(Control root, NameValueCollection form)
         {
             VisualApplet a = AppletInstance;
             foreach (Control c in All(root))
@@ -404,7 +459,7 @@ namespace Welririx.UI.Web.Controls
                 }
                 IWxValueControl v = c as IWxValueControl;
                 object value;
-                if (v != null && v.ReadPost(Request.Form, Decorate(c.ID), out value))
+                if (v != null && v.ReadPost(form, Decorate(c.ID), out value))
                 {
                     a.VContext.ControlValues[Decorate(c.ID)] = value;
                     if (HasBindRoot(v.Bind))
@@ -417,10 +472,10 @@ namespace Welririx.UI.Web.Controls
                     }
                 }
                 Grid g = c as Grid;
-                if (g != null && Request.Form["__wxgrid$" + Decorate(c.ID)] != null)
+                if (g != null && form["__wxgrid$" + Decorate(c.ID)] != null)
                 {
                     List<int> sel = new List<int>();
-                    foreach (string s in (Request.Form.GetValues(Decorate(c.ID) + "$sel") ?? new string[0]))
+                    foreach (string s in (form.GetValues(Decorate(c.ID) + "$sel") ?? new string[0]))
                     {
                         int i;
                         if (int.TryParse(s, out i))
