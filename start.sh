@@ -13,8 +13,8 @@ echo "== build ($CONFIG)"
 dotnet build LicenseInspection.sln -c "$CONFIG" -nologo -v quiet
 
 echo "== lay out $SITE"
-rm -rf "$SITE/bin" "$SITE/BusinessLicense"
-mkdir -p "$SITE/bin" "$SITE/BusinessLicense" "$SITE/App_Data"
+rm -rf "$SITE/bin" "$SITE/BusinessLicense" "$SITE/Welririx"
+mkdir -p "$SITE/bin" "$SITE/BusinessLicense" "$SITE/Welririx" "$SITE/App_Data"
 
 # bin: the module, the platform stand-in, the web server stand-in (Mono.Data.Sqlite comes from the GAC).
 for f in "src/bin/$CONFIG/Welririx.CDR.BusinessLicense" "stubs/Welririx/bin/$CONFIG/Welririx"; do
@@ -36,6 +36,9 @@ while IFS= read -r -d '' view; do
 done < <(find src -path src/bin -prune -o -path src/obj -prune -o \
     \( -name '*.aspx' -o -name '*.ascx' \) ! -path src/Default.aspx -type f -print0)
 echo "   ${#seen[@]} views"
+
+# Welririx: the platform stand-in's own pages (search, view-by-path, to-do, calendar) and popup layouts.
+cp stubs/Welririx/UI/Web/Pages/*.aspx stubs/Welririx/Views/*.ascx "$SITE/Welririx/"
 
 # App_Data: schema, seed, common-ID map, strings. A database older than schema or seed is rebuilt.
 cp src/Data/* "$SITE/App_Data/"

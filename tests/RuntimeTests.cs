@@ -140,6 +140,44 @@ namespace Welririx.Tests.Runtime
         }
     }
 
+    public class RtViewerApplet : InfoViewerApplet
+    {
+        public readonly List<object> Shown = new List<object>();
+
+        public Result InitView(int key)
+        {
+            InitInfoViewer(key, "Thing");
+            Shown.Add(key);
+            return SetViewPage(PagePath + "/Viewer.aspx");
+        }
+
+        public override Result InfoNextButtonClicked(object val, bool windowClosed)
+        {
+            Shown.Add(val);
+            return base.InfoNextButtonClicked(val, windowClosed);
+        }
+
+        public override Result InfoPreviousButtonClicked(object val, bool windowClosed)
+        {
+            Shown.Add(val);
+            return base.InfoPreviousButtonClicked(val, windowClosed);
+        }
+    }
+
+    public class RtListApplet : ChildVisualApplet
+    {
+        public override Result InitView()
+        {
+            return SetViewPage(PagePath + "/List.aspx");
+        }
+
+        public Result OpenViewer()
+        {
+            GridState gs = GetControlValueContaining<GridState>("gList");
+            return CallChildApplet(typeof(RtViewerApplet).FullName, null, gs.SelectedKey);
+        }
+    }
+
     public class RuntimeTests
     {
         private static T Start<T>(AppletSession s, params object[] args) where T : VisualApplet
@@ -273,6 +311,57 @@ namespace Welririx.Tests.Runtime
             // a value set by the applet goes into the bound component too
             a.SetControlValue("ebName", "Bar");
             Assert.Equal("Bar", thing.Name);
+        }
+
+        private static GridState GridOf(VisualApplet a, string id, string keyColumn, params long[] keys)
+        {
+            Grid grid = new Grid { ID = id, KeyColumn = keyColumn, SortColumn = "Inspection.ScheduledDateTime" };
+            grid.Columns.Add(new GridColumn("INSPKEY", "Key", "Inspection.InspectionKey"));
+            grid.Columns.Add(new GridColumn("SCHED", "Scheduled", "Inspection.ScheduledDateTime"));
+            GridState gs = grid.State;
+            gs.ID = a.VContext.InstanceId + "_" + id;
+            a.VContext.ControlValues[gs.ID] = gs;
+            Welririx.Core.Data.Paging.DataTablePager t = new Welririx.Core.Data.Paging.DataTablePager();
+            // database column names; the captions carry the common IDs the columns were selected for
+            t.Columns.Add("LICINSPKEY", typeof(long)).Caption = "Inspection.InspectionKey";
+            t.Columns.Add("SCHEDDTTM", typeof(System.DateTime)).Caption = "Inspection.ScheduledDateTime";
+            for (int i = 0; i < keys.Length; i++)
+            {
+                t.Rows.Add(keys[i], new System.DateTime(2026, 12, 20).AddDays(-i));
+            }
+            gs.AddData(t);
+            return gs;
+        }
+
+        [Fact]
+        public void GridRowsComeFromTableColumnsOfTheirBindSortedAndKeyedAsInt()
+        {
+            AppletSession s = new AppletSession();
+            RtListApplet a = Start<RtListApplet>(s);
+            GridState gs = GridOf(a, "gList", "INSPKEY", 5, 7, 9);
+            Assert.Equal(new object[] { 9, 7, 5 }, gs.Keys.ToArray());
+            Assert.Equal(9, gs.Rows[0].Cells["Inspection.InspectionKey"].Value is long l ? (int)l : -1);
+            Assert.Equal(new System.DateTime(2026, 12, 18), gs.Rows[0].Cells["SCHED"].Value);
+        }
+
+        [Fact]
+        public void InfoViewerWalksTheKeysOfTheOpenersGrid()
+        {
+            AppletSession s = new AppletSession();
+            RtListApplet list = Start<RtListApplet>(s);
+            GridState gs = GridOf(list, "gList", "INSPKEY", 5, 7, 9);
+            gs.Select(new[] { 1 });
+            AppletManager.Invoke(list, "OpenViewer", new object[0]);
+            RtViewerApplet viewer = (RtViewerApplet)AppletManager.Find(((VisualDelegate)list.ChildDelegates[0]).AppletID, s);
+            Assert.Equal(new object[] { 7 }, viewer.Shown.ToArray());
+
+            AppletManager.Invoke(viewer, "InfoNextButtonClicked", new object[0]);
+            AppletManager.Invoke(viewer, "InfoNextButtonClicked", new object[0]);
+            Assert.Equal(new object[] { 7, 5 }, viewer.Shown.ToArray());
+            Assert.Equal("This is the last record.", s.Messages[s.Messages.Count - 1]);
+            AppletManager.Invoke(viewer, "InfoPreviousButtonClicked", new object[0]);
+            AppletManager.Invoke(viewer, "InfoPreviousButtonClicked", new object[0]);
+            Assert.Equal(new object[] { 7, 5, 7, 9 }, viewer.Shown.ToArray());
         }
     }
 }

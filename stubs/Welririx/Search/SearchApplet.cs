@@ -99,13 +99,6 @@ namespace Welririx.Search
             {
                 return res;
             }
-            if (table != null && gs.SortColumn() != null && table.Columns.Contains(gs.SortColumn()))
-            {
-                table.DefaultView.Sort = gs.SortColumn();
-                DataTablePager sorted = new DataTablePager();
-                sorted.Merge(table.DefaultView.ToTable());
-                table = sorted;
-            }
             return LoadGridData(table, gs);
         }
 

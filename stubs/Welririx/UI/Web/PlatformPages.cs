@@ -8,6 +8,9 @@ using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
+using Welririx.Core.Calendar;
+using Welririx.UI.Web.PreDefined;
+using System.Collections.Specialized;
 using Welririx.Core;
 using Welririx.Search;
 
@@ -37,7 +40,8 @@ namespace Welririx.UI.Web
         internal override void BuildView(VisualApplet a)
         {
             SearchApplet s = a as SearchApplet;
-            HeaderTitle = s != null && !string.IsNullOrEmpty(s.DefaultTitle) ? s.DefaultTitle : a.GetType().Name;
+            HeaderTitle = s != null && !string.IsNullOrEmpty(s.DefaultTitle) ? s.DefaultTitle
+                : System.Text.RegularExpressions.Regex.Replace(a.GetType().Name.Replace("Applet", ""), "([a-z])([A-Z])", "$1 $2");
             HtmlForm form = PageFrame.Build(this, HeaderTitle);
             string layout = a.GetStateValue(SearchApplet.LayoutKey) as string;
             if (layout != null)
@@ -202,8 +206,8 @@ namespace Welririx.UI.Web
                     + (m_Jobs[i, 2].Length > 0 ? "&amp;args=" + HttpUtility.UrlEncode(m_Jobs[i, 2]) : "") + "\">"
                     + HttpUtility.HtmlEncode(m_Jobs[i, 0]) + "</a></li>");
             }
-            sb.Append("<li><a href=\"/Welririx/ToDo.aspx\">5. Inspector to-do list</a></li>");
-            sb.Append("<li><a href=\"/Welririx/Calendar.aspx\">6. Inspection calendar</a></li>");
+            sb.Append("<li><a href=\"/Welririx/ToDo.aspx?applet=" + HttpUtility.UrlEncode(BL + "LicenseInspectionCheckToDoListApplet") + "\">5. Inspector to-do list</a></li>");
+            sb.Append("<li><a href=\"/Welririx/Calendar.aspx?applet=" + HttpUtility.UrlEncode(BL + "LicenseInspectionCalendarApplet") + "\">6. Inspection calendar</a></li>");
             sb.Append("</ul><h2>Screens</h2><ul>");
             string dir = Server.MapPath("~/BusinessLicense");
             if (Directory.Exists(dir))
@@ -228,23 +232,278 @@ namespace Welririx.UI.Web
         }
     }
 
-    /// <summary>/Welririx/ToDo.aspx: the inspector's to-do list (an IToDoList applet).</summary>
+    /// <summary>
+    /// /Welririx/ToDo.aspx?applet=&lt;moniker&gt;: the to-do list of an IToDoList applet: its grid (columns
+    /// and rows from the applet) and its action commands, called with the grid's id.
+    /// </summary>
     public class ToDoPage : Controls.Page, IRequiresSessionState
     {
+        private const string GridId = "gToDo";
+        private const string InitKey = "Welririx.ToDo.Initialized";
+        private Controls.Grid m_Grid;
+
+        protected override void OnInit(System.EventArgs e)
+        {
+            if (string.IsNullOrEmpty(Applet))
+            {
+                Applet = Request.QueryString["applet"];
+            }
+            base.OnInit(e);
+        }
+
         internal override void BuildView(VisualApplet a)
         {
             HeaderTitle = "To-do list";
-            PageFrame.Build(this, HeaderTitle);
+            HtmlForm form = PageFrame.Build(this, HeaderTitle);
+            IToDoList todo = a as IToDoList;
+            if (todo == null)
+            {
+                form.Controls.Add(new LiteralControl("<p>This applet has no to-do list.</p>"));
+                return;
+            }
+            Controls.MenuCommandCollection commands = new Controls.MenuCommandCollection();
+            todo.PopulateToDoListActionCommands(commands);
+            StringBuilder sb = new StringBuilder("<div class=\"wx-navbar\">");
+            foreach (Controls.MenuCommand c in commands)
+            {
+                sb.Append("<input type=\"submit\" name=\"__wxtodo$" + HttpUtility.HtmlAttributeEncode(c.Handler) + "\" value=\"" + HttpUtility.HtmlAttributeEncode(c.Text) + "\" /> ");
+            }
+            sb.Append("<input type=\"submit\" name=\"__wxtodo$refresh\" value=\"Refresh\" /></div>");
+            form.Controls.Add(new LiteralControl(sb.ToString()));
+            m_Grid = new Controls.Grid { ID = GridId, Caption = "Inspections to do" };
+            form.Controls.Add(m_Grid);
+        }
+
+        internal override Result AfterInitialLoad(VisualApplet a)
+        {
+            return Fill(a);
+        }
+
+        private Result Fill(VisualApplet a)
+        {
+            IToDoList todo = a as IToDoList;
+            if (todo == null)
+            {
+                return Result.Success;
+            }
+            string key = a.GetDecoratedKey(GridId);
+            Result res = todo.SetToDoListGridId(key);
+            if (a.GetStateValue(InitKey) == null)
+            {
+                a.SaveStateValue(InitKey, true);
+                return res + todo.InitializeToDoListGrid(m_Grid, a.CurrentUser, new StringDictionary());
+            }
+            return res + todo.UpdateToDoListGrid(key, m_Grid.State, a.CurrentUser, new StringDictionary());
+        }
+
+        internal override bool HandlePlatformEvent(VisualApplet a)
+        {
+            foreach (string k in Request.Form.AllKeys)
+            {
+                if (k != null && k.StartsWith("__wxtodo$", StringComparison.Ordinal))
+                {
+                    string handler = k.Substring(9);
+                    if (handler == "refresh")
+                    {
+                        Fill(a);
+                    }
+                    else
+                    {
+                        Run(a, GridId, handler, new object[] { a.GetDecoratedKey(GridId) });
+                    }
+                    return true;
+                }
+            }
+            return false;
         }
     }
 
-    /// <summary>/Welririx/Calendar.aspx: the inspection calendar (an ICalendarPopulator applet).</summary>
+    /// <summary>
+    /// /Welririx/Calendar.aspx?applet=&lt;moniker&gt;: a month of an ICalendarPopulator applet (counts per day),
+    /// a day's entries with zoom and reschedule.
+    /// </summary>
     public class CalendarPage : Controls.Page, IRequiresSessionState
     {
+        private HtmlForm m_Form;
+
+        protected override void OnInit(System.EventArgs e)
+        {
+            if (string.IsNullOrEmpty(Applet))
+            {
+                Applet = Request.QueryString["applet"];
+            }
+            base.OnInit(e);
+        }
+
         internal override void BuildView(VisualApplet a)
         {
-            HeaderTitle = "Calendar";
-            PageFrame.Build(this, HeaderTitle);
+            HeaderTitle = "Inspection calendar";
+            m_Form = PageFrame.Build(this, HeaderTitle);
+        }
+
+        private DateTime Month(VisualApplet a)
+        {
+            return a.GetStateValue("Welririx.Calendar.Month") is DateTime m ? m : new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+        }
+
+        private string[] Employees(VisualApplet a)
+        {
+            string ids = a.GetStateValue("Welririx.Calendar.Employees") as string;
+            if (ids == null)
+            {
+                ids = a.CurrentUser.Employee == null ? "" : a.CurrentUser.Employee.EmployeeID;
+            }
+            List<string> list = new List<string>();
+            foreach (string id in ids.Split(','))
+            {
+                if (id.Trim().Length > 0)
+                {
+                    list.Add(id.Trim());
+                }
+            }
+            return list.ToArray();
+        }
+
+        internal override bool HandlePlatformEvent(VisualApplet a)
+        {
+            NameValueCollection f = Request.Form;
+            a.SaveStateValue("Welririx.Calendar.Employees", f["cal_employees"] ?? "");
+            a.SaveStateValue("Welririx.Calendar.Completed", f["cal_completed"] != null);
+            a.SaveStateValue("Welririx.Calendar.Unassigned", f["cal_unassigned"] != null);
+            DateTime month = Month(a);
+            if (f["cal_prev"] != null)
+            {
+                a.SaveStateValue("Welririx.Calendar.Month", month.AddMonths(-1));
+            }
+            if (f["cal_next"] != null)
+            {
+                a.SaveStateValue("Welririx.Calendar.Month", month.AddMonths(1));
+            }
+            foreach (string k in Request.Form.AllKeys)
+            {
+                if (k == null)
+                {
+                    continue;
+                }
+                if (k.StartsWith("cal_day$", StringComparison.Ordinal))
+                {
+                    a.SaveStateValue("Welririx.Calendar.Day", DateTime.ParseExact(k.Substring(8), "yyyy-MM-dd", CultureInfo.InvariantCulture));
+                }
+                else if (k.StartsWith("cal_zoom$", StringComparison.Ordinal))
+                {
+                    ICalendarPopulator cal = a as ICalendarPopulator;
+                    a.VContext.SourceID = k;
+                    if (cal != null)
+                    {
+                        Report(a, cal.OnZoom(k.Substring(9)));
+                    }
+                }
+                else if (k.StartsWith("cal_move$", StringComparison.Ordinal))
+                {
+                    ICalendarPopulator cal = a as ICalendarPopulator;
+                    string key = k.Substring(9);
+                    DateTime start;
+                    if (cal != null && DateTime.TryParse(f["cal_start$" + key], CultureInfo.InvariantCulture, DateTimeStyles.None, out start))
+                    {
+                        DateTime day = start.Date;
+                        Core.Calendar.CalendarItemList items = new Core.Calendar.CalendarItemList(day, day);
+                        Result res = cal.OnRescheduleItem(key, f["cal_emp$" + key] ?? "", start, items);
+                        Report(a, res);
+                        if (res.IsSuccess)
+                        {
+                            a.OpenMessageBox("Inspection " + key + " rescheduled to " + start.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + ".");
+                        }
+                    }
+                    else
+                    {
+                        a.OpenMessageBox("Enter the new start as yyyy-MM-dd HH:mm.");
+                    }
+                }
+            }
+            return true;
+        }
+
+        private static void Report(VisualApplet a, Result res)
+        {
+            if (res != null && res.HasFailed && res.Description.Length > 0)
+            {
+                a.OpenMessageBox(res.Description);
+            }
+        }
+
+        protected override void OnPreRender(System.EventArgs e)
+        {
+            base.OnPreRender(e);
+            VisualApplet a = AppletInstance;
+            ICalendarPopulator cal = a as ICalendarPopulator;
+            if (cal == null || m_Form == null)
+            {
+                return;
+            }
+            string[] employees = Employees(a);
+            bool completed = a.GetStateValue("Welririx.Calendar.Completed") is bool c && c;
+            bool unassigned = a.GetStateValue("Welririx.Calendar.Unassigned") is bool u && u;
+            DateTime month = Month(a);
+            StringBuilder sb = new StringBuilder();
+            sb.Append("<div class=\"wx-navbar\">Employees (comma list) <input type=\"text\" name=\"cal_employees\" value=\"" + HttpUtility.HtmlAttributeEncode(string.Join(",", employees)) + "\" /> ");
+            sb.Append("<label><input type=\"checkbox\" name=\"cal_completed\"" + (completed ? " checked=\"checked\"" : "") + " /> completed</label> ");
+            sb.Append("<label><input type=\"checkbox\" name=\"cal_unassigned\"" + (unassigned ? " checked=\"checked\"" : "") + " /> unassigned</label> ");
+            sb.Append("<input type=\"submit\" name=\"cal_show\" value=\"Show\" /></div>");
+            sb.Append("<h2><input type=\"submit\" name=\"cal_prev\" value=\"&lt;\" /> " + month.ToString("MMMM yyyy", CultureInfo.InvariantCulture) + " <input type=\"submit\" name=\"cal_next\" value=\"&gt;\" /></h2>");
+
+            Core.Calendar.CalendarItemList summary = new Core.Calendar.CalendarItemList(month, month.AddMonths(1).AddDays(-1));
+            Report(a, cal.GetSummaryCalendarItems(summary, employees, completed, unassigned));
+            sb.Append("<table border=\"1\" cellpadding=\"4\" cellspacing=\"0\"><tr><th>Mon</th><th>Tue</th><th>Wed</th><th>Thu</th><th>Fri</th><th>Sat</th><th>Sun</th></tr><tr>");
+            int lead = ((int)month.DayOfWeek + 6) % 7;
+            for (int i = 0; i < lead; i++)
+            {
+                sb.Append("<td></td>");
+            }
+            for (DateTime d = month; d.Month == month.Month; d = d.AddDays(1))
+            {
+                if (d != month && d.DayOfWeek == DayOfWeek.Monday)
+                {
+                    sb.Append("</tr><tr>");
+                }
+                sb.Append("<td valign=\"top\"><input type=\"submit\" class=\"wx-link\" name=\"cal_day$" + d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "\" value=\"" + d.Day + "\" />");
+                foreach (Core.Calendar.SummaryCalendarItem item in summary.Summary)
+                {
+                    if (item.Date.Date == d)
+                    {
+                        sb.Append("<br/>" + HttpUtility.HtmlEncode(item.Text));
+                    }
+                }
+                sb.Append("</td>");
+            }
+            sb.Append("</tr></table>");
+
+            if (a.GetStateValue("Welririx.Calendar.Day") is DateTime day)
+            {
+                Core.Calendar.CalendarItemList details = new Core.Calendar.CalendarItemList(day, day);
+                Report(a, cal.GetDetailCalendarItems(details, employees, completed, unassigned));
+                sb.Append("<h2>" + day.ToString("dddd yyyy-MM-dd", CultureInfo.InvariantCulture) + "</h2>");
+                if (details.Details.Count == 0)
+                {
+                    sb.Append("<p>No entries.</p>");
+                }
+                sb.Append("<table border=\"1\" cellpadding=\"4\" cellspacing=\"0\">");
+                foreach (Core.Calendar.DetailCalendarItem item in details.Details)
+                {
+                    string k = HttpUtility.HtmlAttributeEncode(item.Key);
+                    sb.Append("<tr><td>" + item.Start.ToString("HH:mm", CultureInfo.InvariantCulture) + "</td><td>" + HttpUtility.HtmlEncode(item.Type) + "</td><td>"
+                        + HttpUtility.HtmlEncode(item.EmployeeId) + "</td><td>" + HttpUtility.HtmlEncode(item.Description) + "</td>");
+                    sb.Append("<td><input type=\"submit\" name=\"cal_zoom$" + k + "\" value=\"View\" /></td>");
+                    if (item.CanReschedule || details.CanReschedule)
+                    {
+                        sb.Append("<td>" + HttpUtility.HtmlEncode(details.RescheduleLabel) + " <input type=\"text\" name=\"cal_start$" + k + "\" value=\""
+                            + item.Start.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + "\" /> <input type=\"text\" size=\"8\" name=\"cal_emp$" + k + "\" value=\""
+                            + HttpUtility.HtmlAttributeEncode(item.EmployeeId) + "\" /> <input type=\"submit\" name=\"cal_move$" + k + "\" value=\"Move\" /></td>");
+                    }
+                    sb.Append("</tr>");
+                }
+                sb.Append("</table>");
+            }
+            m_Form.Controls.Add(new LiteralControl(sb.ToString()));
         }
     }
 }

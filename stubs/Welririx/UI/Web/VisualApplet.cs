@@ -389,7 +389,19 @@ namespace Welririx.UI.Web
             }
             try
             {
-                ComponentPath.SetValue(root, bind.Substring(dot + 1), value);
+                string path = bind.Substring(dot + 1);
+                int last = path.LastIndexOf('.');
+                IComponent owner = (last < 0 ? root : ComponentPath.GetValue(root, path.Substring(0, last))) as IComponent;
+                object before = ComponentPath.GetValue(root, path);
+                ComponentPath.SetValue(root, path, value);
+                object after = ComponentPath.GetValue(root, path);
+                // a referenced record's key typed in: the record is loaded (employee, result code, ...)
+                string text = Convert.ToString(after, CultureInfo.InvariantCulture);
+                if (owner != null && owner != root && !Equals(before, after) && text.Trim().Length > 0
+                    && text == Convert.ToString(owner.PrimaryKey, CultureInfo.InvariantCulture))
+                {
+                    owner.LoadByKey();
+                }
                 return true;
             }
             catch (Exception)

@@ -108,7 +108,7 @@ namespace Welririx.UI.Web.Controls
             {
                 w.Write("<input type=\"text\" name=\"" + Wx.Enc(name) + "\" value=\"" + Wx.Enc(Text) + "\"" + dis + " />");
             }
-            if (!string.IsNullOrEmpty(PopupMethod) && Enabled && !ReadOnly)
+            if ((!string.IsNullOrEmpty(PopupMethod) || !string.IsNullOrEmpty(Popup)) && Enabled && !ReadOnly)
             {
                 w.Write(" <input type=\"submit\" name=\"__wxpopup$" + Wx.Enc(ID) + "\" value=\"...\" />");
             }
@@ -181,24 +181,12 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    public class Label : System.Web.UI.WebControls.Label
+    /// <summary>Text; with a Bind it shows the bound value.</summary>
+    public class Label : System.Web.UI.WebControls.Label, IWxValueControl
     {
         public string Caption { get; set; }
         public string Bind { get; set; }
 
-        protected override void Render(HtmlTextWriter w)
-        {
-            w.Write("<div class=\"wx-field\">");
-            Wx.Caption(w, Caption);
-            w.Write("<span class=\"wx-label\">" + Wx.Enc(Text) + "</span>");
-            Wx.Validation(w, this);
-            w.Write("</div>");
-        }
-    }
-
-    /// <summary>Read-only text bound like an edit box (comments).</summary>
-    public class HTMLComments : Label, IWxValueControl
-    {
         string IWxValueControl.DataType
         {
             get { return null; }
@@ -214,6 +202,48 @@ namespace Welririx.UI.Web.Controls
         {
             value = null;
             return false;
+        }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            w.Write("<div class=\"wx-field\">");
+            Wx.Caption(w, Caption);
+            w.Write("<span class=\"wx-label\">" + Wx.Enc(Text));
+            RenderChildren(w);
+            w.Write("</span>");
+            Wx.Validation(w, this);
+            w.Write("</div>");
+        }
+    }
+
+    /// <summary>Comments: a multi-line text box bound like an edit box.</summary>
+    public class HTMLComments : Label, IWxValueControl
+    {
+        string IWxValueControl.DataType
+        {
+            get { return null; }
+        }
+
+        object IWxValueControl.WxValue
+        {
+            get { return Text; }
+            set { Text = Wx.Format(value); }
+        }
+
+        bool IWxValueControl.ReadPost(NameValueCollection form, string name, out object value)
+        {
+            value = form[name];
+            return value != null;
+        }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            string name = Wx.Name(this);
+            w.Write("<div class=\"wx-field\" id=\"" + Wx.Enc(name) + "_Outer\">");
+            Wx.Caption(w, Caption);
+            w.Write("<textarea name=\"" + Wx.Enc(name) + "\" rows=\"4\" cols=\"60\"" + (Enabled ? "" : " disabled=\"disabled\"") + ">" + Wx.Enc(Text) + "</textarea>");
+            Wx.Validation(w, this);
+            w.Write("</div>");
         }
     }
 

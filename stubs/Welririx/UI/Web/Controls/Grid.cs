@@ -158,6 +158,30 @@ namespace Welririx.UI.Web.Controls
             return State.AddData(table);
         }
 
+        /// <summary>Text of a cell whose column names a SourceMoniker applet (its GetColumnText(value, SourceMode)).</summary>
+        private static string SourceText(Dictionary<string, object> sources, GridColumn c, object value)
+        {
+            if (string.IsNullOrEmpty(c.SourceMoniker))
+            {
+                return null;
+            }
+            object src;
+            if (!sources.TryGetValue(c.SourceMoniker, out src))
+            {
+                try
+                {
+                    src = ServerApplication.CreateByMoniker(c.SourceMoniker);
+                }
+                catch (Exception)
+                {
+                    src = null;
+                }
+                sources[c.SourceMoniker] = src;
+            }
+            System.Reflection.MethodInfo m = src == null ? null : src.GetType().GetMethod("GetColumnText", new[] { typeof(object), typeof(string) });
+            return m == null ? null : m.Invoke(src, new object[] { value, c.SourceMode }) as string;
+        }
+
         protected override void Render(HtmlTextWriter w)
         {
             GridState gs = State;
@@ -173,6 +197,7 @@ namespace Welririx.UI.Web.Controls
                 }
             }
             w.Write("</tr>");
+            Dictionary<string, object> sources = new Dictionary<string, object>();
             for (int r = 0; r < gs.Rows.Count; r++)
             {
                 GridState.GridRow row = gs.Rows[r];
@@ -185,7 +210,7 @@ namespace Welririx.UI.Web.Controls
                     {
                         continue;
                     }
-                    string text = Wx.Format(row.Cells[i].Value);
+                    string text = SourceText(sources, c, row.Cells[i].Value) ?? Wx.Format(row.Cells[i].Value);
                     if (!string.IsNullOrEmpty(c.Zoom))
                     {
                         w.Write("<td><input type=\"submit\" class=\"wx-link\" name=\"__wxzoom$" + Wx.Enc(ID) + "$" + r + "$" + i + "\" value=\"" + Wx.Enc(text) + "\" /></td>");
@@ -282,6 +307,14 @@ namespace Welririx.UI.Web.Controls
             Bind = grid.Bind;
             Sort = grid.SortColumn;
             MultiSelect = grid.MultiSelect;
+            if (grid.Columns.Count == 0 && Columns.Count > 0)
+            {
+                // columns given in code on an earlier request (to-do list)
+                foreach (GridColumn c in Columns)
+                {
+                    grid.Columns.Add(c);
+                }
+            }
             bool same = Columns.Count == grid.Columns.Count;
             for (int i = 0; same && i < Columns.Count; i++)
             {
@@ -309,13 +342,13 @@ namespace Welririx.UI.Web.Controls
 
         public Result AddData(DataTablePager table)
         {
-            return AddData(table, true);
+            return AddData(table, false);
         }
 
-        /// <summary>Rows from a table: a cell per column from the table column of the column's Name (or Bind); clear drops the old rows.</summary>
-        public Result AddData(DataTablePager table, bool clear)
+        /// <summary>Rows from a table: a cell per column from the table column of the column's Name (or Bind); append keeps the old rows.</summary>
+        public Result AddData(DataTablePager table, bool append)
         {
-            if (clear)
+            if (!append)
             {
                 Rows.Clear();
                 SelectedRows.Clear();
@@ -324,21 +357,36 @@ namespace Welririx.UI.Web.Controls
             {
                 return Result.Success;
             }
-            foreach (DataRow dr in table.Rows)
+            // a column's cells: the table column of its Name, else the one selected for its Bind (caption = common ID)
+            DataColumn[] source = new DataColumn[Columns.Count];
+            for (int i = 0; i < Columns.Count; i++)
+            {
+                GridColumn c = Columns[i];
+                source[i] = table.Columns.Contains(c.DataName) ? table.Columns[c.DataName] : null;
+                foreach (DataColumn dc in table.Columns)
+                {
+                    if (source[i] == null && c.Bind != null && (dc.ColumnName == c.Bind || dc.Caption == c.Bind))
+                    {
+                        source[i] = dc;
+                    }
+                }
+            }
+            DataColumn sortBy = SortColumn() != null && table.Columns.Contains(SortColumn()) ? table.Columns[SortColumn()] : null;
+            for (int i = 0; i < Columns.Count && sortBy == null && SortColumn() != null; i++)
+            {
+                if (Columns[i].DataName == SortColumn() || Columns[i].Bind == SortColumn())
+                {
+                    sortBy = source[i];
+                }
+            }
+            DataRow[] rows = sortBy == null ? table.Select() : table.Select("", "[" + sortBy.ColumnName + "] ASC");
+            foreach (DataRow dr in rows)
             {
                 GridRow row = new GridRow();
-                foreach (GridColumn c in Columns)
+                for (int i = 0; i < Columns.Count; i++)
                 {
-                    object v = null;
-                    if (table.Columns.Contains(c.DataName))
-                    {
-                        v = dr[c.DataName];
-                    }
-                    else if (c.Bind != null && table.Columns.Contains(c.Bind))
-                    {
-                        v = dr[c.Bind];
-                    }
-                    row.Cells.Add(new GridCell(c, v is DBNull ? null : v));
+                    object v = source[i] == null ? null : dr[source[i]];
+                    row.Cells.Add(new GridCell(Columns[i], v is DBNull ? null : v));
                 }
                 row.Key = NormalizeKey(KeyOf(row, dr));
                 Rows.Add(row);

@@ -24,6 +24,7 @@ namespace Welririx.UI.Web.Controls
         private readonly Dictionary<string, string> m_Validation = new Dictionary<string, string>();
         private readonly List<string> m_Messages = new List<string>();
         private bool m_Redirected;
+        private string m_Top = "";
 
         /// <summary>Moniker of the applet created when the URL names none.</summary>
         public string Applet { get; set; }
@@ -58,7 +59,15 @@ namespace Welririx.UI.Web.Controls
             VisualApplet a = AppletManager.Find(Request.QueryString["aid"], s);
             if (a == null)
             {
-                a = AppletManager.Create(string.IsNullOrEmpty(Applet) ? typeof(PlainViewApplet).FullName : Applet, s);
+                try
+                {
+                    a = AppletManager.Create(string.IsNullOrEmpty(Applet) ? typeof(PlainViewApplet).FullName : Applet, s);
+                }
+                catch (Exception ex)
+                {
+                    s.Messages.Add((ex.InnerException ?? ex).Message);
+                    a = AppletManager.Create(typeof(PlainViewApplet).FullName, s);
+                }
                 a.CallSetDefaultValues();
                 string url = Request.Path + (Request.QueryString.Count > 0 ? "?" + Request.QueryString : "");
                 a.SetViews(url);
@@ -225,13 +234,21 @@ namespace Welririx.UI.Web.Controls
 
         protected override void Render(HtmlTextWriter writer)
         {
-            if (!m_Redirected)
+            if (m_Redirected)
             {
-                base.Render(writer);
+                return;
             }
+            System.IO.StringWriter sw = new System.IO.StringWriter();
+            base.Render(new HtmlTextWriter(sw));
+            string html = sw.ToString();
+            int form = html.IndexOf("<form", StringComparison.OrdinalIgnoreCase);
+            int at = form < 0 ? 0 : html.IndexOf('>', form) + 1;
+            writer.Write(html.Substring(0, at));
+            writer.Write(m_Top);
+            writer.Write(html.Substring(at));
         }
 
-        /// <summary>Header title, message boxes and validation messages of controls not on the page, at the top of the form.</summary>
+        /// <summary>Header title, message boxes and validation messages of controls not on the page (written at the top of the form).</summary>
         private void AddTop()
         {
             StringBuilder sb = new StringBuilder();
@@ -257,8 +274,7 @@ namespace Welririx.UI.Web.Controls
                     sb.Append("<div class=\"wx-error\">" + Wx.Enc(v.Key) + ": " + Wx.Enc(v.Value) + "</div>");
                 }
             }
-            Control host = (Control)Form ?? this;
-            host.Controls.AddAt(0, new LiteralControl(sb.ToString()));
+            m_Top = sb.ToString();
         }
         #endregion
 
@@ -436,7 +452,8 @@ namespace Welririx.UI.Web.Controls
                 Grid g = c as Grid;
                 if (g != null && g.ID != null)
                 {
-                    GridState gs = g.State;
+                    // from now on the grid's state is in ControlValues
+                    g.State.Attach(g, AppletInstance);
                 }
             }
         }
@@ -515,6 +532,22 @@ namespace Welririx.UI.Web.Controls
                     case "__wxpopup":
                         {
                             EditBox eb = FindWx(parts[1]) as EditBox;
+                            if (eb != null && string.IsNullOrEmpty(eb.PopupMethod) && !string.IsNullOrEmpty(eb.Popup))
+                            {
+                                // lookup applet named by Popup: its choice goes into the box
+                                string target = eb.ID;
+                                a.VContext.SourceID = target;
+                                Report(a, a.CallChildApplet(eb.Popup, new Events.EventDelegate(delegate(object[] info)
+                                {
+                                    GridState gs = info != null && info.Length > 0 ? info[0] as GridState : null;
+                                    if (gs != null && gs.SelectedKey != null)
+                                    {
+                                        return a.SetControlValue(target, Converter.CastToString(gs.SelectedKey));
+                                    }
+                                    return Result.Success;
+                                }), true));
+                                return;
+                            }
                             Run(a, parts[1], eb == null ? null : eb.PopupMethod, new object[0]);
                             return;
                         }
@@ -602,10 +635,6 @@ namespace Welririx.UI.Web.Controls
             {
                 AppletInstance.SaveStateValue("Welririx.TabContent:" + tab.ID, path);
                 RegisterControls(tab);
-                if (AppletInstance.GetStateValue("Welririx.Tab:" + tab.Parent.ID) == null)
-                {
-                    // first tab given content is shown unless one was chosen
-                }
             }
         }
 
