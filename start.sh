@@ -6,7 +6,7 @@ set -euo pipefail
 
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
 CONFIG=Debug
-SITE="$ROOT/site"
+SITE="${SITE:-$ROOT/site}"
 cd "$ROOT"
 
 echo "== build ($CONFIG)"

@@ -291,11 +291,13 @@ namespace Welririx.CDR.BusinessLicense
                     else if (inspTypeCol.Count == 1)
                     {
                         IInspectionType iLicInspType      = NewComponent<IInspectionType>();
-                        // Loaded by the exact typed code, not by the single prefix match. A
-                        // partial code that matched once may therefore load nothing.
+                        // Loaded by the code of the single prefix match, which also replaces the
+                        // typed (partial) code in the type box.
+                        foreach (IInspectionType iMatch in inspTypeCol) strInspTypeCode = iMatch.Code;
                         iLicInspType.Code						= strInspTypeCode;
                         iLicInspType.LicenseType.LicenseTypeKey = iLicInspection.LicenseApplication.LicenseType.LicenseTypeKey;
                         iLicInspType.Load();
+                        res += base.SetControlValueContaining("ebInspectionType", iLicInspType.Code);
                         res += base.SetControlValueContaining("ebInspectionDescription", iLicInspType.Description);
                     }
                 }
@@ -664,8 +666,8 @@ namespace Welririx.CDR.BusinessLicense
 		}
 
         /// <summary>
-        /// Copies the chosen type into the inspection. The code and description columns are both
-        /// written to the same source control, so whichever column comes last in the row wins.
+        /// Copies the chosen type into the inspection, its code into the type box and its
+        /// description into the description box (the popup may be opened from Save as well).
         /// </summary>
         public Result InspectionTypePopupClosed(params object[] info)
 		{
@@ -709,11 +711,11 @@ namespace Welririx.CDR.BusinessLicense
                                     }
                                     else if (gridCell.Column.Bind.CompareTo("InspectionType.Code") == 0)
                                     {
-                                        base.SetControlValue(sourceId, gridCell.Value.ToString());
+                                        base.SetControlValueContaining("ebInspectionType", gridCell.Value.ToString());
                                     }
                                     else if (gridCell.Column.Bind.CompareTo("InspectionType.Description") == 0)
                                     {
-                                        base.SetControlValue(sourceId, gridCell.Value.ToString());
+                                        base.SetControlValueContaining("ebInspectionDescription", gridCell.Value.ToString());
                                     }
                                 }
 							}
@@ -772,7 +774,7 @@ namespace Welririx.CDR.BusinessLicense
 			{
 				VContext.Session[SessionPopupSource] = VContext.SourceID;
                 // iLicInspResult is used here without the null check that guards it above.
-                result = CallChildApplet("Welririx.CDR.BusinessLicense.LicenseFilterCodePopupApplet", new EventDelegate(this.PopupClosed), CDRFilterCodeGroupType.Inspection, iLicInspection.InspectionType.InspectionTypeKey, iLicInspResult.Code);
+                result = CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionResultCodePopupApplet", new EventDelegate(this.PopupClosed), iLicInspResult);
 			}
 			return result;
 		}

@@ -6,4 +6,5 @@
 <wx:Grid ID="gridApplicationDetails" runat="server" Bind="Inspection.LicenseApplication.LicenseDetails" KeyColumn="LICDTLKEY">
     <wx:GridColumn ID="gcLicDetailKey" runat="server" Name="LICDTLKEY" Caption="Key" Bind="LicenseDetail.LicenseDetailKey" HideAlways="true" />
     <wx:GridColumn ID="gcLicDetailType" runat="server" Name="LICDTLTYPE" Caption="License Detail" Bind="LicenseDetail.LicenseDetailType.Description" />
+    <wx:GridColumn ID="gcLicDetailValue" runat="server" Name="DTLVALUE" Caption="Value" Bind="LicenseDetail.DetailValue" />
 </wx:Grid>

@@ -68,15 +68,14 @@ namespace Welririx.CDR.BusinessLicense
                 {
                     // A single-space result code marks an inspection with no result yet; this
                     // filter is skipped when showCompleted is true.
-                    dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.InspectionResult.Code", ComparisonOperator.NotEqual, " "));
+                    dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.InspectionResult.Code", ComparisonOperator.EqualTo, " "));
                 }
                 result += (inspections).Load(dBOperativeCollection);
                 if (result.IsSuccess && (inspections as ICollection).Count > 0)
                 {
-                    // The loop stops before EndRange, so inspections on the EndRange day are
-                    // loaded but never counted. Each day rescans every inspection, so the cost is
-                    // days times inspections.
-                    for (DateTime dateTime = oItems.BeginRange; dateTime < oItems.EndRange; dateTime = dateTime.AddDays(1.0))
+                    // Every day of the range, EndRange included, is counted. Each day rescans
+                    // every inspection, so the cost is days times inspections.
+                    for (DateTime dateTime = oItems.BeginRange; dateTime <= oItems.EndRange; dateTime = dateTime.AddDays(1.0))
                     {
                         int num = 0;
                         foreach (IInspection inspection in inspections)
@@ -133,7 +132,7 @@ namespace Welririx.CDR.BusinessLicense
                     dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.AssignedTo.EmployeeID", ComparisonOperator.InArray, arrayList));
                     if (!showCompleted)
                     {
-                        dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.InspectionResult.Code", ComparisonOperator.NotEqual, " "));
+                        dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.InspectionResult.Code", ComparisonOperator.EqualTo, " "));
                     }
                     result += (inspections).Load(dBOperativeCollection);
                     if (result.IsSuccess && (inspections as ICollection).Count > 0)
@@ -201,8 +200,9 @@ namespace Welririx.CDR.BusinessLicense
             if (result.IsSuccess)
             {
                 object retVal;
+                inspection.ScheduledDateTime = startDate;
                 // Runs the type's schedule-condition handler with the licence application and the
-                // inspection as arguments.
+                // inspection (at its new start) as arguments.
                 result = ServerApplication.InvokeSpecificEvent(inspection.InspectionType.ScheduleConditionFormula.HandlerKey, CurrentUser.UserInfo, out retVal, new object[2]
                 {
                     inspection.LicenseApplication,
@@ -217,7 +217,6 @@ namespace Welririx.CDR.BusinessLicense
                 if (result.IsSuccess)
                 {
                     inspection.AssignedTo.EmployeeID = empid;
-                    inspection.ScheduledDateTime = startDate;
                     // The current user is recorded as the scheduler, so that user must have a
                     // linked employee.
                     inspection.ScheduledBy.EmployeeID = ((IAccessUser)CurrentUser).Employee.EmployeeID;

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="false" Inherits="Welririx.UI.Web.Controls.Page" Applet="Welririx.CDR.BusinessLicense.LicenseInspectionCheckToDoListApplet" %>
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="Welririx.UI.Web.ToDoPage" Applet="Welririx.CDR.BusinessLicense.LicenseInspectionCheckToDoListApplet" %>
 <html>
 <head><title>Inspection To-Do List</title></head>
 <body>

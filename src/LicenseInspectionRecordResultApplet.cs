@@ -488,11 +488,10 @@ namespace Welririx.CDR.BusinessLicense
             if (inspection != null)
             {
                 VContext.Session[SessionPopupSource] = VContext.SourceID;
-                res = CallChildApplet("Welririx.CDR.BusinessLicense.LicenseFilterCodePopupApplet", 
-                    new EventDelegate(this.PopupClosed), 
-                    CDRFilterCodeGroupType.InspectionResult, 
-                    inspection.InspectionType.InspectionTypeKey,
-                    result.Code);
+                InspectionCollection inspections = (InspectionCollection)NewComponent("Welririx.CDR.BusinessLicense.InspectionCollection");
+                inspections.Add(inspection);
+                res = CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionResultCodePopupApplet", 
+                    new EventDelegate(this.PopupClosed), result, (IInspectionCollection)inspections);
             }
             return res;
         }//OnResultCodePopup()
@@ -684,7 +683,7 @@ namespace Welririx.CDR.BusinessLicense
                     {
                         reInspection.ScheduledDateTime = NullDefault.DateTimeDefault;
 
-                        string key = "sNotSchedule";
+                        string key = "NotSchedule";
                         string msg = this.LoadLocalString(key);
                         res = this.OpenMessageBox(msg);
                     }

@@ -12,8 +12,7 @@
     <wx:EditBox ID="ebResultCode" runat="server" Caption="Result Code" Bind="InspectionResult.Code" />
     <wx:EditBox ID="ebCodeDesc" runat="server" Caption="Description" Bind="InspectionResult.Description" />
     <wx:CheckBox ID="ckEffectiveOnly" runat="server" Caption="Effective only" Checked="true" />
-    <wx:CheckBox ID="cbEffectiveOnly" runat="server" Caption="Effective only (codes of the filter groups)" Checked="true" />
-    <wx:Grid ID="gInspResult" runat="server" Bind="InspectionResults" KeyColumn="RESULT">
+    <wx:Grid ID="gInspResult" runat="server" Bind="InspectionResults" KeyColumn="RESULT" CanDelete="true">
         <wx:GridColumn ID="gcResultCode" runat="server" Name="RESULT" Caption="Result Code" Bind="InspectionResult.Code" />
         <wx:GridColumn ID="gcResultDescription" runat="server" Name="DESCRIPTION" Caption="Description" Bind="InspectionResult.Description" />
         <wx:GridColumn ID="gcResultEffective" runat="server" Name="EFFDT" Caption="Effective" Bind="InspectionResult.EffectiveDate" />

@@ -400,7 +400,7 @@ namespace Welririx.CDR.BusinessLicense
 							
 							// Add in the rest of our conditions - effective and expire dates, as
 							// appropriate
-							String effOnlyTag = GetDecoratedName("cbEffectiveOnly");
+							String effOnlyTag = GetDecoratedName("ckEffectiveOnly");
 							
 							// A missing effective-only checkbox counts as checked, so date
 							// filtering is the default.
@@ -474,9 +474,8 @@ namespace Welririx.CDR.BusinessLicense
 							andFieldQuery.Add(new IDOperativeByCommonID("CDR.BusinessLicense","InspectionResult.Description",ComparisonOperator.LIKE, objInsResult.Description));
 						}
 
-						// This branch reads the ckEffectiveOnly control while the grouped branch
-						// reads cbEffectiveOnly, and it compares against the current date and time
-						// rather than today's date.
+						// This branch compares against the current date and time rather than
+						// today's date.
 						String effOnlyTag = GetDecoratedName("ckEffectiveOnly");
 						if (null == effOnlyTag || (bool) GetControlValue(effOnlyTag))
 						{

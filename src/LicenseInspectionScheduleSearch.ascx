@@ -19,7 +19,7 @@
     <wx:CheckBox ID="cbUnscheduledOnly" runat="server" Caption="Unscheduled only" />
     <wx:CheckBox ID="cbUnassignedOnly" runat="server" Caption="Unassigned only" />
 </wx:GroupBox>
-<wx:MapDrawer ID="MapDrawer1" runat="server" Caption="Map" />
+<wx:MapDrawer ID="MapDrawer1" runat="server" Caption="Map" Method="OnScheduleInspectionFromMapDrawer" Text="Schedule checked" />
 <wx:SearchGridLayout ID="RG" runat="server">
     <wx:Grid ID="gBldgInspections" runat="server" Bind="Inspection" KeyColumn="INSPKEY" SortColumn="SCHEDDTTM" MultiSelect="true">
         <wx:GridColumn ID="gridColumn1" runat="server" Name="INSPKEY" Caption="Inspection #" Bind="Inspection.InspectionKey" />

@@ -1019,7 +1019,7 @@ namespace Welririx.CDR.BusinessLicense
                 // Each deleted key is checked on its own.
                 foreach (int nLicAppDetailKey in gs.DeletedKeys)
                 {
-                    ILicenseDetail objAppDetail = (ILicenseDetail)NewComponent("Welririx.CDR.BusinessLicense.ApplicationDetail");
+                    ILicenseDetail objAppDetail = (ILicenseDetail)NewComponent("Welririx.CDR.BusinessLicense.LicenseDetail");
                     objAppDetail.LicenseDetailKey = nLicAppDetailKey;
                     result = objAppDetail.LoadByKey();
 

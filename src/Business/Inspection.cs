@@ -69,6 +69,11 @@ namespace Welririx.CDR.BusinessLicense
             set { SetReference("ScheduledBy", value); }
         }
 
+        public IEmployee CallBy
+        {
+            get { return GetReference<IEmployee>("CallBy"); }
+        }
+
         public DateTime CallDateTime
         {
             get { return GetValue<DateTime>("CallDateTime"); }
@@ -269,6 +274,7 @@ namespace Welririx.CDR.BusinessLicense
             {
                 reInspection.InspectionType = InspectionType;
             }
+            reInspection.InspectionTypeNumber = InspectionTypeNumber + 1;
             return LicenseApplication.AddInspection(reInspection);
         }
 

@@ -51,7 +51,9 @@ namespace Welririx.CDR.BusinessLicense
         public Result AddInspectionDetail()
         {
             CreateDateTime = ServerApplication.GetDateNow();
-            return Add();
+            Result res = Add();
+            // reloaded so that its type shows in the grid it joins
+            return res.IsSuccess ? LoadByKey() : res;
         }
     }
 
@@ -163,6 +165,21 @@ namespace Welririx.CDR.BusinessLicense
         {
             get { return ((CodeViolationStatus)ViolationStatus).IsOpen; }
         }
+
+        public string Description
+        {
+            get { return GetValue<string>("Description"); }
+        }
+
+        public string Location
+        {
+            get { return GetValue<string>("Location"); }
+        }
+
+        public string Comments
+        {
+            get { return GetValue<string>("Comments"); }
+        }
     }
 
     public class InspectionCodeViolationCollection : BusinessComponentCollection<IInspectionCodeViolation>, IChildComponentCollection
@@ -174,6 +191,16 @@ namespace Welririx.CDR.BusinessLicense
         public int InspectionAttachmentKey
         {
             get { return GetValue<int>("InspectionAttachmentKey"); }
+        }
+
+        public string FileName
+        {
+            get { return GetValue<string>("FileName"); }
+        }
+
+        public string Description
+        {
+            get { return GetValue<string>("Description"); }
         }
     }
 
@@ -189,6 +216,21 @@ namespace Welririx.CDR.BusinessLicense
         public int InspectionLogKey
         {
             get { return GetValue<int>("InspectionLogKey"); }
+        }
+
+        public DateTime LogDateTime
+        {
+            get { return GetValue<DateTime>("LogDateTime"); }
+        }
+
+        public string Description
+        {
+            get { return GetValue<string>("Description"); }
+        }
+
+        public IEmployee LoggedBy
+        {
+            get { return GetReference<IEmployee>("LoggedBy"); }
         }
     }
 

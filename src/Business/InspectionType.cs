@@ -131,6 +131,16 @@ namespace Welririx.CDR.BusinessLicense
         {
             get { return GetReference<ICodeValue>("AutoComplianceCodeViolationStatus"); }
         }
+
+        public DateTime EffectiveDate
+        {
+            get { return GetValue<DateTime>("EffectiveDate"); }
+        }
+
+        public DateTime ExpireDate
+        {
+            get { return GetValue<DateTime>("ExpireDate"); }
+        }
     }
 
     public class InspectionResultCollection : BusinessComponentCollection<IInspectionResult>, IInspectionResultCollection

@@ -99,6 +99,7 @@ namespace Welririx.CDR.BusinessLicense
         int LinearToFeet { get; }
         bool IsLoaded { get; }
         ILicenseDetailCollection LicenseDetails { get; }
+        IInspectionCollection Inspections { get; }
 
         Result LoadByID();
         Result AddInspection(IInspection inspection);

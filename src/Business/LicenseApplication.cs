@@ -71,6 +71,11 @@ namespace Welririx.CDR.BusinessLicense
             get { return GetValue<DateTime?>("GracePeriodExpireDate"); }
         }
 
+        public DateTime? ExpireDate
+        {
+            get { return GetValue<DateTime?>("ExpireDate"); }
+        }
+
         public int LinearFromFeet
         {
             get { return GetValue<int>("LinearFromFeet"); }
@@ -109,6 +114,12 @@ namespace Welririx.CDR.BusinessLicense
         public ILicenseDetailCollection LicenseDetails
         {
             get { return GetChildren<ILicenseDetailCollection>("LicenseDetails"); }
+        }
+
+        /// <summary>The licence's inspections (the viewer's history tab).</summary>
+        public IInspectionCollection Inspections
+        {
+            get { return GetChildren<IInspectionCollection>("Inspections"); }
         }
 
         string ILicenseApplicationBase.LicenseNumber
@@ -171,15 +182,10 @@ namespace Welririx.CDR.BusinessLicense
     }
 
     /// <summary>
-    /// A detail row of a licence. The files also call it "ApplicationDetail" (see that class).
+    /// A detail row of a licence.
     /// </summary>
     public class LicenseDetail : BusinessComponent, ILicenseDetail
     {
-        public override string CommonID
-        {
-            get { return "LicenseDetail"; }
-        }
-
         public int LicenseDetailKey
         {
             get { return GetValue<int>("LicenseDetailKey"); }
@@ -191,6 +197,24 @@ namespace Welririx.CDR.BusinessLicense
             get { return GetReference<ILicenseApplication>("LicenseApplication"); }
         }
 
+        public string Description
+        {
+            get { return GetValue<string>("Description"); }
+            set { SetValue("Description", value); }
+        }
+
+        public string DetailValue
+        {
+            get { return GetValue<string>("DetailValue"); }
+            set { SetValue("DetailValue", value); }
+        }
+
+        public string Comments
+        {
+            get { return GetValue<string>("Comments"); }
+            set { SetValue("Comments", value); }
+        }
+
         public ILicenseDetailType LicenseDetailType
         {
             get { return GetReference<ILicenseDetailType>("LicenseDetailType"); }
@@ -198,16 +222,10 @@ namespace Welririx.CDR.BusinessLicense
 
         public Result AddApplicationDetail()
         {
-            return Add();
+            Result res = Add();
+            // reloaded so that its type shows in the grid it joins
+            return res.IsSuccess ? LoadByKey() : res;
         }
-    }
-
-    /// <summary>
-    /// The moniker "ApplicationDetail" names the same component as "LicenseDetail": the platform
-    /// resolves a moniker to a class by full name, so this empty subclass shares its map entry.
-    /// </summary>
-    public class ApplicationDetail : LicenseDetail
-    {
     }
 
     public class LicenseDetailType : BusinessComponent, ILicenseDetailType

@@ -21,6 +21,7 @@ namespace Welririx.Search
         internal const string LayoutKey = "Welririx.Search.Layout";
         internal const string WheresKey = "Welririx.Search.Wheres";
         internal const string SearchOnOpenKey = "Welririx.Search.OnOpen";
+        internal const string ModalKey = "Welririx.Search.Modal";
 
         public string DefaultTitle { get; set; }
 
@@ -52,6 +53,7 @@ namespace Welririx.Search
             SaveStateValue(LayoutKey, ascxPath);
             SaveStateValue(WheresKey, wheres);
             SaveStateValue(SearchOnOpenKey, searchOnOpen || wheres != null);
+            SaveStateValue(ModalKey, modal);
             return modal ? OpenModalWindow(SearchPageUrl, 800, 600, DefaultTitle) : SetViewPage(SearchPageUrl);
         }
         #endregion
@@ -148,10 +150,19 @@ namespace Welririx.Search
             return null;
         }
 
-        /// <summary>Conditions from the criteria controls with a Bind and a value: strings LIKE prefix, others equal; ranges from/to.</summary>
+        /// <summary>The wheres given to InitView (the base where clause, kept for every search), then conditions from the
+        /// criteria controls with a Bind and a value: strings LIKE prefix, others equal; ranges from/to.</summary>
         internal DBOperativeCollection Criteria()
         {
             DBOperativeCollection wheres = new DBOperativeCollection();
+            DBOperativeCollection initial = GetStateValue(WheresKey) as DBOperativeCollection;
+            if (initial != null)
+            {
+                foreach (IDOperative op in initial)
+                {
+                    wheres.Add(op);
+                }
+            }
             foreach (KeyValuePair<string, ControlInfo> c in Controls)
             {
                 if (string.IsNullOrEmpty(c.Value.Bind) || !c.Value.Bind.Contains("."))
@@ -206,8 +217,7 @@ namespace Welririx.Search
                 return Result.Success;
             }
             SaveStateValue(SearchOnOpenKey, false);
-            DBOperativeCollection wheres = GetStateValue(WheresKey) as DBOperativeCollection;
-            return wheres != null ? PerformSearchAddingWhereOps(wheres) : PerformSearch();
+            return PerformSearch();
         }
 
         /// <summary>Select in a popup: closes it with the grid's state.</summary>

@@ -36,7 +36,7 @@ namespace Welririx.Core.AccessControl
     public class AccessUser : IAccessUser
     {
         /// <summary>Server licences counted as purchased; empty (nothing purchased) unless a test fills it.</summary>
-        public static readonly HashSet<string> PurchasedServerLicenses = new HashSet<string>();
+        internal static readonly HashSet<string> PurchasedServerLicenses = new HashSet<string>();
 
         private IEmployee m_Employee;
 

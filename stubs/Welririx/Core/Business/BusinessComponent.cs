@@ -112,7 +112,7 @@ namespace Welririx.Core.Business
             return c;
         }
 
-        /// <summary>The referenced component; created on first use and loaded by the stored key when there is one.</summary>
+        /// <summary>The referenced component; created on first use and loaded by the stored key, or as the blank row (1 or " ") when none is stored.</summary>
         protected T GetReference<T>(string property) where T : class
         {
             IComponent c;
@@ -124,12 +124,8 @@ namespace Welririx.Core.Business
                     throw new DataMapException("'" + property + "' is no reference of " + CommonID);
                 }
                 c = Create(CommonIdMap.Component(r.Component).ClassName, UserInfo);
-                object key = Get(r.Column);
-                if (key != null)
-                {
-                    c.PrimaryKey = key;
-                    c.LoadByKey();
-                }
+                c.PrimaryKey = RefKey(r);
+                c.LoadByKey();
                 m_Refs[property] = c;
             }
             return (T)c;
@@ -334,7 +330,9 @@ namespace Welririx.Core.Business
             {
                 return Result.Error(CommonID + " has no key to update");
             }
-            Dictionary<string, object> row = RowValues();
+            // a column never set nor loaded (null and unchanged) keeps what the row holds (an added row's default)
+            Dictionary<string, object> row = RowValues().Where(x => x.Value != null || m_Dirty.Contains(x.Key))
+                .ToDictionary(x => x.Key, x => x.Value, StringComparer.OrdinalIgnoreCase);
             string sets = string.Join(", ", row.Keys.Select((c, i) => c + " = @p" + i));
             row["#key"] = PrimaryKey;
             Result r = Execute("UPDATE " + Map.Table + " SET " + sets + " WHERE " + Map.Key + " = @p" + (row.Count - 1), row);

@@ -13,11 +13,17 @@ namespace Welririx.Core.Business
         void SetOwner(BusinessComponent owner, string column);
     }
 
+    /// <summary>Removal of one item (a grid row deleted by the platform).</summary>
+    internal interface IItemList
+    {
+        void RemoveItem(object item);
+    }
+
     /// <summary>
     /// Components of the map entry named by the collection's CommonID (its item); a child collection
     /// of a component loads only the rows whose column holds the owner's key.
     /// </summary>
-    public abstract class BusinessComponentCollection<T> : IComponent, IReadOnlyComponent, ICollection, IEnumerable<T>, IChildOwned where T : class
+    public abstract class BusinessComponentCollection<T> : IComponent, IReadOnlyComponent, ICollection, IEnumerable<T>, IChildOwned, IItemList where T : class
     {
         private readonly List<T> m_Items = new List<T>();
         private BusinessComponent m_Owner;
@@ -141,6 +147,11 @@ namespace Welririx.Core.Business
         {
             m_Items.Clear();
             return Result.Success;
+        }
+
+        void IItemList.RemoveItem(object item)
+        {
+            m_Items.Remove(item as T);
         }
 
         public Result FindByKey(int key, ref T found)

@@ -62,18 +62,22 @@ namespace Welririx.Core.Data
             for (int i = 1; i < n; i++)
             {
                 MapRef r;
-                if (!comp.Refs.TryGetValue(segs[i], out r))
+                MapChildren ch = null;
+                if (!comp.Refs.TryGetValue(segs[i], out r) && !comp.Children.TryGetValue(segs[i], out ch))
                 {
                     throw new DataMapException("'" + segs[i] + "' is no reference of " + comp.Id);
                 }
                 prefix += "." + segs[i];
-                MapComponent target = CommonIdMap.Component(r.Component);
+                // children (FilterGroup.InspectionTypeLinks.InspectionType): the child rows joined by their FK column
+                MapComponent target = CommonIdMap.Component(ch == null ? r.Component : CommonIdMap.Collection(ch.Collection).Item);
                 string next;
                 if (!m_Alias.TryGetValue(prefix, out next))
                 {
                     next = "J" + m_Alias.Count;
                     m_Alias[prefix] = next;
-                    m_Joins.Add("LEFT JOIN " + target.Table + " " + next + " ON " + next + "." + target.Key + " = " + alias + "." + r.Column);
+                    m_Joins.Add("LEFT JOIN " + target.Table + " " + next + " ON " + (ch == null
+                        ? next + "." + target.Key + " = " + alias + "." + r.Column
+                        : next + "." + ch.Column + " = " + alias + "." + comp.Key));
                 }
                 alias = next;
                 comp = target;
@@ -195,12 +199,18 @@ namespace Welririx.Core.Data
             {
                 return null;
             }
-            string s = Resolve(c.QualifiedCommonID).Sql;
+            SqlColumn sc = Resolve(c.QualifiedCommonID);
+            string s = sc.Sql;
             ComparisonOperator o = c.Operator.Value;
             object v = c.Value;
             if (o == ComparisonOperator.IsNull || v == null || v is DBNull)
             {
                 return s + (o == ComparisonOperator.NotEqual ? " IS NOT NULL" : " IS NULL");
+            }
+            if (v is string && string.Equals(sc.Type, "bool", StringComparison.OrdinalIgnoreCase))
+            {
+                // a bool field compared with "Y"/"N" (or "true"/"false") matches the stored 1/0
+                v = FromDb(v, "bool") ?? false;
             }
             switch (o)
             {
@@ -210,7 +220,10 @@ namespace Welririx.Core.Data
                     string[] ps = list.Cast<object>().Select(Param).ToArray();
                     if (ps.Length == 0) return o == ComparisonOperator.InArray ? "0 = 1" : "1 = 1";
                     return s + (o == ComparisonOperator.NotIn ? " NOT IN (" : " IN (") + string.Join(", ", ps) + ")";
-                case ComparisonOperator.Like: return s + " LIKE " + Param(v);
+                case ComparisonOperator.Like:
+                    // a value without a wildcard matches as a prefix (a typed code finds the codes it begins)
+                    string lv = Convert.ToString(v, CultureInfo.InvariantCulture);
+                    return s + " LIKE " + Param(lv.Contains("%") ? lv : lv + "%");
                 case ComparisonOperator.StartsWith: return s + " LIKE " + Param(Convert.ToString(v, CultureInfo.InvariantCulture) + "%");
                 case ComparisonOperator.NotEqual: return s + " <> " + Param(v);
                 case ComparisonOperator.LessThan: return s + " < " + Param(v);

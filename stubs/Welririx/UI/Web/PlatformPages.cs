@@ -52,7 +52,7 @@ namespace Welririx.UI.Web
                     s.ResultGrid();
                 }
             }
-            if (a.ParentId != null)
+            if (a.ParentId != null || true.Equals(a.GetStateValue(SearchApplet.ModalKey)))
             {
                 form.Controls.Add(new LiteralControl("<div class=\"wx-navbar\"><input type=\"submit\" name=\"__wxselect\" value=\"Select\" /> "
                     + "<input type=\"submit\" name=\"__wxcancel\" value=\"Cancel\" /></div>"));
@@ -108,18 +108,29 @@ namespace Welririx.UI.Web
         private static readonly string[,] m_Jobs =
         {
             { "1. Create a licence inspection", BL + "CreateLicenseInspectionApplet", "" },
-            { "1b. Create an inspection for licence BL-1001", BL + "CreateLicenseInspectionApplet", "BL-1001" },
+            { "1b. Create an inspection for licence BL-2026-0001", BL + "CreateLicenseInspectionApplet", "BL-2026-0001" },
+            { "1c. Create an inspection for the licence component BL-2026-0003", BL + "CreateLicenseInspectionApplet", "@LicenseApplication=4" },
+            { "1d. Create an inspection for the endorsement of BL-2026-0004 (outdoor patio)", BL + "CreateLicenseInspectionApplet", "@Endorsement=2" },
             { "2. Find inspections to schedule", BL + "LicenseInspectionScheduleSearchApplet", "" },
+            { "2b. Find inspections to schedule for licence BL-2026-0001", BL + "LicenseInspectionScheduleSearchApplet", "BL-2026-0001" },
             { "3. Record results: my pending inspections", BL + "LicenseInspectionRecordResultSearchApplet", "" },
             { "3b. Record result of inspection 3", BL + "LicenseInspectionRecordResultApplet", "3" },
             { "4. View inspection 2", BL + "LicenseInspectionViewerApplet", "2" },
             { "4b. View inspection 10", BL + "LicenseInspectionViewerApplet", "10" },
-            { "7. Inspection type popup", BL + "LicenseInspectionTypePopupApplet", "true,1" },
-            { "7. Inspection popup", BL + "LicenseInspectionPopupApplet", "true" },
+            { "7. Inspection type popup: any licence type", BL + "LicenseInspectionTypePopupApplet", "true,1" },
+            { "7. Inspection type popup: Food (licence type 2)", BL + "LicenseInspectionTypePopupApplet", "true,2" },
+            { "7. Inspection type popup: Liquor (4), show all types", BL + "LicenseInspectionTypePopupApplet", "true,4,'TRUE'" },
+            { "7. Inspection type popup: Liquor (4), add-on process state 5 (an endorsement state: no rows unless for endorsements)", BL + "LicenseInspectionTypePopupApplet", "true,4,5" },
+            { "7. Inspection type popup: Retail (3), restricted to rights", BL + "LicenseInspectionTypePopupApplet", "true,3,true" },
+            { "7. Inspection type popup: must have a licence type, none given (no rows)", BL + "LicenseInspectionTypePopupApplet", "true,1,false,true" },
+            { "7. Inspection type popup: Liquor (4), for endorsements", BL + "LicenseInspectionTypePopupApplet", "true,4,false,false,true" },
+            { "7. Inspection popup (search by inspection-number range)", BL + "LicenseInspectionPopupApplet", "true" },
             { "7. Licence popup", BL + "LicensesPopupApplet", "true" },
-            { "7. Result code popup", BL + "LicenseInspectionResultCodePopupApplet", "" },
-            { "7. Inspection detail types popup", BL + "LicenseInspectionDetailsPopupApplet", "" },
-            { "8. Inspection detail 2 with its log", BL + "LicenseInspectionDetailLogApplet", "2" }
+            { "7. Result code popup (all codes)", BL + "LicenseInspectionResultCodePopupApplet", "" },
+            { "7. Inspection detail types popup: inspection 2, restricted by rights and licence status", BL + "LicenseInspectionDetailsPopupApplet", "2,true" },
+            { "7. Inspection detail types popup: no inspection", BL + "LicenseInspectionDetailsPopupApplet", "" },
+            { "8. Inspection detail 2 with its log", BL + "LicenseInspectionDetailLogApplet", "2" },
+            { "8. Inspection detail 999 (unknown: error box)", BL + "LicenseInspectionDetailLogApplet", "999" }
         };
 
         protected override void OnLoad(System.EventArgs e)
@@ -137,8 +148,9 @@ namespace Welririx.UI.Web
                 AppletManager.Clear(s);
                 VisualApplet a = AppletManager.Create(start, s);
                 Result res = AppletManager.Start(a, ParseArgs(Request.QueryString["args"]));
-                if (res.HasFailed && res.Description.Length > 0)
+                if ((res.HasFailed || res.IsNoDataFound) && res.Description.Length > 0)
                 {
+                    // shown on the view the applet opened (a start whose record is not found too)
                     s.Messages.Add(res.Description);
                 }
                 url = s.NextUrl ?? (a.CurrentView != null ? a.UrlOf(a.CurrentView) : null);
@@ -156,7 +168,7 @@ namespace Welririx.UI.Web
 
         private bool m_Redirected;
 
-        /// <summary>Comma list: integers, true/false, else strings.</summary>
+        /// <summary>Comma list: integers, true/false, else strings ('quoted' stays a string).</summary>
         internal static object[] ParseArgs(string args)
         {
             List<object> list = new List<object>();
@@ -169,13 +181,26 @@ namespace Welririx.UI.Web
                 string p = part.Trim();
                 int i;
                 bool b;
-                if (int.TryParse(p, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
+                if (p.Length > 1 && p[0] == '\'' && p[p.Length - 1] == '\'')
+                {
+                    list.Add(p.Substring(1, p.Length - 2));
+                }
+                else if (int.TryParse(p, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
                 {
                     list.Add(i);
                 }
                 else if (bool.TryParse(p, out b))
                 {
                     list.Add(b);
+                }
+                else if (p.StartsWith("@", StringComparison.Ordinal) && p.Contains("="))
+                {
+                    // @CommonID=key: that component, loaded by its key
+                    string[] ck = p.Substring(1).Split('=');
+                    Core.Business.IComponent c = (Core.Business.IComponent)ServerApplication.NewComponent(Core.Data.CommonIdMap.Component(ck[0]).ClassName, null, ServerApplication.CurrentUser);
+                    c.PrimaryKey = int.TryParse(ck[1], out i) ? (object)i : ck[1];
+                    c.LoadByKey();
+                    list.Add(c);
                 }
                 else
                 {
@@ -208,6 +233,8 @@ namespace Welririx.UI.Web
             }
             sb.Append("<li><a href=\"/Welririx/ToDo.aspx?applet=" + HttpUtility.UrlEncode(BL + "LicenseInspectionCheckToDoListApplet") + "\">5. Inspector to-do list</a></li>");
             sb.Append("<li><a href=\"/Welririx/Calendar.aspx?applet=" + HttpUtility.UrlEncode(BL + "LicenseInspectionCalendarApplet") + "\">6. Inspection calendar</a></li>");
+            sb.Append("<li><a href=\"/Welririx/DataView.aspx?applet=" + HttpUtility.UrlEncode(BL + "LicenseInspectionScheduleSearchApplet") + "&amp;method=OnScheduleInspectionFromGIS&amp;component=Inspection&amp;text=Schedule&amp;cols="
+                + HttpUtility.UrlEncode("Inspection.LicenseApplication.LicenseNumber,Inspection.InspectionType.Code,Inspection.ScheduledDateTime,Inspection.AssignedTo.EmployeeID,Inspection.InspectionResult.Code") + "\">2c. Data view: schedule a selection of inspections</a></li>");
             sb.Append("</ul><h2>Screens</h2><ul>");
             string dir = Server.MapPath("~/BusinessLicense");
             if (Directory.Exists(dir))
@@ -251,11 +278,28 @@ namespace Welririx.UI.Web
             base.OnInit(e);
         }
 
+        /// <summary>
+        /// The applet's main page (GetMainBusObjPageCollection) is its to-do page when it exists: this page goes
+        /// there, and there (markup inheriting this class) the commands go before the markup's grid.
+        /// </summary>
         internal override void BuildView(VisualApplet a)
         {
-            HeaderTitle = "To-do list";
-            HtmlForm form = PageFrame.Build(this, HeaderTitle);
             IToDoList todo = a as IToDoList;
+            HtmlForm form = SearchApplet.FindFirst<HtmlForm>(this);
+            m_Grid = SearchApplet.FindFirst<Controls.Grid>(form);
+            if (form == null)
+            {
+                BusObjPageCollection pages;
+                a.GetMainBusObjPageCollection(out pages);
+                string main = todo != null && pages != null && pages.Count > 0 ? a.PagePath + "/" + pages[0].PageName : null;
+                if (main != null && File.Exists(Server.MapPath(main)))
+                {
+                    a.SetViewPage(main);
+                    return;
+                }
+                HeaderTitle = "To-do list";
+                form = PageFrame.Build(this, HeaderTitle);
+            }
             if (todo == null)
             {
                 form.Controls.Add(new LiteralControl("<p>This applet has no to-do list.</p>"));
@@ -268,25 +312,31 @@ namespace Welririx.UI.Web
             {
                 sb.Append("<input type=\"submit\" name=\"__wxtodo$" + HttpUtility.HtmlAttributeEncode(c.Handler) + "\" value=\"" + HttpUtility.HtmlAttributeEncode(c.Text) + "\" /> ");
             }
+            if (m_Grid != null)
+            {
+                m_Grid.Parent.Controls.AddAt(m_Grid.Parent.Controls.IndexOf(m_Grid), new LiteralControl(sb.ToString() + "</div>"));
+                return;
+            }
             sb.Append("<input type=\"submit\" name=\"__wxtodo$refresh\" value=\"Refresh\" /></div>");
             form.Controls.Add(new LiteralControl(sb.ToString()));
             m_Grid = new Controls.Grid { ID = GridId, Caption = "Inspections to do" };
             form.Controls.Add(m_Grid);
         }
 
+        /// <summary>First show: the applet sets up the grid; later shows keep the rows the applet last loaded.</summary>
         internal override Result AfterInitialLoad(VisualApplet a)
         {
-            return Fill(a);
+            return a.GetStateValue(InitKey) == null ? Fill(a) : Result.Success;
         }
 
         private Result Fill(VisualApplet a)
         {
             IToDoList todo = a as IToDoList;
-            if (todo == null)
+            if (todo == null || m_Grid == null)
             {
                 return Result.Success;
             }
-            string key = a.GetDecoratedKey(GridId);
+            string key = a.GetDecoratedKey(m_Grid.ID);
             Result res = todo.SetToDoListGridId(key);
             if (a.GetStateValue(InitKey) == null)
             {
@@ -300,7 +350,7 @@ namespace Welririx.UI.Web
         {
             foreach (string k in Request.Form.AllKeys)
             {
-                if (k != null && k.StartsWith("__wxtodo$", StringComparison.Ordinal))
+                if (k != null && k.StartsWith("__wxtodo$", StringComparison.Ordinal) && m_Grid != null)
                 {
                     string handler = k.Substring(9);
                     if (handler == "refresh")
@@ -309,7 +359,7 @@ namespace Welririx.UI.Web
                     }
                     else
                     {
-                        Run(a, GridId, handler, new object[] { a.GetDecoratedKey(GridId) });
+                        Run(a, m_Grid.ID, handler, new object[] { a.GetDecoratedKey(m_Grid.ID) });
                     }
                     return true;
                 }

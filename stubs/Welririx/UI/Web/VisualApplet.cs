@@ -259,18 +259,34 @@ namespace Welririx.UI.Web
             SaveStateSettings();
         }
 
-        /// <summary>Drops the deleted keys' rows from the grid state.</summary>
+        /// <summary>Deletes the deleted keys' components (rows of a bound collection, from the database too) and drops their rows from the grid state.</summary>
         protected virtual Result DeleteGridRows(GridState gs, string compId)
         {
+            Result res = Result.Success;
+            IItemList items = BoundRows(compId) as IItemList;
             for (int i = gs.Rows.Count - 1; i >= 0; i--)
             {
                 if (ContainsKey(gs.DeletedKeys, gs.Rows[i].Key))
                 {
+                    BusinessComponent c = gs.Rows[i].Item as BusinessComponent;
+                    if (c != null)
+                    {
+                        Result del = c.Delete();
+                        res += del;
+                        if (del.HasFailed)
+                        {
+                            continue;
+                        }
+                        if (items != null)
+                        {
+                            items.RemoveItem(c);
+                        }
+                    }
                     gs.Rows.RemoveAt(i);
                 }
             }
             gs.SelectedRows.Clear();
-            return Result.Success;
+            return res;
         }
 
         internal Result CallDeleteGridRows(GridState gs, string compId)
@@ -393,6 +409,11 @@ namespace Welririx.UI.Web
                 int last = path.LastIndexOf('.');
                 IComponent owner = (last < 0 ? root : ComponentPath.GetValue(root, path.Substring(0, last))) as IComponent;
                 object before = ComponentPath.GetValue(root, path);
+                if (value is string && ((string)value).Trim().Length == 0 && before is string && ((string)before).Trim().Length == 0)
+                {
+                    // a blank ("none", stored as ' ') shown as an empty box stays as stored
+                    return true;
+                }
                 ComponentPath.SetValue(root, path, value);
                 object after = ComponentPath.GetValue(root, path);
                 // a referenced record's key typed in: the record is loaded (employee, result code, ...)
@@ -776,6 +797,11 @@ namespace Welririx.UI.Web
             {
                 AppletManager.Remove(this);
                 Session.NextUrl = parent != null && parent.CurrentView != null ? parent.UrlOf(parent.CurrentView) : AppletManager.HomeUrl;
+                if (parent == null && args != null && args.Length > 0)
+                {
+                    // started from the launcher: the pick is shown there
+                    Session.Messages.Add(GetType().Name + " returned: " + Picked(args));
+                }
             }
             if (parent != null)
             {
@@ -801,6 +827,18 @@ namespace Welririx.UI.Web
                 }
             }
             return Result.Success;
+        }
+
+        /// <summary>Text of closing values: a grid's selected keys, the items of arrays.</summary>
+        private static string Picked(IEnumerable values)
+        {
+            List<string> parts = new List<string>();
+            foreach (object v in values)
+            {
+                GridState gs = v as GridState;
+                parts.Add(gs != null ? "[" + Picked(gs.SelectedKeys) + "]" : v is object[] ? "[" + Picked((object[])v) + "]" : Convert.ToString(v, CultureInfo.InvariantCulture));
+            }
+            return string.Join(", ", parts);
         }
 
         private static Result Call(VisualApplet parent, EventDelegate callback, object[] values)
@@ -841,9 +879,15 @@ namespace Welririx.UI.Web
             return AppletManager.InvokeOnly(target, method, args ?? new object[0]);
         }
 
+        /// <summary>A system lookup closed: its pick (the returned GridState's SelectedKey) goes into the control that opened it (SourceID).</summary>
         public Result SystemPopupClosed(params object[] args)
         {
-            return Result.Success;
+            GridState gs = args != null && args.Length > 0 ? UnwrapArray(args) as GridState : null;
+            if (gs == null || gs.SelectedKey == null || VContext.SourceID == null)
+            {
+                return Result.Success;
+            }
+            return SetControlValue(VContext.SourceID, Convert.ToString(gs.SelectedKey, CultureInfo.InvariantCulture));
         }
         #endregion
 

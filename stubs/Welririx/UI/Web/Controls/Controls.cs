@@ -85,7 +85,12 @@ namespace Welririx.UI.Web.Controls
         object IWxValueControl.WxValue
         {
             get { return Text; }
-            set { Text = Wx.Format(value); }
+            set
+            {
+                // a blank code (' ' = none) shows as an empty box
+                string text = Wx.Format(value);
+                Text = text.Trim().Length == 0 ? "" : text;
+            }
         }
 
         bool IWxValueControl.ReadPost(NameValueCollection form, string name, out object value)
@@ -219,6 +224,9 @@ namespace Welririx.UI.Web.Controls
     /// <summary>Comments: a multi-line text box bound like an edit box.</summary>
     public class HTMLComments : Label, IWxValueControl
     {
+        /// <summary>Shown as text and not posted.</summary>
+        public bool ReadOnly { get; set; }
+
         string IWxValueControl.DataType
         {
             get { return null; }
@@ -232,7 +240,7 @@ namespace Welririx.UI.Web.Controls
 
         bool IWxValueControl.ReadPost(NameValueCollection form, string name, out object value)
         {
-            value = form[name];
+            value = ReadOnly ? null : form[name];
             return value != null;
         }
 
@@ -241,6 +249,11 @@ namespace Welririx.UI.Web.Controls
             string name = Wx.Name(this);
             w.Write("<div class=\"wx-field\" id=\"" + Wx.Enc(name) + "_Outer\">");
             Wx.Caption(w, Caption);
+            if (ReadOnly)
+            {
+                w.Write("<span class=\"wx-label\">" + Wx.Enc(Text) + "</span></div>");
+                return;
+            }
             w.Write("<textarea name=\"" + Wx.Enc(name) + "\" rows=\"4\" cols=\"60\"" + (Enabled ? "" : " disabled=\"disabled\"") + ">" + Wx.Enc(Text) + "</textarea>");
             Wx.Validation(w, this);
             w.Write("</div>");
@@ -295,13 +308,45 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
+    /// <summary>
+    /// No map: lists the rows of the search grid (GridID, else the page's first) with check boxes; its button
+    /// hands the checked ones, as a ComponentList of the grid's Bind component, to the applet's Method.
+    /// </summary>
     public class MapDrawer : System.Web.UI.WebControls.Panel
     {
         public string Caption { get; set; }
+        public string GridID { get; set; }
+        public string Method { get; set; }
+        public string Text { get; set; }
+
+        internal Grid FindGrid()
+        {
+            return string.IsNullOrEmpty(GridID) ? Welririx.Search.SearchApplet.FindFirst<Grid>(Page) : NamingContainer.FindControl(GridID) as Grid;
+        }
 
         protected override void Render(HtmlTextWriter w)
         {
-            w.Write("<div class=\"wx-map\">" + Wx.Enc(Caption) + ": (no map in this stand-in)</div>");
+            string name = Wx.Name(this);
+            Grid g = FindGrid();
+            w.Write("<fieldset class=\"wx-map\"><legend>" + Wx.Enc(Caption) + " (no map in this stand-in: the found rows)</legend>");
+            if (g != null)
+            {
+                foreach (GridState.GridRow row in g.State.Rows)
+                {
+                    System.Collections.Generic.List<string> cells = new System.Collections.Generic.List<string>();
+                    foreach (GridState.GridCell c in row.Cells)
+                    {
+                        cells.Add(Wx.Format(c.Value));
+                    }
+                    w.Write("<label><input type=\"checkbox\" name=\"" + Wx.Enc(name) + "$sel\" value=\"" + Wx.Enc(row.Key) + "\" /> "
+                        + Wx.Enc(string.Join(" | ", cells)) + "</label><br/>");
+                }
+            }
+            if (!string.IsNullOrEmpty(Method))
+            {
+                w.Write("<input type=\"submit\" name=\"__wxmap$" + Wx.Enc(ID) + "\" value=\"" + Wx.Enc(Text ?? Method) + "\" />");
+            }
+            w.Write("</fieldset>");
         }
     }
 
@@ -362,6 +407,9 @@ namespace Welririx.UI.Web.Controls
         public bool CanDelete { get; set; }
         public bool CanAdd { get; set; }
 
+        /// <summary>Component collection of the attachments (CompList id and path), loaded on first show.</summary>
+        public string Bind { get; set; }
+
         public void RefreshButtonAccess()
         {
         }
@@ -370,7 +418,19 @@ namespace Welririx.UI.Web.Controls
         {
             w.Write("<div class=\"wx-field\">");
             Wx.Caption(w, Caption ?? "Attachments");
-            w.Write(CanView ? "<span>(no attachments)</span>" : "<span>(no access)</span>");
+            VisualApplet a = (Page as Page)?.AppletInstance;
+            System.Collections.IEnumerable items = a == null || !CanView || ViewAccessId < 0 ? null : a.BoundRows(Bind);
+            if (items is System.Collections.ICollection c && c.Count == 0)
+            {
+                items.GetType().GetMethod("Load", Type.EmptyTypes)?.Invoke(items, null);
+            }
+            int n = 0;
+            foreach (object item in items ?? new object[0])
+            {
+                w.Write((n++ == 0 ? "<ul>" : "") + "<li>" + Wx.Enc(Welririx.Core.Business.ComponentPath.GetValue(item, "FileName")) + " - "
+                    + Wx.Enc(Welririx.Core.Business.ComponentPath.GetValue(item, "Description")) + "</li>");
+            }
+            w.Write(n > 0 ? "</ul>" : CanView && ViewAccessId >= 0 ? "<span>(no attachments)</span>" : "<span>(no access)</span>");
             w.Write("</div>");
         }
     }

@@ -104,8 +104,15 @@ namespace Welririx.UI.Web.Controls
         public string Bind { get; set; }
         public bool UseBindForId { get; set; }
         public int ViewAccessID { get; set; }
-        public int DeleteAccessID { get; set; }
+        /// <summary>Right to delete rows set by an applet: 0 grants, -1 denies (the state's CanDelete follows it).</summary>
+        public int DeleteAccessID
+        {
+            get { return State.CanDelete ? 0 : -1; }
+            set { State.CanDelete = value >= 0; }
+        }
         public int AddAccessID { get; set; }
+        /// <summary>Markup: rows may be deleted (the applet's DeleteGridRows decides).</summary>
+        public bool CanDelete { get; set; }
         public GridColumnCollection Columns { get; } = new GridColumnCollection();
 
         protected override void AddParsedSubObject(object obj)
@@ -303,18 +310,22 @@ namespace Welririx.UI.Web.Controls
             {
                 return;
             }
-            KeyColumn = grid.KeyColumn;
-            Bind = grid.Bind;
-            Sort = grid.SortColumn;
-            MultiSelect = grid.MultiSelect;
             if (grid.Columns.Count == 0 && Columns.Count > 0)
             {
-                // columns given in code on an earlier request (to-do list)
+                // columns, key and sort given in code on an earlier request (to-do list)
                 foreach (GridColumn c in Columns)
                 {
                     grid.Columns.Add(c);
                 }
+                grid.KeyColumn = grid.KeyColumn ?? KeyColumn;
+                grid.SortColumn = grid.SortColumn ?? Sort;
+                grid.MultiSelect = MultiSelect;
             }
+            KeyColumn = grid.KeyColumn;
+            Bind = grid.Bind;
+            Sort = grid.SortColumn;
+            MultiSelect = grid.MultiSelect;
+            CanDelete = CanDelete || grid.CanDelete;
             bool same = Columns.Count == grid.Columns.Count;
             for (int i = 0; same && i < Columns.Count; i++)
             {

@@ -243,6 +243,13 @@ namespace Welririx.UI.Web.Controls
             string html = sw.ToString();
             int form = html.IndexOf("<form", StringComparison.OrdinalIgnoreCase);
             int at = form < 0 ? 0 : html.IndexOf('>', form) + 1;
+            System.Text.RegularExpressions.Match title = System.Text.RegularExpressions.Regex.Match(html, "<title>(.*?)</title>",
+                System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
+            if (string.IsNullOrEmpty(HeaderTitle) && title.Success && title.Groups[1].Value.Trim().Length > 0 && m_Top.Contains("</div>"))
+            {
+                // no header title set by the page: the page's own title is its header
+                m_Top = m_Top.Insert(m_Top.IndexOf("</div>", StringComparison.Ordinal) + 6, "<h1>" + title.Groups[1].Value.Trim() + "</h1>");
+            }
             writer.Write(html.Substring(0, at));
             writer.Write(m_Top);
             writer.Write(html.Substring(at));
@@ -564,16 +571,27 @@ namespace Welririx.UI.Web.Controls
                     case "__wxzoom":
                         {
                             Grid g = FindWx(parts[1]) as Grid;
-                            if (g != null)
+                            int r, col;
+                            if (g != null && int.TryParse(parts[2], out r) && int.TryParse(parts[3], out col)
+                                && r >= 0 && r < g.State.Rows.Count && col >= 0 && col < g.State.Columns.Count)
                             {
                                 GridState gs = g.State;
-                                int r = int.Parse(parts[2]), col = int.Parse(parts[3]);
                                 GridColumn column = gs.Columns[col];
                                 GridState.GridCell cell = string.IsNullOrEmpty(column.ZoomColumn) ? null : gs.Rows[r].Cells[column.ZoomColumn];
                                 object zoomKey = cell != null ? cell.Value : gs.Rows[r].Key;
                                 a.VContext.SourceID = parts[1];
                                 Result res = a.CallChildApplet(column.Zoom, null, GridState.NormalizeKey(zoomKey));
                                 Report(a, res);
+                            }
+                            return;
+                        }
+                    case "__wxmap":
+                        {
+                            MapDrawer md = FindWx(parts[1]) as MapDrawer;
+                            Grid g = md == null ? null : md.FindGrid();
+                            if (g != null)
+                            {
+                                ComponentSelection.Hand(this, a, parts[1], md.Method, g.Bind ?? g.State.Bind, Request.Form.GetValues(Decorate(md.ID) + "$sel"));
                             }
                             return;
                         }
@@ -652,8 +670,39 @@ namespace Welririx.UI.Web.Controls
         #endregion
     }
 
-    /// <summary>Page of an info viewer (tabs, next/previous).</summary>
+    /// <summary>Page of an info viewer (tabs, next/previous); opened by another applet, it has Close (the window's close).</summary>
     public class InfoViewerPage : Page
     {
+        internal override void BuildView(VisualApplet a)
+        {
+            HtmlForm form = Welririx.Search.SearchApplet.FindFirst<HtmlForm>(this);
+            if (form != null && a.ParentId != null && !HasClose(form))
+            {
+                form.Controls.Add(new LiteralControl("<div class=\"wx-navbar\"><input type=\"submit\" name=\"__wxclose\" value=\"Close\" /></div>"));
+            }
+        }
+
+        /// <summary>The view has a Close button of its own.</summary>
+        private static bool HasClose(Control root)
+        {
+            foreach (Control c in root.Controls)
+            {
+                if ((c is Button && ((Button)c).Text == "Close") || HasClose(c))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        internal override bool HandlePlatformEvent(VisualApplet a)
+        {
+            if (Request.Form["__wxclose"] == null)
+            {
+                return false;
+            }
+            a.CloseView();
+            return true;
+        }
     }
 }

@@ -1,0 +1,45 @@
+// Shared setup of the job tests: the module's own data (src/Data, copied beside the test assembly) in a fresh folder.
+using System;
+using System.IO;
+using Mono.Data.Sqlite;
+using Welririx.Core;
+using Welririx.UI.Web;
+using Xunit;
+
+namespace Welririx.Tests
+{
+    internal static class TestSite
+    {
+        /// <summary>A new database from the module's schema and seed, with employeeId signed in.</summary>
+        public static void UseModuleData(string employeeId = "JSMITH")
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "wxsite-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            foreach (string f in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data")))
+            {
+                File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+            }
+            ServerApplication.DataDirectory = dir;
+            Assert.True(ServerApplication.EnsureDatabase().IsSuccess);
+            ServerApplication.SetCurrentUser(employeeId);
+        }
+
+        /// <summary>What a page posts for a bound box: the text into its control value and its bound component.</summary>
+        public static void Post(VisualApplet a, string controlId, string bind, object value)
+        {
+            a.VContext.ControlValues[a.GetDecoratedKey(controlId)] = value;
+            a.WriteBind(bind, value);
+        }
+
+        /// <summary>The first column of the first row of a query on the test database.</summary>
+        public static object Scalar(string sql)
+        {
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + ServerApplication.DatabasePath))
+            using (SqliteCommand cmd = new SqliteCommand(sql, c))
+            {
+                c.Open();
+                return cmd.ExecuteScalar();
+            }
+        }
+    }
+}
