@@ -292,12 +292,12 @@ namespace Welririx.CDR.BusinessLicense
                     {
                         IInspectionType iLicInspType      = NewComponent<IInspectionType>();
                         // Loaded by the code of the single prefix match, which also replaces the
-                        // typed (partial) code in the type box.
+                        // typed (partial) code of the inspection's type.
                         foreach (IInspectionType iMatch in inspTypeCol) strInspTypeCode = iMatch.Code;
                         iLicInspType.Code						= strInspTypeCode;
                         iLicInspType.LicenseType.LicenseTypeKey = iLicInspection.LicenseApplication.LicenseType.LicenseTypeKey;
                         iLicInspType.Load();
-                        res += base.SetControlValueContaining("ebInspectionType", iLicInspType.Code);
+                        iLicInspection.InspectionType.Code = iLicInspType.Code;
                         res += base.SetControlValueContaining("ebInspectionDescription", iLicInspType.Description);
                     }
                 }

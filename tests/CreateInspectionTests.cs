@@ -1,6 +1,6 @@
 // Job 1 (issue 5): create a licence inspection through CreateLicenseInspectionApplet; run on the module's own seed data.
 using System;
-using Mono.Data.Sqlite;
+using System.Linq;
 using Welririx.CDR.BusinessLicense;
 using Welririx.Core;
 using Welririx.UI.Web;
@@ -20,58 +20,90 @@ namespace Welririx.Tests
             TestSite.UseModuleData("JSMITH");
         }
 
-        /// <summary>The create applet started like the launcher does.</summary>
-        private VisualApplet Start(params object[] args)
+        /// <summary>The create applet started like the launcher does, the page's boxes typed, Save clicked.</summary>
+        private VisualApplet Save(string licence, string type, string assignee, string result = "")
         {
             AppletManager.Clear(m_Session);
             VisualApplet a = AppletManager.Create(Create, m_Session);
-            Assert.True(AppletManager.Start(a, args).IsSuccess);
+            Assert.True(AppletManager.Start(a, new object[0]).IsSuccess);
+            TestSite.Post(a, "ebApplicationNumber", "Inspection.LicenseApplication.LicenseNumber", licence);
+            TestSite.Post(a, "ebInspectionType", "Inspection.InspectionType.Code", type);
+            TestSite.Post(a, "ebInspectionDescription", "Inspection.InspectionType.Description", "");
+            TestSite.Post(a, "ebScheduledDateTime", "Inspection.ScheduledDateTime", "2026-12-16 10:00");
+            TestSite.Post(a, "ebAssignedTo", "Inspection.AssignedTo.EmployeeID", assignee);
+            TestSite.Post(a, "ebInspectionResult", "Inspection.InspectionResult.Code", result);
+            AppletManager.Invoke(a, "SaveLicInspection", new object[0]);
             return a;
         }
 
-        /// <summary>What the page posts: each box's text into its control value and its bound component.</summary>
-        private static void Type(VisualApplet a, params string[] boxBindValue)
+        private static long LastKey()
         {
-            for (int i = 0; i < boxBindValue.Length; i += 3)
-            {
-                a.VContext.ControlValues[a.GetDecoratedKey(boxBindValue[i])] = boxBindValue[i + 2];
-                a.WriteBind("Inspection." + boxBindValue[i + 1], boxBindValue[i + 2]);
-            }
+            return Convert.ToInt64(TestSite.Scalar("SELECT MAX(LICINSPKEY) FROM LICINSP"));
         }
 
-        private static void Fill(VisualApplet a, string licence, string type, string scheduled, string assignee, string result = "")
+        private static string Row(long key)
         {
-            Type(a, "ebApplicationNumber", "LicenseApplication.LicenseNumber", licence,
-                "ebInspectionType", "InspectionType.Code", type,
-                "ebInspectionDescription", "InspectionType.Description", "",
-                "ebScheduledDateTime", "ScheduledDateTime", scheduled,
-                "ebAssignedTo", "AssignedTo.EmployeeID", assignee,
-                "ebInspectionResult", "InspectionResult.Code", result);
+            return (string)TestSite.Scalar("SELECT LICKEY || '|' || INSPTYPEKEY || '|' || SCHEDDTTM || '|' || ASSIGNEDTO || '|' || RESULT FROM LICINSP WHERE LICINSPKEY = " + key);
         }
 
-        private static long Scalar(string sql)
+        [Fact]
+        public void ATypedPrefixOfOneTypeCreatesTheInspectionAndTheStatusLinkOpensTheViewer()
         {
-            using (SqliteConnection c = new SqliteConnection("Data Source=" + ServerApplication.DatabasePath))
-            using (SqliteCommand cmd = new SqliteCommand(sql, c))
-            {
-                c.Open();
-                return Convert.ToInt64(cmd.ExecuteScalar());
-            }
+            long before = LastKey();
+            Save("BL-2026-0001", "INI", "BLEE");
+            Assert.Equal(before + 1, LastKey());
+            // licence 2, type INITIAL (2) of its licence type Food
+            Assert.Equal("2|2|2026-12-16 10:00:00|BLEE| ", Row(before + 1));
+
+            VisualApplet status = m_Session.Applets.Values.OfType<LicenseApplicationStatusApplet>().Single();
+            Assert.Equal((before + 1).ToString(), status.GetStateValue("Number"));
+            Assert.True(AppletManager.Invoke(status, "OnViewInspection", new object[0]).IsSuccess);
+            VisualApplet viewer = m_Session.Applets.Values.OfType<LicenseInspectionViewerApplet>().Single();
+            Assert.Equal(before + 1, ((IInspection)viewer.CompList.GetByID("Inspection")).InspectionKey);
         }
 
         [Fact]
         public void AResultThatSchedulesAReInspectionOpensTheDialogAndOkSavesBoth()
         {
-            VisualApplet a = Start();
-            Fill(a, "BL-2026-0001", "INITIAL", "2026-12-16 10:00", "JSMITH", "FAIL");
-            long before = Scalar("SELECT MAX(LICINSPKEY) FROM LICINSP");
-            Result r = AppletManager.Invoke(a, "SaveLicInspection", new object[0]);
+            long before = LastKey();
+            VisualApplet a = Save("BL-2026-0001", "INITIAL", "JSMITH", "FAIL");
             Assert.EndsWith("/LicenseReInspection.aspx", a.CurrentView);
+            Assert.Equal(before, LastKey());
+
             a.WriteBind("ReInspection.ScheduledDateTime", new DateTime(2026, 12, 23, 10, 0, 0));
             a.WriteBind("ReInspection.AssignedTo.EmployeeID", "BLEE");
-            r = AppletManager.Invoke(a, "OnReInspectionOkay", new object[0]);
-            Assert.True(r.IsSuccess, r.Description + string.Join("|", m_Session.Messages) + string.Join("|", a.ValidationMessages.Values));
-            Assert.Equal(before + 2, Scalar("SELECT MAX(LICINSPKEY) FROM LICINSP"));
+            Assert.True(AppletManager.Invoke(a, "OnReInspectionOkay", new object[0]).IsSuccess);
+            Assert.Equal("2|2|2026-12-16 10:00:00|JSMITH|FAIL", Row(before + 1));
+            Assert.Equal("2|2|2026-12-23 10:00:00|BLEE| ", Row(before + 2));
+        }
+
+        [Fact]
+        public void AnExpiredTypeIsRefusedAsInvalid4115003AndNothingIsSaved()
+        {
+            long before = LastKey();
+            // OLDCHECK of Liquor expired 30 days ago; AddInspection answers 4115003
+            VisualApplet a = Save("BL-2026-0004", "OLDCHECK", "JSMITH");
+            Assert.Equal(ServerApplication.Strings.Get("InvalidInspType"), a.ValidationMessages["ebInspectionType"]);
+            Assert.Equal(before, LastKey());
+        }
+
+        [Fact]
+        public void AnAssigneeWhoIsNoInspectorIsRefusedAndNothingIsSaved()
+        {
+            long before = LastKey();
+            VisualApplet a = Save("BL-2026-0001", "INITIAL", "TCLARK");
+            Assert.Equal(ServerApplication.Strings.Get("InvalidAssignee"), a.ValidationMessages["ebAssignedTo"]);
+            Assert.Equal(before, LastKey());
+        }
+
+        [Fact]
+        public void ATypeTheUserHasNoCreateRightForIsRefusedAndNothingIsSaved()
+        {
+            long before = LastKey();
+            // JSMITH holds no right on AUDIT inspections of Retail licences
+            VisualApplet a = Save("BL-2026-0003", "AUDIT", "JSMITH");
+            Assert.Equal(ServerApplication.Strings.Get("InvalidUseAccessInspType"), a.ValidationMessages["ebInspectionType"]);
+            Assert.Equal(before, LastKey());
         }
     }
 }

@@ -73,7 +73,8 @@ namespace Welririx.Core
             if (a.HasFailed) return a;
             if (b.HasFailed) return b;
             if (a.Code == SuccessCode && a.Severity == ResultSeverity.Success) return b;
-            if (b.Severity > a.Severity) return b;
+            // "no data found" tells of the last lookup only: a later outcome replaces it
+            if (a.IsNoDataFound || b.Severity > a.Severity) return b;
             return a;
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for the Welririx platform (not the real product): the page that runs an applet's view (load, postback, commands, render).
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -562,7 +563,9 @@ namespace Welririx.UI.Web.Controls
                         {
                             a.SetCurrentTab(parts[1], parts[2]);
                             TabPage tp = FindWx(parts[2]) as TabPage;
-                            if (tp != null && !string.IsNullOrEmpty(tp.Method) && (string.IsNullOrEmpty(tp.Moniker) || tp.Moniker == a.AppletMoniker))
+                            // a tab whose content the applet loaded at start names a method the applet need not have
+                            if (tp != null && !string.IsNullOrEmpty(tp.Method) && (string.IsNullOrEmpty(tp.Moniker) || tp.Moniker == a.AppletMoniker)
+                                && a.GetType().GetMethods().Any(m => m.Name == tp.Method))
                             {
                                 Run(a, parts[1], tp.Method, new object[] { parts[2] });
                             }
