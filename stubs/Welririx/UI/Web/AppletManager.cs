@@ -147,7 +147,8 @@ namespace Welririx.UI.Web
         public static Result Invoke(VisualApplet a, string method, object[] args)
         {
             Result res = InvokeOnly(a, method, args);
-            return res + RunPending(a.Session);
+            // with nothing pending the method's own outcome stands (a no-data result would give way to a plain success)
+            return a.Session.Pending.Count == 0 ? res : res + RunPending(a.Session);
         }
 
         internal static Result InvokeOnly(VisualApplet a, string method, object[] args)

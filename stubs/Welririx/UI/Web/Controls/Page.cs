@@ -70,7 +70,9 @@ namespace Welririx.UI.Web.Controls
                     a = AppletManager.Create(typeof(PlainViewApplet).FullName, s);
                 }
                 a.CallSetDefaultValues();
-                string url = Request.Path + (Request.QueryString.Count > 0 ? "?" + Request.QueryString : "");
+                NameValueCollection q = HttpUtility.ParseQueryString(Request.Url.Query);
+                q.Remove("aid");    // a stale id (closed applet, new session) would else come back beside the new one
+                string url = Request.Path + (q.Count > 0 ? "?" + q : "");
                 a.SetViews(url);
                 m_Redirected = true;
                 Response.Redirect(a.UrlOf(url), false);
