@@ -24,8 +24,7 @@ namespace Welririx.Tests
         private VisualApplet Save(string licence, string type, string assignee, string result = "")
         {
             AppletManager.Clear(m_Session);
-            VisualApplet a = AppletManager.Create(Create, m_Session);
-            Assert.True(AppletManager.Start(a, new object[0]).IsSuccess);
+            VisualApplet a = TestSite.Start(m_Session, Create);
             TestSite.Post(a, "ebApplicationNumber", "Inspection.LicenseApplication.LicenseNumber", licence);
             TestSite.Post(a, "ebInspectionType", "Inspection.InspectionType.Code", type);
             TestSite.Post(a, "ebInspectionDescription", "Inspection.InspectionType.Description", "");

@@ -25,9 +25,7 @@ namespace Welririx.Tests
         private VisualApplet Start(string applet, params object[] args)
         {
             AppletManager.Clear(m_Session);
-            VisualApplet a = AppletManager.Create(BL + applet, m_Session);
-            Assert.True(AppletManager.Start(a, args).IsSuccess);
-            return a;
+            return TestSite.Start(m_Session, BL + applet, args);
         }
 
         /// <summary>A grid of the layout as the page registers it, holding the columns the applet reads.</summary>

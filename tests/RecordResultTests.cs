@@ -27,8 +27,7 @@ namespace Welririx.Tests
         /// <summary>The search started like the launcher does, with the layout's grid as the page registers it.</summary>
         private SearchApplet StartSearch(params object[] args)
         {
-            SearchApplet a = (SearchApplet)AppletManager.Create(Search, m_Session);
-            Assert.True(AppletManager.Start(a, args).IsSuccess);
+            SearchApplet a = (SearchApplet)TestSite.Start(m_Session, Search, args);
             Grid g = new Grid { ID = "gBldgInspections", Bind = "Inspection", KeyColumn = "INSPKEY", MultiSelect = true };
             g.Columns.Add(new GridColumn("INSPKEY", "Inspection #", "Inspection.InspectionKey"));
             GridState gs = g.State;
@@ -48,17 +47,14 @@ namespace Welririx.Tests
         /// <summary>Selects the rows of the keys and clicks Record Results; returns the applet it opened.</summary>
         private VisualApplet RecordSelected(SearchApplet a, params int[] keys)
         {
-            GridState gs = (GridState)a.GetControlValue("gBldgInspections");
-            gs.Select(Enumerable.Range(0, gs.Rows.Count).Where(i => keys.Contains((int)gs.Rows[i].Key)));
+            TestSite.SelectKeys((GridState)a.GetControlValue("gBldgInspections"), keys);
             Assert.True(AppletManager.Invoke(a, "OnRecordResult", new object[0]).IsSuccess);
-            return AppletManager.Find(((VisualDelegate)a.ChildDelegates[a.ChildDelegates.Count - 1]).AppletID, m_Session);
+            return TestSite.LastChild(a, m_Session);
         }
 
         private VisualApplet StartRecord(int key)
         {
-            VisualApplet a = AppletManager.Create(Record, m_Session);
-            Assert.True(AppletManager.Start(a, new object[] { key }).IsSuccess);
-            return a;
+            return TestSite.Start(m_Session, Record, key);
         }
 
         /// <summary>Types the result and the inspector on the Results tab and clicks the button's method.</summary>

@@ -182,9 +182,7 @@ namespace Welririx.Tests.Runtime
     {
         private static T Start<T>(AppletSession s, params object[] args) where T : VisualApplet
         {
-            T a = (T)AppletManager.Create(typeof(T).FullName, s);
-            Assert.True(AppletManager.Start(a, args).IsSuccess);
-            return a;
+            return (T)TestSite.Start(s, typeof(T).FullName, args);
         }
 
         [Fact]

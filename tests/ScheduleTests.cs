@@ -26,8 +26,7 @@ namespace Welririx.Tests
         private SearchApplet StartSearch(params object[] args)
         {
             AppletManager.Clear(m_Session);
-            SearchApplet a = (SearchApplet)AppletManager.Create(Search, m_Session);
-            Assert.True(AppletManager.Start(a, args).IsSuccess);
+            SearchApplet a = (SearchApplet)TestSite.Start(m_Session, Search, args);
             Grid g = new Grid { ID = "gBldgInspections", Bind = "Inspection", KeyColumn = "INSPKEY", MultiSelect = true };
             g.Columns.Add(new GridColumn("INSPKEY", "Inspection #", "Inspection.InspectionKey"));
             g.Columns.Add(new GridColumn("LICENSETYPE", "License Type", "Inspection.LicenseApplication.LicenseType.LicenseType"));
@@ -56,10 +55,9 @@ namespace Welririx.Tests
         /// <summary>Selects the rows of the keys and clicks Schedule; returns the schedule applet it opened.</summary>
         private VisualApplet Schedule(SearchApplet a, params int[] keys)
         {
-            GridState gs = Grid(a);
-            gs.Select(Enumerable.Range(0, gs.Rows.Count).Where(i => keys.Contains((int)gs.Rows[i].Key)));
+            TestSite.SelectKeys(Grid(a), keys);
             Assert.True(AppletManager.Invoke(a, "OnScheduleInspection", new object[0]).IsSuccess);
-            return AppletManager.Find(((VisualDelegate)a.ChildDelegates[a.ChildDelegates.Count - 1]).AppletID, m_Session);
+            return TestSite.LastChild(a, m_Session);
         }
 
         /// <summary>What the schedule page posts: check boxes and the values typed into the bound boxes.</summary>

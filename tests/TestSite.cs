@@ -1,9 +1,11 @@
 // Shared setup of the job tests: the module's own data (src/Data, copied beside the test assembly) in a fresh folder.
 using System;
 using System.IO;
+using System.Linq;
 using Mono.Data.Sqlite;
 using Welririx.Core;
 using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
 using Xunit;
 
 namespace Welririx.Tests
@@ -22,6 +24,26 @@ namespace Welririx.Tests
             ServerApplication.DataDirectory = dir;
             Assert.True(ServerApplication.EnsureDatabase().IsSuccess);
             ServerApplication.SetCurrentUser(employeeId);
+        }
+
+        /// <summary>The applet created in the session and started like the launcher does.</summary>
+        public static VisualApplet Start(AppletSession s, string moniker, params object[] args)
+        {
+            VisualApplet a = AppletManager.Create(moniker, s);
+            Assert.True(AppletManager.Start(a, args).IsSuccess);
+            return a;
+        }
+
+        /// <summary>The applet a opened last.</summary>
+        public static VisualApplet LastChild(VisualApplet a, AppletSession s)
+        {
+            return AppletManager.Find(((VisualDelegate)a.ChildDelegates[a.ChildDelegates.Count - 1]).AppletID, s);
+        }
+
+        /// <summary>Selects the grid's rows of the keys.</summary>
+        public static void SelectKeys(GridState gs, params int[] keys)
+        {
+            gs.Select(Enumerable.Range(0, gs.Rows.Count).Where(i => keys.Contains((int)gs.Rows[i].Key)));
         }
 
         /// <summary>What a page posts for a bound box: the text into its control value and its bound component.</summary>

@@ -26,9 +26,7 @@ namespace Welririx.Tests
 
         private T Start<T>() where T : VisualApplet
         {
-            T a = (T)AppletManager.Create(BL + typeof(T).Name, m_Session);
-            Assert.True(AppletManager.Start(a, new object[0]).IsSuccess);
-            return a;
+            return (T)TestSite.Start(m_Session, BL + typeof(T).Name);
         }
 
         /// <summary>The to-do list as the platform's page sets it up: grid id, then the applet's columns and rows.</summary>
@@ -58,9 +56,9 @@ namespace Welririx.Tests
             TestSite.Scalar(sql);
         }
 
-        private static VisualApplet LastChild(VisualApplet a)
+        private VisualApplet LastChild(VisualApplet a)
         {
-            return AppletManager.Find(((VisualDelegate)a.ChildDelegates[a.ChildDelegates.Count - 1]).AppletID);
+            return TestSite.LastChild(a, m_Session);
         }
 
         [Fact]

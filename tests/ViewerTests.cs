@@ -1,7 +1,6 @@
 // Job 4 (issue 8): view an inspection; run on the module's own seed data through LicenseInspectionViewerApplet.
 using System;
 using System.Linq;
-using Mono.Data.Sqlite;
 using Welririx.CDR.BusinessLicense;
 using Welririx.Core;
 using Welririx.UI.Web;
@@ -26,22 +25,9 @@ namespace Welririx.Tests
         private VisualApplet Open(int inspectionKey)
         {
             AppletManager.Clear(m_Session);
-            VisualApplet a = AppletManager.Create(Viewer, m_Session);
-            Assert.True(AppletManager.Start(a, new object[] { inspectionKey }).IsSuccess);
+            VisualApplet a = TestSite.Start(m_Session, Viewer, inspectionKey);
             a.VContext.Page = new Page { AppletInstance = a };
             return a;
-        }
-
-        private static object Scalar(string sql)
-        {
-            using (SqliteConnection c = new SqliteConnection("Data Source=" + ServerApplication.DatabasePath))
-            {
-                c.Open();
-                using (SqliteCommand cmd = new SqliteCommand(sql, c))
-                {
-                    return cmd.ExecuteScalar();
-                }
-            }
         }
 
         private static DateTime Next(DayOfWeek day)
@@ -66,17 +52,17 @@ namespace Welririx.Tests
             Assert.True(((InspectionCollection)insp.LicenseApplication.Inspections).Load().IsSuccess);
             Assert.Equal(new[] { 2, 3, 4, 16 }, insp.LicenseApplication.Inspections.Cast<IInspection>().Select(i => i.InspectionKey).OrderBy(k => k));
 
-            object before = Scalar("SELECT SCHEDDTTM FROM LICINSP WHERE LICINSPKEY = 4");
+            object before = TestSite.Scalar("SELECT SCHEDDTTM FROM LICINSP WHERE LICINSPKEY = 4");
             insp.ScheduledDateTime = Next(DayOfWeek.Saturday);
             Result refused = AppletManager.Invoke(a, "UpdateRule", new object[0]);
             Assert.True(refused.HasFailed);
             Assert.Equal("FIRE cannot be scheduled.", refused.Description);
-            Assert.Equal(before, Scalar("SELECT SCHEDDTTM FROM LICINSP WHERE LICINSPKEY = 4"));
+            Assert.Equal(before, TestSite.Scalar("SELECT SCHEDDTTM FROM LICINSP WHERE LICINSPKEY = 4"));
 
             DateTime tuesday = Next(DayOfWeek.Tuesday);
             insp.ScheduledDateTime = tuesday;
             Assert.True(AppletManager.Invoke(a, "UpdateRule", new object[0]).IsSuccess);
-            Assert.Equal(tuesday.ToString("yyyy-MM-dd HH:mm:ss"), Scalar("SELECT SCHEDDTTM FROM LICINSP WHERE LICINSPKEY = 4"));
+            Assert.Equal(tuesday.ToString("yyyy-MM-dd HH:mm:ss"), TestSite.Scalar("SELECT SCHEDDTTM FROM LICINSP WHERE LICINSPKEY = 4"));
         }
 
         [Fact]
@@ -141,11 +127,6 @@ namespace Welririx.Tests
             Assert.True(((EditBox)page.FindWx("ebAddress")).Enabled);
         }
 
-        private static int RowOf(GridState gs, int key)
-        {
-            return Enumerable.Range(0, gs.Rows.Count).First(i => Convert.ToInt32(gs.Rows[i].Key) == key);
-        }
-
         [Fact]
         public void DeletingAnInspectionDetailNeedsItsTypesDeleteRight()
         {
@@ -159,21 +140,21 @@ namespace Welririx.Tests
             AppletManager.Invoke(a, "OnInspectionDetailPopupClosed", new object[] { new object[] { null, null, "2" } });
             AppletManager.Invoke(a, "OnInspectionDetailPopupClosed", new object[] { new object[] { null, null, "4" } });
             Assert.Equal(2, gs.Rows.Count);
-            int fire = Convert.ToInt32(Scalar("SELECT LICINSPDTLKEY FROM LICINSPDTL WHERE LICINSPKEY = 2 AND APLICINSPDTLTYPEKEY = 4"));
+            int fire = Convert.ToInt32(TestSite.Scalar("SELECT LICINSPDTLKEY FROM LICINSPDTL WHERE LICINSPKEY = 2 AND APLICINSPDTLTYPEKEY = 4"));
 
             // JSMITH may not delete Fire Extinguisher Check details, but may delete Kitchen Hygiene Checklist ones
-            gs.Select(new[] { RowOf(gs, fire) });
+            TestSite.SelectKeys(gs, fire);
             gs.DeletedKeys.AddRange(gs.SelectedKeys);
             a.CallDeleteGridRows(gs, grid.Bind);
             Assert.Equal("User does not have access to delete Fire Extinguisher Check inspection details.", a.ValidationMessages.Values.Last());
-            Assert.Equal(2L, Scalar("SELECT COUNT(*) FROM LICINSPDTL WHERE LICINSPKEY = 2"));
+            Assert.Equal(2L, TestSite.Scalar("SELECT COUNT(*) FROM LICINSPDTL WHERE LICINSPKEY = 2"));
 
-            gs.Select(new[] { RowOf(gs, 2) });
+            TestSite.SelectKeys(gs, 2);
             gs.DeletedKeys.Clear();
             gs.DeletedKeys.AddRange(gs.SelectedKeys);
             a.CallDeleteGridRows(gs, grid.Bind);
-            Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM LICINSPDTL WHERE LICINSPKEY = 2"));
-            Assert.Equal((long)fire, Scalar("SELECT LICINSPDTLKEY FROM LICINSPDTL WHERE LICINSPKEY = 2"));
+            Assert.Equal(1L, TestSite.Scalar("SELECT COUNT(*) FROM LICINSPDTL WHERE LICINSPKEY = 2"));
+            Assert.Equal((long)fire, TestSite.Scalar("SELECT LICINSPDTLKEY FROM LICINSPDTL WHERE LICINSPKEY = 2"));
         }
     }
 }

@@ -32,11 +32,6 @@ namespace Welririx.CDR.BusinessLicense
     /// </summary>
     public class EndorsementActivity : BusinessComponent, IEndorsementActivity
     {
-        public override string CommonID
-        {
-            get { return "EndorsementActivity"; }
-        }
-
         public IEndorsement Endorsement
         {
             get { return GetReference<IEndorsement>("Endorsement"); }

@@ -118,11 +118,7 @@ namespace Welririx.Core.Business
             IComponent c;
             if (!m_Refs.TryGetValue(property, out c))
             {
-                MapRef r;
-                if (!Map.Refs.TryGetValue(property, out r))
-                {
-                    throw new DataMapException("'" + property + "' is no reference of " + CommonID);
-                }
+                MapRef r = RefOf(property);
                 c = Create(CommonIdMap.Component(r.Component).ClassName, UserInfo);
                 c.PrimaryKey = RefKey(r);
                 c.LoadByKey();
@@ -133,14 +129,19 @@ namespace Welririx.Core.Business
 
         protected void SetReference(string property, object component)
         {
+            IComponent c = component as IComponent;
+            SetColumn(RefOf(property).Column, c?.PrimaryKey);
+            if (c != null) m_Refs[property] = c;
+        }
+
+        private MapRef RefOf(string property)
+        {
             MapRef r;
             if (!Map.Refs.TryGetValue(property, out r))
             {
                 throw new DataMapException("'" + property + "' is no reference of " + CommonID);
             }
-            IComponent c = component as IComponent;
-            SetColumn(r.Column, c?.PrimaryKey);
-            if (c != null) m_Refs[property] = c;
+            return r;
         }
 
         /// <summary>The key a reference stores: the referenced component's key; none is the blank row (1 or " ").</summary>
@@ -166,8 +167,7 @@ namespace Welririx.Core.Business
                 {
                     throw new DataMapException("'" + property + "' is no child collection of " + CommonID);
                 }
-                c = ServerApplication.CreateByMoniker(CommonIdMap.Collection(ch.Collection).ClassName);
-                ((IComponent)c).UserInfo = UserInfo;
+                c = Create(CommonIdMap.Collection(ch.Collection).ClassName, UserInfo);
                 ((IChildOwned)c).SetOwner(this, ch.Column);
                 m_Children[property] = c;
             }

@@ -23,20 +23,16 @@ namespace Welririx.Core.Calendar
         {
             Key = key;
             Start = start;
-            End = end;
             Type = type;
             EmployeeId = employeeId;
             Description = description;
-            Tag = tag;
         }
 
         public string Key { get; }
         public DateTime Start { get; }
-        public DateTime End { get; }
         public string Type { get; }
         public string EmployeeId { get; }
         public string Description { get; }
-        public object Tag { get; }
         public bool CanReschedule { get; set; }
     }
 

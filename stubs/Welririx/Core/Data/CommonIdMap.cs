@@ -160,11 +160,6 @@ namespace Welririx.Core.Data
             }
             throw new DataMapException("No component of the map is a " + t.FullName);
         }
-
-        public static MapComponent ComponentByTable(string table)
-        {
-            return Current.Components.Values.FirstOrDefault(x => string.Equals(x.Table, table, StringComparison.OrdinalIgnoreCase));
-        }
     }
 
     /// <summary>A common ID or path the map cannot resolve.</summary>

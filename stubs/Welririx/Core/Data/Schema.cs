@@ -23,10 +23,7 @@ namespace Welririx.Core.Data
     {
         public SchemaLoader(DBProvider provider)
         {
-            Provider = provider;
         }
-
-        public DBProvider Provider { get; }
 
         /// <summary>A new schema whose base is the path's first component, with the path's tables.</summary>
         public Result GenerateSchemaByCommonID(string application, string commonId, ref CDBSchema schema)

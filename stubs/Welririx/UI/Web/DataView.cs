@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Web;
-using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using Welririx.Core;
@@ -49,18 +48,9 @@ namespace Welririx.UI.Web
     /// /Welririx/DataView.aspx?applet=&lt;moniker&gt;&amp;method=&lt;applet method&gt;&amp;component=&lt;common ID&gt;&amp;cols=&lt;common IDs&gt;:
     /// the rows of a component with check boxes; the button hands the checked ones, as a ComponentList, to the method.
     /// </summary>
-    public class DataViewPage : Controls.Page, IRequiresSessionState
+    public class DataViewPage : AppletQueryPage
     {
         private const string SelName = "__wxdv$sel";
-
-        protected override void OnInit(System.EventArgs e)
-        {
-            if (string.IsNullOrEmpty(Applet))
-            {
-                Applet = Request.QueryString["applet"];
-            }
-            base.OnInit(e);
-        }
 
         private string ComponentId
         {

@@ -34,6 +34,19 @@ namespace Welririx.UI.Web
         }
     }
 
+    /// <summary>A platform page whose applet, when the URL has no aid, is the one ?applet=&lt;moniker&gt; names.</summary>
+    public abstract class AppletQueryPage : Controls.Page, IRequiresSessionState
+    {
+        protected override void OnInit(System.EventArgs e)
+        {
+            if (string.IsNullOrEmpty(Applet))
+            {
+                Applet = Request.QueryString["applet"];
+            }
+            base.OnInit(e);
+        }
+    }
+
     /// <summary>/Welririx/Search.aspx?aid=..: the search applet's layout .ascx, with Select/Cancel in a popup.</summary>
     public class SearchPage : Controls.Page, IRequiresSessionState
     {
@@ -263,20 +276,11 @@ namespace Welririx.UI.Web
     /// /Welririx/ToDo.aspx?applet=&lt;moniker&gt;: the to-do list of an IToDoList applet: its grid (columns
     /// and rows from the applet) and its action commands, called with the grid's id.
     /// </summary>
-    public class ToDoPage : Controls.Page, IRequiresSessionState
+    public class ToDoPage : AppletQueryPage
     {
         private const string GridId = "gToDo";
         private const string InitKey = "Welririx.ToDo.Initialized";
         private Controls.Grid m_Grid;
-
-        protected override void OnInit(System.EventArgs e)
-        {
-            if (string.IsNullOrEmpty(Applet))
-            {
-                Applet = Request.QueryString["applet"];
-            }
-            base.OnInit(e);
-        }
 
         /// <summary>
         /// The applet's main page (GetMainBusObjPageCollection) is its to-do page when it exists: this page goes
@@ -372,18 +376,9 @@ namespace Welririx.UI.Web
     /// /Welririx/Calendar.aspx?applet=&lt;moniker&gt;: a month of an ICalendarPopulator applet (counts per day),
     /// a day's entries with zoom and reschedule.
     /// </summary>
-    public class CalendarPage : Controls.Page, IRequiresSessionState
+    public class CalendarPage : AppletQueryPage
     {
         private HtmlForm m_Form;
-
-        protected override void OnInit(System.EventArgs e)
-        {
-            if (string.IsNullOrEmpty(Applet))
-            {
-                Applet = Request.QueryString["applet"];
-            }
-            base.OnInit(e);
-        }
 
         internal override void BuildView(VisualApplet a)
         {
@@ -471,14 +466,6 @@ namespace Welririx.UI.Web
                 }
             }
             return true;
-        }
-
-        private static void Report(VisualApplet a, Result res)
-        {
-            if (res != null && res.HasFailed && res.Description.Length > 0)
-            {
-                a.OpenMessageBox(res.Description);
-            }
         }
 
         protected override void OnPreRender(System.EventArgs e)

@@ -9,24 +9,8 @@ namespace Welririx.Core.Data.Paging
     {
     }
 
-    public class DataTablePagerCollection
+    public class DataTablePagerCollection : List<DataTablePager>
     {
-        private readonly List<DataTablePager> m_Tables = new List<DataTablePager>();
-
-        public int Count
-        {
-            get { return m_Tables.Count; }
-        }
-
-        public DataTablePager this[int i]
-        {
-            get { return m_Tables[i]; }
-        }
-
-        public void Add(DataTablePager table)
-        {
-            m_Tables.Add(table);
-        }
     }
 
     public class DataSetPager

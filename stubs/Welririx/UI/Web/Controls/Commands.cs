@@ -17,12 +17,10 @@ namespace Welririx.UI.Web.Controls
 
         public CmdSetInternalButtonDisabled(string navBarId, string buttonId, bool disabled)
         {
-            NavBarId = navBarId;
             ButtonId = buttonId;
             Disabled = disabled;
         }
 
-        public string NavBarId { get; }
         public string ButtonId { get; }
         public bool Disabled { get; }
 
@@ -98,12 +96,10 @@ namespace Welririx.UI.Web.Controls
     {
         public CmdShowTab(string tabPaneId, string tabPageId, bool show)
         {
-            TabPaneId = tabPaneId;
             TabPageId = tabPageId;
             Show = show;
         }
 
-        public string TabPaneId { get; }
         public string TabPageId { get; }
         public bool Show { get; }
 

@@ -52,6 +52,15 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
+        /// <summary>An empty component collection is loaded (its Load()) on first show.</summary>
+        public static void LoadIfEmpty(object items)
+        {
+            if (items is System.Collections.ICollection c && c.Count == 0)
+            {
+                items.GetType().GetMethod("Load", Type.EmptyTypes)?.Invoke(items, null);
+            }
+        }
+
         /// <summary>Text of a value for an edit box.</summary>
         public static string Format(object v)
         {
@@ -420,10 +429,7 @@ namespace Welririx.UI.Web.Controls
             Wx.Caption(w, Caption ?? "Attachments");
             VisualApplet a = (Page as Page)?.AppletInstance;
             System.Collections.IEnumerable items = a == null || !CanView || ViewAccessId < 0 ? null : a.BoundRows(Bind);
-            if (items is System.Collections.ICollection c && c.Count == 0)
-            {
-                items.GetType().GetMethod("Load", Type.EmptyTypes)?.Invoke(items, null);
-            }
+            Wx.LoadIfEmpty(items);
             int n = 0;
             foreach (object item in items ?? new object[0])
             {

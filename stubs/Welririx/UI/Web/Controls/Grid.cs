@@ -51,39 +51,8 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    public class GridColumnCollection : IEnumerable<GridColumn>
+    public class GridColumnCollection : List<GridColumn>
     {
-        private readonly List<GridColumn> m_Items = new List<GridColumn>();
-
-        public int Count
-        {
-            get { return m_Items.Count; }
-        }
-
-        public GridColumn this[int i]
-        {
-            get { return m_Items[i]; }
-        }
-
-        public void Add(GridColumn c)
-        {
-            m_Items.Add(c);
-        }
-
-        public void Clear()
-        {
-            m_Items.Clear();
-        }
-
-        public IEnumerator<GridColumn> GetEnumerator()
-        {
-            return m_Items.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return m_Items.GetEnumerator();
-        }
     }
 
     /// <summary>
@@ -450,13 +419,7 @@ namespace Welririx.UI.Web.Controls
         /// <summary>First show of a bound grid: an empty child collection is loaded from the database.</summary>
         internal void LoadSource()
         {
-            object source = m_Applet == null || string.IsNullOrEmpty(Bind) ? null : m_Applet.ResolveBind(Bind);
-            ICollection items = source as ICollection;
-            System.Reflection.MethodInfo load = source == null ? null : source.GetType().GetMethod("Load", Type.EmptyTypes);
-            if (items != null && items.Count == 0 && load != null)
-            {
-                load.Invoke(source, null);
-            }
+            Wx.LoadIfEmpty(m_Applet == null || string.IsNullOrEmpty(Bind) ? null : m_Applet.ResolveBind(Bind));
         }
 
         /// <summary>Reloads the rows from the bound component collection (Bind = "&lt;CompList id&gt;.&lt;path&gt;").</summary>

@@ -125,10 +125,7 @@ namespace Welririx.UI.Web.Controls
                 CaptureValues(this);
                 res += AfterInitialLoad(a);
                 base.OnLoad(e);
-                if (res.HasFailed && res.Description.Length > 0)
-                {
-                    a.OpenMessageBox(res.Description);
-                }
+                Report(a, res);
             }
             AppletManager.RunPending(a.VContext.Session);
             if (a.VContext.Session.NextUrl == null)
@@ -627,7 +624,8 @@ namespace Welririx.UI.Web.Controls
             Report(a, AppletManager.InvokeOnly(a, method, args));
         }
 
-        private static void Report(VisualApplet a, Result res)
+        /// <summary>A failed result's description goes to the user as a message.</summary>
+        internal static void Report(VisualApplet a, Result res)
         {
             if (res != null && res.HasFailed && res.Description.Length > 0)
             {
