@@ -81,6 +81,20 @@ namespace Welririx.Tests
             Assert.Equal(messages, m_Session.Messages.Count);
         }
 
+        [Fact]
+        public void NextShowsTheRowsOfTheNextInspectionInTheTabsGrids()
+        {
+            // inspection 10 holds two code violations; its re-inspection 11 one (key 4)
+            VisualApplet a = Open(10);
+            Grid grid = new Grid { ID = "gInspCodeViols", Bind = "Inspection.InspectionCodeViolations", KeyColumn = "CODEVIOLKEY" };
+            grid.Columns.Add(new GridColumn("CODEVIOLKEY", "Key", "InspectionCodeViolation.InspectionCodeViolationKey"));
+            a.VContext.Page.Controls.Add(grid);
+            Assert.Equal(2, grid.State.Rows.Count);
+
+            Assert.True(AppletManager.Invoke(a, "InfoNextButtonClicked", new object[] { 11, false }).IsSuccess);
+            Assert.Equal(new object[] { 4 }, grid.State.Keys.ToArray());
+        }
+
         /// <summary>The viewer's first load on its page, with the site boxes the site tab holds.</summary>
         private static LicenseInspectionViewer FirstLoad(VisualApplet a)
         {

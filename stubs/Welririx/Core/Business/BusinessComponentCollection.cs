@@ -11,6 +11,9 @@ namespace Welririx.Core.Business
     internal interface IChildOwned
     {
         void SetOwner(BusinessComponent owner, string column);
+
+        /// <summary>A Load has run (a collection never loaded is loaded when a grid shows it).</summary>
+        bool Loaded { get; }
     }
 
     /// <summary>Removal of one item (a grid row deleted by the platform).</summary>
@@ -28,6 +31,7 @@ namespace Welririx.Core.Business
         private readonly List<T> m_Items = new List<T>();
         private BusinessComponent m_Owner;
         private string m_OwnerColumn;
+        private bool m_Loaded;
 
         public virtual string Application
         {
@@ -52,6 +56,11 @@ namespace Welririx.Core.Business
         {
             m_Owner = owner;
             m_OwnerColumn = column;
+        }
+
+        bool IChildOwned.Loaded
+        {
+            get { return m_Loaded; }
         }
 
         #region Loading
@@ -85,6 +94,7 @@ namespace Welririx.Core.Business
         private Result LoadAll(params DBOperativeCollection[] sets)
         {
             m_Items.Clear();
+            m_Loaded = true;
             try
             {
                 MapComponent item = CommonIdMap.Component(CommonIdMap.Collection(CommonID).Item);

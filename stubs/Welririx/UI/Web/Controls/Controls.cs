@@ -52,10 +52,10 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
-        /// <summary>An empty component collection is loaded (its Load()) on first show.</summary>
+        /// <summary>An empty component collection never loaded (a child collection after its owner reloaded) is loaded (its Load()) when shown.</summary>
         public static void LoadIfEmpty(object items)
         {
-            if (items is System.Collections.ICollection c && c.Count == 0)
+            if (items is System.Collections.ICollection c && c.Count == 0 && !(items is Welririx.Core.Business.IChildOwned o && o.Loaded))
             {
                 items.GetType().GetMethod("Load", Type.EmptyTypes)?.Invoke(items, null);
             }

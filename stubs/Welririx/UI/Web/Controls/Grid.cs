@@ -117,7 +117,6 @@ namespace Welririx.UI.Web.Controls
                     a.VContext.ControlValues[key] = gs;
                     if (a.BoundRows(Bind) != null)
                     {
-                        gs.LoadSource();
                         gs.Refresh(true);
                     }
                 }
@@ -416,7 +415,7 @@ namespace Welririx.UI.Web.Controls
             return Result.Success;
         }
 
-        /// <summary>First show of a bound grid: an empty child collection is loaded from the database.</summary>
+        /// <summary>A bound collection never loaded (first show, or its owner reloaded) is loaded from the database.</summary>
         internal void LoadSource()
         {
             Wx.LoadIfEmpty(m_Applet == null || string.IsNullOrEmpty(Bind) ? null : m_Applet.ResolveBind(Bind));
@@ -429,6 +428,7 @@ namespace Welririx.UI.Web.Controls
             {
                 return Result.Success;
             }
+            LoadSource();
             IEnumerable items = m_Applet.BoundRows(Bind);
             if (items == null)
             {
