@@ -209,7 +209,14 @@ namespace Welririx.UI.Web.Controls
         object IWxValueControl.WxValue
         {
             get { return Text; }
-            set { Text = Wx.Format(value); }
+            set
+            {
+                // a label holding controls (a button inside it) keeps them: setting Text would drop them
+                if (!HasControls())
+                {
+                    Text = Wx.Format(value);
+                }
+            }
         }
 
         bool IWxValueControl.ReadPost(NameValueCollection form, string name, out object value)
