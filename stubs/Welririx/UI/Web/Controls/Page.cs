@@ -241,6 +241,11 @@ namespace Welririx.UI.Web.Controls
             System.IO.StringWriter sw = new System.IO.StringWriter();
             base.Render(new HtmlTextWriter(sw));
             string html = sw.ToString();
+            // validation messages no rendered control has shown (its control missing, or on a tab not shown) go at the top
+            foreach (KeyValuePair<string, string> v in m_Validation)
+            {
+                m_Top += "<div class=\"wx-error\">" + Wx.Enc(v.Key) + ": " + Wx.Enc(v.Value) + "</div>";
+            }
             int form = html.IndexOf("<form", StringComparison.OrdinalIgnoreCase);
             int at = form < 0 ? 0 : html.IndexOf('>', form) + 1;
             System.Text.RegularExpressions.Match title = System.Text.RegularExpressions.Regex.Match(html, "<title>(.*?)</title>",
@@ -255,7 +260,7 @@ namespace Welririx.UI.Web.Controls
             writer.Write(html.Substring(at));
         }
 
-        /// <summary>Header title, message boxes and validation messages of controls not on the page (written at the top of the form).</summary>
+        /// <summary>Header title and message boxes (written at the top of the form).</summary>
         private void AddTop()
         {
             StringBuilder sb = new StringBuilder();
@@ -273,13 +278,6 @@ namespace Welririx.UI.Web.Controls
             foreach (string m in m_Messages)
             {
                 sb.Append("<div class=\"wx-message\" style=\"border:1px solid #c00;padding:4px;margin:4px 0\">" + Wx.Enc(m) + "</div>");
-            }
-            foreach (KeyValuePair<string, string> v in m_Validation)
-            {
-                if (FindWx(v.Key) == null)
-                {
-                    sb.Append("<div class=\"wx-error\">" + Wx.Enc(v.Key) + ": " + Wx.Enc(v.Value) + "</div>");
-                }
             }
             m_Top = sb.ToString();
         }
@@ -338,7 +336,8 @@ namespace Welririx.UI.Web.Controls
         internal string ValidationText(string id)
         {
             string m;
-            return id != null && m_Validation.TryGetValue(id, out m) ? m : null;
+            // a message its control shows is taken off the list written at the top
+            return id != null && m_Validation.TryGetValue(id, out m) && m_Validation.Remove(id) ? m : null;
         }
 
         internal void SetValidationText(string id, string msg)
