@@ -127,12 +127,12 @@ namespace Welririx.UI.Web.Controls
                 base.OnLoad(e);
                 Report(a, res);
             }
-            AppletManager.RunPending(a.VContext.Session);
+            Report(a, AppletManager.RunPending(a.VContext.Session));
             if (a.VContext.Session.NextUrl == null)
             {
                 ApplyCommands(a);
                 ShowCurrentTabs(a);
-                AppletManager.RunPending(a.VContext.Session);
+                Report(a, AppletManager.RunPending(a.VContext.Session));
             }
             RedirectIfNeeded();
         }
