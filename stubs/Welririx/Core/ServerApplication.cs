@@ -325,8 +325,7 @@ namespace Welririx.Core
                 text = found;
                 return Result.Success;
             }
-            text = msgId;
-            return Result.Success;
+            return Result.NoDataFound;
         }
 
         public string Get(string key, params object[] args)

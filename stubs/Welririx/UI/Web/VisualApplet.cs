@@ -929,8 +929,12 @@ namespace Welririx.UI.Web
 
         public Result LoadLocalString(ref string text, string key, string[] args)
         {
-            text = ServerApplication.Strings.Get(key, args ?? new string[0]);
-            return Result.Success;
+            Result res = ServerApplication.Strings.LoadLocalString(ref text, this, key);
+            if (!res.IsNoDataFound)
+            {
+                text = ServerApplication.Strings.Get(key, args ?? new string[0]);
+            }
+            return res;
         }
         #endregion
 
