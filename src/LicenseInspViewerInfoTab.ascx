@@ -10,4 +10,4 @@
 <wx:EditBox ID="ebTypeOfBusiness" runat="server" Caption="Type of Business" Bind="Inspection.LicenseApplication.TypeOfBusiness" ReadOnly="true" />
 <wx:EditBox ID="ebBusinessName" runat="server" Caption="Business Name" Bind="Inspection.LicenseApplication.BusinessName" ReadOnly="true" />
 <wx:EditBox ID="ebDBAName" runat="server" Caption="DBA Name" Bind="Inspection.LicenseApplication.DBAName" ReadOnly="true" />
-<wx:HTMLComments ID="ebComments" runat="server" Caption="License Comments" Bind="Inspection.LicenseApplication.Comments" />
+<wx:HTMLComments ID="ebComments" runat="server" Caption="License Comments" Bind="Inspection.LicenseApplication.Comments" ReadOnly="true" />

@@ -53,6 +53,7 @@ namespace Welririx.Tests
             Assert.Equal(new[] { 2, 3, 4, 16 }, insp.LicenseApplication.Inspections.Cast<IInspection>().Select(i => i.InspectionKey).OrderBy(k => k));
 
             object before = TestSite.Scalar("SELECT SCHEDDTTM FROM LICINSP WHERE LICINSPKEY = 4");
+            AppletManager.Invoke(a, "InfoEditButtonClicked", new object[] { "btEdit" });
             insp.ScheduledDateTime = Next(DayOfWeek.Saturday);
             Result refused = AppletManager.Invoke(a, "UpdateRule", new object[0]);
             Assert.True(refused.HasFailed);
@@ -79,6 +80,25 @@ namespace Welririx.Tests
             AppletManager.Invoke(allowed, "InfoEditButtonClicked", new object[] { "btEdit" });
             Assert.Equal(true, allowed.GetStateValue("Welririx.InfoViewer.Edit"));
             Assert.Equal(messages, m_Session.Messages.Count);
+        }
+
+        [Fact]
+        public void UpdateSavesOnlyAfterASuccessfulEdit()
+        {
+            // inspection 9 (AUDIT): Edit is refused, so Update saves nothing
+            VisualApplet a = Open(9);
+            AppletManager.Invoke(a, "InfoEditButtonClicked", new object[] { "btEdit" });
+            TestSite.Post(a, "ebInspLocation", "Inspection.Location", "Moved");
+            Assert.True(AppletManager.Invoke(a, "UpdateRule", new object[0]).HasFailed);
+            Assert.Equal("Back office", TestSite.Scalar("SELECT LOC FROM LICINSP WHERE LICINSPKEY = 9"));
+
+            // inspection 2: after Edit, Update saves once and the viewer is back to read-only
+            a = Open(2);
+            AppletManager.Invoke(a, "InfoEditButtonClicked", new object[] { "btEdit" });
+            TestSite.Post(a, "ebInspLocation", "Inspection.Location", "Moved");
+            Assert.True(AppletManager.Invoke(a, "UpdateRule", new object[0]).IsSuccess);
+            Assert.Equal("Moved", TestSite.Scalar("SELECT LOC FROM LICINSP WHERE LICINSPKEY = 2"));
+            Assert.True(AppletManager.Invoke(a, "UpdateRule", new object[0]).HasFailed);
         }
 
         /// <summary>The viewer's first load on its page, with the site boxes the site tab holds.</summary>

@@ -172,7 +172,7 @@ namespace Welririx.UI.Web
             object ret;
             try
             {
-                ret = m.Invoke(a, callArgs);
+                ret = a.Run(m, callArgs);
             }
             catch (TargetInvocationException e)
             {

@@ -98,15 +98,40 @@ namespace Welririx.UI.Web
         private Result MoveTo(object val)
         {
             SaveStateValue(m_KEY, val);
+            SaveStateValue(m_EDIT, false);
             return UpdateGridStates();
+        }
+
+        /// <summary>Edit mode: the fields are editable and Update runs.</summary>
+        internal bool Editing
+        {
+            get { return GetStateValue(m_EDIT) is bool b && b; }
         }
 
         /// <summary>Switches the viewer between view and edit mode.</summary>
         public virtual Result InfoEditButtonClicked(string editId)
         {
-            bool edit = GetStateValue(m_EDIT) is bool b && b;
-            SaveStateValue(m_EDIT, !edit);
+            SaveStateValue(m_EDIT, !Editing);
             return Result.Success;
+        }
+
+        /// <summary>Update (UpdateRule) runs only in edit mode; once it succeeds the viewer is back in view mode.</summary>
+        internal override object Run(MethodInfo m, object[] args)
+        {
+            if (m.Name != "UpdateRule")
+            {
+                return base.Run(m, args);
+            }
+            if (!Editing)
+            {
+                return Result.Error("Click Edit before Update.");
+            }
+            Result res = base.Run(m, args) as Result ?? Result.Success;
+            if (res.IsSuccess)
+            {
+                SaveStateValue(m_EDIT, false);
+            }
+            return res;
         }
 
         /// <summary>Next/previous from the page get the neighbouring key (nothing happens at the end); edit gets the source id.</summary>

@@ -300,6 +300,12 @@ namespace Welririx.UI.Web
             return Result.Success;
         }
 
+        /// <summary>Runs a method called by name (the info viewer gates its update).</summary>
+        internal virtual object Run(MethodInfo m, object[] args)
+        {
+            return m.Invoke(this, args);
+        }
+
         /// <summary>Arguments for a method called by name from the page without arguments of its own.</summary>
         internal virtual object[] ArgumentsFor(string method, ParameterInfo[] ps)
         {

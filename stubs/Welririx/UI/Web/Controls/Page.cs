@@ -323,7 +323,7 @@ namespace Welririx.UI.Web.Controls
             return null;
         }
 
-        private static IEnumerable<Control> All(Control root)
+        internal static IEnumerable<Control> All(Control root)
         {
             foreach (Control c in root.Controls)
             {
@@ -696,6 +696,25 @@ namespace Welririx.UI.Web.Controls
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// A viewer with an Edit button (InfoEditButtonClicked) shows its boxes read-only out of edit mode
+        /// (set after the view state is saved, so that edit mode starts again from the markup).
+        /// </summary>
+        protected override void OnSaveStateComplete(System.EventArgs e)
+        {
+            base.OnSaveStateComplete(e);
+            InfoViewerApplet v = AppletInstance as InfoViewerApplet;
+            List<Control> all = new List<Control>(All(this));
+            if (v == null || v.Editing || !all.Any(c => c is Button && ((Button)c).Method == "InfoEditButtonClicked"))
+            {
+                return;
+            }
+            foreach (EditBox eb in all.OfType<EditBox>())
+            {
+                eb.ReadOnly = true;
+            }
         }
 
         internal override bool HandlePlatformEvent(VisualApplet a)
