@@ -78,6 +78,10 @@ namespace Welririx.CDR
         /// </summary>
         public Result OnScheduleSave()
         {
+            if (!ValidatePageControls())
+            {
+                return Result.Success;
+            }
             IComponent values = CompList.GetByID(CompListID);
             if (IsChecked("cbAssignedTo") && !IsInspectorOrNone(Converter.CastToString(ComponentPath.GetValue(values, "AssignedTo.EmployeeID"))))
             {
