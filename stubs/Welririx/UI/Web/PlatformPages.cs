@@ -409,9 +409,21 @@ namespace Welririx.UI.Web
             return list.ToArray();
         }
 
+        /// <summary>Where a reschedule may drop an inspection: the employees the calendar shows, and unassigned (" ") when it shows that.</summary>
+        private List<string> Targets(VisualApplet a)
+        {
+            List<string> list = new List<string>(Employees(a));
+            if (a.GetStateValue("Welririx.Calendar.Unassigned") is bool u && u)
+            {
+                list.Add(" ");
+            }
+            return list;
+        }
+
         internal override bool HandlePlatformEvent(VisualApplet a)
         {
             NameValueCollection f = Request.Form;
+            List<string> targets = Targets(a);
             a.SaveStateValue("Welririx.Calendar.Employees", f["cal_employees"] ?? "");
             a.SaveStateValue("Welririx.Calendar.Completed", f["cal_completed"] != null);
             a.SaveStateValue("Welririx.Calendar.Unassigned", f["cal_unassigned"] != null);
@@ -448,7 +460,11 @@ namespace Welririx.UI.Web
                     ICalendarPopulator cal = a as ICalendarPopulator;
                     string key = k.Substring(9);
                     DateTime start;
-                    if (cal != null && DateTime.TryParse(f["cal_start$" + key], CultureInfo.InvariantCulture, DateTimeStyles.None, out start))
+                    if (!targets.Contains(f["cal_emp$" + key] ?? ""))
+                    {
+                        a.OpenMessageBox("Inspection " + key + " can only move to an employee the calendar shows.");
+                    }
+                    else if (cal != null && DateTime.TryParse(f["cal_start$" + key], CultureInfo.InvariantCulture, DateTimeStyles.None, out start))
                     {
                         DateTime day = start.Date;
                         Core.Calendar.CalendarItemList items = new Core.Calendar.CalendarItemList(day, day);
@@ -533,8 +549,13 @@ namespace Welririx.UI.Web
                     if (item.CanReschedule || details.CanReschedule)
                     {
                         sb.Append("<td>" + HttpUtility.HtmlEncode(details.RescheduleLabel) + " <input type=\"text\" name=\"cal_start$" + k + "\" value=\""
-                            + item.Start.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + "\" /> <input type=\"text\" size=\"8\" name=\"cal_emp$" + k + "\" value=\""
-                            + HttpUtility.HtmlAttributeEncode(item.EmployeeId) + "\" /> <input type=\"submit\" name=\"cal_move$" + k + "\" value=\"Move\" /></td>");
+                            + item.Start.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + "\" /> <select name=\"cal_emp$" + k + "\">");
+                        foreach (string emp in Targets(a))
+                        {
+                            sb.Append("<option value=\"" + HttpUtility.HtmlAttributeEncode(emp) + "\"" + (emp == item.EmployeeId ? " selected=\"selected\"" : "") + ">"
+                                + HttpUtility.HtmlEncode(emp == " " ? "(unassigned)" : emp) + "</option>");
+                        }
+                        sb.Append("</select> <input type=\"submit\" name=\"cal_move$" + k + "\" value=\"Move\" /></td>");
                     }
                     sb.Append("</tr>");
                 }
