@@ -325,7 +325,7 @@ namespace Welririx.Core
                 text = found;
                 return Result.Success;
             }
-            return Result.NoDataFound;
+            return new Result(Result.NoDataFoundCode, ResultSeverity.Error, "No text for " + msgId);
         }
 
         public string Get(string key, params object[] args)

@@ -936,7 +936,7 @@ namespace Welririx.UI.Web
         public Result LoadLocalString(ref string text, string key, string[] args)
         {
             Result res = ServerApplication.Strings.LoadLocalString(ref text, this, key);
-            if (!res.IsNoDataFound)
+            if (res.IsSuccess)
             {
                 text = ServerApplication.Strings.Get(key, args ?? new string[0]);
             }
