@@ -77,6 +77,22 @@ namespace Welririx.Tests
         }
 
         [Fact]
+        public void ACorrectedLicenceNumberIsTheOneTheInspectionIsSavedUnder()
+        {
+            long before = LastKey();
+            // no licence number (refused), then BL-2026-0001 with a non-inspector (refused), then BL-2026-0002
+            VisualApplet a = Save("", "INITIAL", "JSMITH");
+            foreach (string[] fix in new[] { new[] { "BL-2026-0001", "TCLARK" }, new[] { "BL-2026-0002", "JSMITH" } })
+            {
+                TestSite.Post(a, "ebApplicationNumber", "Inspection.LicenseApplication.LicenseNumber", fix[0]);
+                TestSite.Post(a, "ebAssignedTo", "Inspection.AssignedTo.EmployeeID", fix[1]);
+                AppletManager.Invoke(a, "SaveLicInspection", new object[0]);
+            }
+            Assert.Equal(before + 1, LastKey());
+            Assert.Equal(3L, TestSite.Scalar("SELECT LICKEY FROM LICINSP ORDER BY LICINSPKEY DESC LIMIT 1"));
+        }
+
+        [Fact]
         public void AnExpiredTypeIsRefusedAsInvalid4115003AndNothingIsSaved()
         {
             long before = LastKey();

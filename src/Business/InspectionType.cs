@@ -57,14 +57,16 @@ namespace Welririx.CDR.BusinessLicense
         #region Methods
         /// <summary>
         /// Loads the type (by its code within the licence type when a code is set, else by key) and
-        /// checks that it exists and is effective today; 4115003 otherwise.
+        /// checks that it exists and is effective today; 4115003 otherwise (an unknown code keeps the key).
         /// </summary>
         public Result ValidateInspectionType()
         {
-            if (!Inspection.IsBlank(Code))
+            object key = Inspection.IsBlank(Code) ? PrimaryKey : FindKeyByCode();
+            if (key == null)
             {
-                PrimaryKey = FindKeyByCode();
+                return new Result(4115003L, ResultSeverity.Error, "Invalid inspection type " + Code);
             }
+            PrimaryKey = key;
             Result res = LoadByKey();
             if (!res.IsSuccess || res.IsNoDataFound || !IsEffective)
             {

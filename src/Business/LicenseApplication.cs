@@ -130,12 +130,19 @@ namespace Welririx.CDR.BusinessLicense
 
         #region Methods
         /// <summary>
-        /// Adds the inspection under this licence: the inspection type must exist and be effective
-        /// (4115003 otherwise); the new inspection gets its defaults.
+        /// Adds the inspection under the licence it names (this one, loaded again by that number when
+        /// it differs): the inspection type must exist and be effective (4115003 otherwise); the new
+        /// inspection gets its defaults.
         /// </summary>
         public Result AddInspection(IInspection inspection)
         {
-            Result res = IsLoaded ? Result.Success : LoadByID();
+            string number = inspection.LicenseApplication.LicenseNumber;
+            bool other = !Inspection.IsBlank(number) && number != LicenseNumber;
+            if (other)
+            {
+                LicenseNumber = number;
+            }
+            Result res = IsLoaded && !other ? Result.Success : LoadByID();
             if (!res.IsSuccess || res.IsNoDataFound)
             {
                 return new Result(4115004L, ResultSeverity.Error, "No licence " + LicenseNumber);
