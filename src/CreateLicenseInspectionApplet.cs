@@ -257,6 +257,7 @@ namespace Welririx.CDR.BusinessLicense
             
             if (this.GetStateValue("SaveInsp") != null)
                 strSave = this.GetStateValue("SaveInsp").ToString();
+            this.ClearStateValue("SaveInsp");
 
             IInspection iLicInspection = (IInspection)CompList.GetByID(m_LicInspection);
             ILicenseApplication iLicense = (ILicenseApplication)CompList.GetByID("LicenseApplication");
