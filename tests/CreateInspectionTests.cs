@@ -93,6 +93,14 @@ namespace Welririx.Tests
         }
 
         [Fact]
+        public void ANewInspectionIsNumberedNextForItsLicenceAndType()
+        {
+            // the seed holds FIRE inspections 1 and 2 of BL-2026-0001
+            Save("BL-2026-0001", "FIRE", "JSMITH");
+            Assert.Equal(3L, TestSite.Scalar("SELECT INSPTYPENO FROM LICINSP ORDER BY LICINSPKEY DESC LIMIT 1"));
+        }
+
+        [Fact]
         public void AnExpiredTypeIsRefusedAsInvalid4115003AndNothingIsSaved()
         {
             long before = LastKey();

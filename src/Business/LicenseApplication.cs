@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
 using Welririx.Property;
 
 namespace Welririx.CDR.BusinessLicense
@@ -132,7 +134,7 @@ namespace Welririx.CDR.BusinessLicense
         /// <summary>
         /// Adds the inspection under the licence it names (this one, loaded again by that number when
         /// it differs): the inspection type must exist and be effective (4115003 otherwise); the new
-        /// inspection gets its defaults.
+        /// inspection gets its defaults and the next type number of its licence and type.
         /// </summary>
         public Result AddInspection(IInspection inspection)
         {
@@ -155,7 +157,21 @@ namespace Welririx.CDR.BusinessLicense
             Inspection insp = (Inspection)inspection;
             insp.LicenseApplication = this;
             insp.SetNewDefaults();
+            insp.InspectionTypeNumber = NextInspectionTypeNumber(inspection.InspectionType.InspectionTypeKey);
             return insp.Add();
+        }
+
+        /// <summary>
+        /// One more than the highest type number of this licence's inspections of the type (1 for the first).
+        /// </summary>
+        private int NextInspectionTypeNumber(int inspectionTypeKey)
+        {
+            InspectionCollection same = new InspectionCollection { UserInfo = UserInfo };
+            DBOperativeCollection where = new DBOperativeCollection();
+            where.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.LicenseApplication", ComparisonOperator.Equals, LicenseKey));
+            where.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.InspectionType", ComparisonOperator.Equals, inspectionTypeKey));
+            same.Load(where);
+            return same.Cast<Inspection>().Select(x => x.InspectionTypeNumber).DefaultIfEmpty(0).Max() + 1;
         }
 
         /// <summary>
