@@ -774,8 +774,15 @@ namespace Welririx.CDR.BusinessLicense
 			if (iLicInspection != null)
 			{
 				VContext.Session[SessionPopupSource] = VContext.SourceID;
-                // iLicInspResult is used here without the null check that guards it above.
-                result = CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionResultCodePopupApplet", new EventDelegate(this.PopupClosed), iLicInspResult);
+                // The inspection goes in a collection so that the popup lists only the codes of its
+                // type's result groups (a typed code is looked up within the licence's type first).
+                // iLicInspResult is passed without the null check above.
+                iLicInspection.LicenseApplication.LoadByID();
+                iLicInspection.InspectionType.LicenseType.LicenseTypeKey = iLicInspection.LicenseApplication.LicenseType.LicenseTypeKey;
+                iLicInspection.InspectionType.ValidateInspectionType();
+                InspectionCollection inspections = (InspectionCollection)NewComponent("Welririx.CDR.BusinessLicense.InspectionCollection");
+                inspections.Add(iLicInspection);
+                result = CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionResultCodePopupApplet", new EventDelegate(this.PopupClosed), iLicInspResult, (IInspectionCollection)inspections);
 			}
 			return result;
 		}

@@ -478,7 +478,7 @@ namespace Welririx.CDR.BusinessLicense
         {
             Result res = Result.Success;
 
-            // get the code group type
+            // get the code typed so far
 			IInspectionResult result = (IInspectionResult)ServerApplication.NewComponent("Welririx.CDR.BusinessLicense.InspectionResult", null, this.CurrentUser);
             if (result != null)
                 result.Code = (string)GetControlValueContaining("ebInspectionResult");
