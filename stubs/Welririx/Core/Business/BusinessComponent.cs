@@ -243,7 +243,10 @@ namespace Welririx.Core.Business
             return LoadWhere(new IDOperative[] { new IDOpColumn(Map.Key, PrimaryKey) });
         }
 
-        /// <summary>Loads by the map's code column, narrowed by references whose key is set and not none (1 or less, or blank).</summary>
+        /// <summary>
+        /// Loads by the map's code column, narrowed by references whose key is set, is not none (1 or less,
+        /// or blank) and is not the one loaded with the row (a reference only cached from a previous load).
+        /// </summary>
         public virtual Result LoadByID()
         {
             if (Map.Code == null)
@@ -251,7 +254,8 @@ namespace Welririx.Core.Business
                 return Result.Error(CommonID + " has no code column");
             }
             List<IDOperative> ops = new List<IDOperative> { new IDOpColumn(Map.Code, Get(Map.Code)) };
-            ops.AddRange(SetReferences().Where(x => !(x.Value is int k && k <= 1) && !(x.Value is string s && s.Trim().Length == 0)));
+            ops.AddRange(SetReferences().Where(x => !(x.Value is int k && k <= 1) && !(x.Value is string s && s.Trim().Length == 0)
+                && !(m_Original.TryGetValue(x.Column, out object loaded) && Converter.CastToString(loaded) == Converter.CastToString(x.Value))));
             return LoadWhere(ops);
         }
 
