@@ -1,5 +1,5 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="System.Web.UI.UserControl" %>
-<wx:EditBox ID="ebInspectionResult" runat="server" Caption="Result" Bind="Inspection.InspectionResult.Code" PopupMethod="OnResultCodePopup" />
+<wx:EditBox ID="ebInspectionResult" runat="server" Caption="Result" Bind="Inspection.InspectionResult.Code" Required="true" PopupMethod="OnResultCodePopup" />
 <wx:CheckBox ID="cbIsPartial" runat="server" Caption="Partial" Bind="Inspection.IsPartial" />
 <wx:EditBox ID="ebInspBy" runat="server" Caption="Inspected By" Bind="Inspection.InspectedBy.EmployeeID" />
 <wx:EditBox ID="ebStartDateTime" runat="server" Caption="Started" Bind="Inspection.StartDateTime" DataType="datetime" />

@@ -1,5 +1,6 @@
 // Job 3 (issue 7): find my pending inspections and record their results; run on the module's own seed data.
 using System;
+using System.Collections.Specialized;
 using System.Linq;
 using Welririx.CDR.BusinessLicense;
 using Welririx.Core;
@@ -159,6 +160,18 @@ namespace Welririx.Tests
             Save(a, code, inspector);
             Assert.Equal(message, a.ValidationMessages[control]);
             Assert.Equal(" | | ", Column("RESULT||'|'||INSPECTEDBY||'|'||RESULTBY", "LICINSP", "LICINSPKEY", 3));
+            Assert.DoesNotContain("The inspection result was recorded.", m_Session.Messages);
+        }
+
+        [Fact]
+        public void AnEmptyResultIsRequiredAndSavesNothing()
+        {
+            // inspection 2 has the result PASS
+            VisualApplet a = StartRecord(2);
+            TestSite.PostView(a, "LicenseInspRecResultsTabResults.ascx", new NameValueCollection { { a.GetDecoratedKey("ebInspectionResult"), "" } });
+            AppletManager.Invoke(a, "OnRecordResultSave", new object[0]);
+            Assert.Equal("Result is required.", a.ValidationMessages["ebInspectionResult"]);
+            Assert.Equal("PASS", TestSite.Scalar("SELECT RESULT FROM LICINSP WHERE LICINSPKEY = @p0", 2));
             Assert.DoesNotContain("The inspection result was recorded.", m_Session.Messages);
         }
 

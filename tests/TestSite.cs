@@ -1,7 +1,10 @@
 // Shared setup of the job tests: the module's own data (src/Data, copied beside the test assembly) in a fresh folder.
 using System;
+using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 using Welririx.Core;
 using Welririx.UI.Web;
@@ -53,12 +56,40 @@ namespace Welririx.Tests
             a.WriteBind(bind, value);
         }
 
-        /// <summary>The first column of the first row of a query on the test database.</summary>
-        public static object Scalar(string sql)
+        /// <summary>
+        /// Posts the form to the applet's page holding the wx:EditBox controls the module's view
+        /// declares (with their attributes), as the page does after loading the view.
+        /// </summary>
+        public static void PostView(VisualApplet a, string view, NameValueCollection form)
+        {
+            Page page = new Page { AppletInstance = a };
+            a.VContext.Page = page;
+            foreach (Match tag in Regex.Matches(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Views", view)), "<wx:EditBox ([^>]*)/>"))
+            {
+                EditBox eb = new EditBox();
+                foreach (Match at in Regex.Matches(tag.Groups[1].Value, "(\\w+)=\"([^\"]*)\""))
+                {
+                    System.Reflection.PropertyInfo p = typeof(EditBox).GetProperty(at.Groups[1].Value);
+                    if (p != null && p.CanWrite)
+                    {
+                        p.SetValue(eb, Convert.ChangeType(at.Groups[2].Value, p.PropertyType, CultureInfo.InvariantCulture));
+                    }
+                }
+                page.Controls.Add(eb);
+            }
+            page.ApplyPosted(form);
+        }
+
+        /// <summary>The first column of the first row of a query on the test database; values are @p0, @p1, ...</summary>
+        public static object Scalar(string sql, params object[] values)
         {
             using (SqliteConnection c = new SqliteConnection("Data Source=" + ServerApplication.DatabasePath))
             using (SqliteCommand cmd = new SqliteCommand(sql, c))
             {
+                for (int i = 0; i < values.Length; i++)
+                {
+                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                }
                 c.Open();
                 return cmd.ExecuteScalar();
             }
