@@ -75,7 +75,8 @@ namespace Welririx.CDR.BusinessLicense
 
         /// <summary>
         /// Records the result on each inspection whose type accepts the code; the others are named
-        /// in a message and the window stays open.
+        /// in a message and the window stays open. A code with a result action or a partial check
+        /// needs the single record page's dialogs and is refused for all of them.
         /// </summary>
         public Result OnSave()
         {
@@ -89,6 +90,12 @@ namespace Welririx.CDR.BusinessLicense
             if (!DateTime.TryParse(Converter.CastToString(GetControlValue("ebResultDate")), CultureInfo.InvariantCulture, DateTimeStyles.None, out resultDate))
             {
                 resultDate = ServerApplication.GetDateNow();
+            }
+            IInspectionResult result = (IInspectionResult)NewComponent("Welririx.CDR.BusinessLicense.InspectionResult");
+            result.Code = code;
+            if (result.LoadByKey().IsSuccess && (result.ResultAction != LicenseInspectionResultAction.None || result.CheckForPartial))
+            {
+                return OpenMessageBox("Result " + code + " needs the dialogs of the Record Result page (re-inspection, compliance, partial check); record it there one inspection at a time.");
             }
 
             Result res = Result.Success;

@@ -175,6 +175,20 @@ namespace Welririx.Tests
             Assert.DoesNotContain("The inspection result was recorded.", m_Session.Messages);
         }
 
+        [Theory]
+        [InlineData("FAIL")]
+        [InlineData("PARTIAL")]
+        public void TheGroupPageRefusesACodeThatNeedsTheRecordPagesDialogs(string code)
+        {
+            // FAIL has a result action (re-inspect), PARTIAL the partial check
+            VisualApplet g = RecordSelected(StartSearch(), 3, 4);
+            g.VContext.ControlValues[g.GetDecoratedKey("ebResult")] = code;
+            Assert.True(AppletManager.Invoke(g, "OnSave", new object[0]).IsSuccess);
+            Assert.Contains("Result " + code + " needs the dialogs of the Record Result page", m_Session.Messages.Last());
+            Assert.Equal(0L, TestSite.Scalar("SELECT COUNT(*) FROM LICINSP WHERE LICINSPKEY IN (@p0, @p1) AND RESULT <> @p2", 3, 4, " "));
+            Assert.NotNull(AppletManager.Find(g.VContext.InstanceId, m_Session));
+        }
+
         [Fact]
         public void TheResultCodeLookupListsOnlyTheCodesOfTheInspectionTypesFilterGroups()
         {
