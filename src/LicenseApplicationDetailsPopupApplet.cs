@@ -1,5 +1,9 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
 using Welririx.Core;
 using Welririx.Core.Data;
+using Welririx.Core.Data.Paging;
 using Welririx.Search;
 using Welririx.UI.Web.Controls;
 
@@ -8,7 +12,9 @@ namespace Welririx.CDR.BusinessLicense
     #region Overview
     /// <OVERVIEW>
     ///     Licence detail types of a licence type, to add one to a licence (record-result and
-    ///     viewer OnAddLicenseDetail). Select closes with { namespace, class, detail type key },
+    ///     viewer OnAddLicenseDetail). With restrictResults, as the inspection detail types popup,
+    ///     only the types whose Add right the user holds with the licence status's licence-detail
+    ///     Add right are listed. Select closes with { namespace, class, detail type key },
     ///     the form of the inspection detail popup; DetailPopupClosed reads the key as val[2].
     /// </OVERVIEW>
     #endregion
@@ -18,14 +24,19 @@ namespace Welririx.CDR.BusinessLicense
         private const string m_LICTYPE = "LicenseTypeKey";
         private const string GridID = "gdDetailTypes";
 
-        public Result InitView(int licenseTypeKey, bool modal)
+        public Result InitView(int licenseTypeKey, bool restrictResults, string statusCode)
         {
             SaveStateValue(m_LICTYPE, licenseTypeKey);
+            SaveStateValue("RestrictResults", restrictResults);
+            SaveStateValue("StatusCode", statusCode);
             this.DefaultTitle = "License Detail Types";
-            return base.InitView(modal, true, PagePath + "/LicenseApplicationDetailsPopup.ascx");
+            return base.InitView(true, true, PagePath + "/LicenseApplicationDetailsPopup.ascx");
         }
 
-        /// <summary>The detail types of the licence type (all real ones when it has none).</summary>
+        /// <summary>
+        /// The detail types of the licence type (all real ones when it has none); with RestrictResults
+        /// only those the user may add.
+        /// </summary>
         public override Result PerformSearch()
         {
             DBOperativeCollection wheres = new DBOperativeCollection();
@@ -34,6 +45,30 @@ namespace Welririx.CDR.BusinessLicense
             if (licenseTypeKey > 1)
             {
                 wheres.Add(new IDOperativeByCommonID(m_APP, "LicenseDetailType.LicenseType", ComparisonOperator.Equal, licenseTypeKey));
+            }
+            DataTablePager table;
+            if (GetStateValue("RestrictResults") is bool restrict && restrict &&
+                DataQuery.Select(m_APP, new List<KeyValuePair<string, string>> { new KeyValuePair<string, string>("KEY", "LicenseDetailType.LicenseDetailTypeKey"),
+                    new KeyValuePair<string, string>("ACCESSID", "LicenseDetailType.AccessItem") }, wheres, out table).IsSuccess)
+            {
+                // A type without a rights item (0 or 1) is left out; otherwise the last segment of
+                // its path becomes "Add", checked with the licence status's licence-detail Add right.
+                ArrayList exclude = new ArrayList();
+                foreach (DataRow row in table.Rows)
+                {
+                    int accessId = Converter.CastToInt(row["ACCESSID"]);
+                    string accPath = null;
+                    if (accessId == 0 || accessId == 1 || CurrentUser.GetAccPath(accessId, ref accPath).HasFailed ||
+                        !CurrentUser.HaveAccRight(accPath.Remove(accPath.LastIndexOf("/")) + "/Add",
+                            "CDR/Business License/Status Codes/License Detail/Add/Status/" + Converter.CastToString(GetStateValue("StatusCode"))))
+                    {
+                        exclude.Add(Converter.CastToInt(row["KEY"]));
+                    }
+                }
+                if (exclude.Count > 0)
+                {
+                    wheres.Add(new IDOperativeByCommonID(m_APP, "LicenseDetailType.LicenseDetailTypeKey", ComparisonOperator.NotIn, exclude));
+                }
             }
             return PerformSearchAddingWhereOps(wheres);
         }

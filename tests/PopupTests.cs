@@ -54,7 +54,7 @@ namespace Welririx.Tests
 
         private static void Revoke(string employeeId, string path)
         {
-            TestSite.Scalar("DELETE FROM ACCESSGRANT WHERE EMPLOYEEID = '" + employeeId + "' AND ACCESSID IN (SELECT ACCESSID FROM ACCESSPATH WHERE PATH = '" + path + "')");
+            TestSite.Scalar("DELETE FROM ACCESSGRANT WHERE EMPLOYEEID = @p0 AND ACCESSID IN (SELECT ACCESSID FROM ACCESSPATH WHERE PATH = @p1)", employeeId, path);
         }
 
         [Fact]
@@ -145,6 +145,30 @@ namespace Welririx.Tests
 
             Revoke("JSMITH", "CDR/Business License/Status Codes/Inspection/Inspection Detail/Add/Status/ACTIVE");
             Assert.Empty(DetailTypes(2, true));
+        }
+
+        /// <summary>The licence detail types the popup opened by the viewer's Add lists.</summary>
+        private string[] LicenceDetailTypes(int inspectionKey)
+        {
+            VisualApplet viewer = Start("LicenseInspectionViewerApplet", inspectionKey);
+            viewer.VContext.Page = new Welririx.UI.Web.Controls.Page { AppletInstance = viewer };
+            Assert.True(AppletManager.Invoke(viewer, "OnAddLicenseDetail", new object[0]).IsSuccess);
+            VisualApplet a = TestSite.LastChild(viewer, m_Session);
+            GridState gs = AddGrid(a, "gdDetailTypes", "LicenseDetailType", "LICDTLTYPEKEY", "LICDTLTYPEKEY", "LicenseDetailType.LicenseDetailTypeKey",
+                "DESCRIPT", "LicenseDetailType.Description");
+            Assert.True(AppletManager.Invoke(a, "PerformSearch", new object[0]).IsSuccess);
+            return gs.Rows.Cast<GridState.GridRow>().Select(r => (string)r.Cells["DESCRIPT"].Value).OrderBy(d => d).ToArray();
+        }
+
+        [Fact]
+        public void LicenceDetailTypesPopup_RestrictedByTheAddRightAndTheLicenceStatus()
+        {
+            // inspection 2: Food licence BL-2026-0001, ACTIVE
+            Revoke("JSMITH", "CDR/Business License/License Detail Types/Seating Capacity/Add");
+            Assert.Equal(new[] { "Opening Hours" }, LicenceDetailTypes(2));
+
+            Revoke("JSMITH", "CDR/Business License/Status Codes/License Detail/Add/Status/ACTIVE");
+            Assert.Empty(LicenceDetailTypes(2));
         }
     }
 }
