@@ -1,5 +1,6 @@
 // Job 3 (issue 7): find my pending inspections and record their results; run on the module's own seed data.
 using System;
+using System.Collections.Specialized;
 using System.Linq;
 using Welririx.CDR.BusinessLicense;
 using Welririx.Core;
@@ -160,6 +161,32 @@ namespace Welririx.Tests
             Assert.Equal(message, a.ValidationMessages[control]);
             Assert.Equal(" | | ", Column("RESULT||'|'||INSPECTEDBY||'|'||RESULTBY", "LICINSP", "LICINSPKEY", 3));
             Assert.DoesNotContain("The inspection result was recorded.", m_Session.Messages);
+        }
+
+        [Fact]
+        public void AnEmptyResultIsRequiredAndSavesNothing()
+        {
+            // inspection 2 has the result PASS
+            VisualApplet a = StartRecord(2);
+            TestSite.PostView(a, "LicenseInspRecResultsTabResults.ascx", new NameValueCollection { { a.GetDecoratedKey("ebInspectionResult"), "" } });
+            AppletManager.Invoke(a, "OnRecordResultSave", new object[0]);
+            Assert.Equal("Result is required.", a.ValidationMessages["ebInspectionResult"]);
+            Assert.Equal("PASS", TestSite.Scalar("SELECT RESULT FROM LICINSP WHERE LICINSPKEY = @p0", 2));
+            Assert.DoesNotContain("The inspection result was recorded.", m_Session.Messages);
+        }
+
+        [Theory]
+        [InlineData("FAIL")]
+        [InlineData("PARTIAL")]
+        public void TheGroupPageRefusesACodeThatNeedsTheRecordPagesDialogs(string code)
+        {
+            // FAIL has a result action (re-inspect), PARTIAL the partial check
+            VisualApplet g = RecordSelected(StartSearch(), 3, 4);
+            g.VContext.ControlValues[g.GetDecoratedKey("ebResult")] = code;
+            Assert.True(AppletManager.Invoke(g, "OnSave", new object[0]).IsSuccess);
+            Assert.Contains("Result " + code + " needs the dialogs of the Record Result page", m_Session.Messages.Last());
+            Assert.Equal(0L, TestSite.Scalar("SELECT COUNT(*) FROM LICINSP WHERE LICINSPKEY IN (@p0, @p1) AND RESULT <> @p2", 3, 4, " "));
+            Assert.NotNull(AppletManager.Find(g.VContext.InstanceId, m_Session));
         }
 
         [Fact]
