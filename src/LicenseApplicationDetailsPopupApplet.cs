@@ -5,6 +5,7 @@ using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
 using Welririx.Search;
+using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 
 namespace Welririx.CDR.BusinessLicense
@@ -24,11 +25,13 @@ namespace Welririx.CDR.BusinessLicense
         private const string m_LICTYPE = "LicenseTypeKey";
         private const string GridID = "gdDetailTypes";
 
-        public Result InitView(int licenseTypeKey, bool restrictResults, string statusCode)
+        /// <summary>The status whose licence-detail Add right is checked is that of the opener's inspection's licence.</summary>
+        public Result InitView(int licenseTypeKey, bool restrictResults)
         {
+            IInspection inspection = (ParentDelegate?.Target as VisualApplet)?.CompList.GetByID("Inspection") as IInspection;
             SaveStateValue(m_LICTYPE, licenseTypeKey);
             SaveStateValue("RestrictResults", restrictResults);
-            SaveStateValue("StatusCode", statusCode);
+            SaveStateValue("StatusCode", inspection?.LicenseApplication.BusinessLicenseStatus.Code);
             this.DefaultTitle = "License Detail Types";
             return base.InitView(true, true, PagePath + "/LicenseApplicationDetailsPopup.ascx");
         }

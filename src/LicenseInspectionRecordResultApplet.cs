@@ -1125,7 +1125,7 @@ namespace Welririx.CDR.BusinessLicense
             {
                 this.VContext.Session[SessionPopupSource] = this.VContext.SourceID;
                 res = this.CallChildApplet("Welririx.CDR.BusinessLicense.LicenseApplicationDetailsPopupApplet",
-                                           new EventDelegate(this.DetailPopupClosed), license.LicenseType.LicenseTypeKey, true, license.BusinessLicenseStatus.Code);
+                                           new EventDelegate(this.DetailPopupClosed), license.LicenseType.LicenseTypeKey, true);
             }
             return res;
         }//OnAddLicenseDetail

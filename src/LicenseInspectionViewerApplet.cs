@@ -995,7 +995,7 @@ namespace Welririx.CDR.BusinessLicense
                 // the license.
                 VContext.Session[SessionPopupSource] = VContext.SourceID;
 
-                result = CallChildApplet("Welririx.CDR.BusinessLicense.LicenseApplicationDetailsPopupApplet", new EventDelegate(DetailPopupClosed), obj.LicenseType.LicenseTypeKey, true, obj.BusinessLicenseStatus.Code);
+                result = CallChildApplet("Welririx.CDR.BusinessLicense.LicenseApplicationDetailsPopupApplet", new EventDelegate(DetailPopupClosed), obj.LicenseType.LicenseTypeKey, true);
             }
 
             return result;
