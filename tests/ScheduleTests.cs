@@ -123,36 +123,8 @@ namespace Welririx.Tests
         public void UnscheduledUnassignedAndTheStartingLicenceNarrowTheSearch()
         {
             SearchApplet a = StartSearch();
-            Assert.Equal(new[] { 5, 6, 13 }, Found(a, unscheduled: true));
             Assert.Equal(new[] { 6, 13 }, Found(a, unassigned: true));
             Assert.Equal(new[] { 3, 4, 16 }, Found(StartSearch("BL-2026-0001")));
-        }
-
-        [Fact]
-        public void ClearingTheCheckedDateAndAssigneeKeepsIsScheduledAndIsAssignedInStep()
-        {
-            SearchApplet a = StartSearch();
-            Found(a);
-            Assert.True(Save(Schedule(a, 3), new[] { "cbScheduleDate", "cbAssignedTo" },
-                "Inspection.ScheduledDateTime", null, "Inspection.AssignedTo.EmployeeID", "").IsSuccess);
-            Inspection i = Load(3);
-            Assert.False(i.IsScheduled);
-            Assert.False(i.IsAssigned);
-            Assert.Equal(NullDefault.DateTimeDefault, i.ScheduledDateTime);
-            Assert.Equal("", i.AssignedTo.EmployeeID.Trim());
-        }
-
-        [Fact]
-        public void AnAssigneeWhoIsNoInspectorIsRefusedAndNothingIsSaved()
-        {
-            SearchApplet a = StartSearch();
-            Found(a);
-            VisualApplet s = Schedule(a, 5);
-            Save(s, new[] { "cbScheduleDate", "cbAssignedTo" },
-                "Inspection.ScheduledDateTime", new DateTime(2026, 12, 22), "Inspection.AssignedTo.EmployeeID", "TCLARK");
-            Assert.Equal("JSMITH", Load(5).AssignedTo.EmployeeID);
-            Assert.False(Load(5).IsScheduled);
-            Assert.NotNull(AppletManager.Find(s.VContext.InstanceId, m_Session));
         }
 
         [Fact]

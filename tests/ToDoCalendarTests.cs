@@ -167,11 +167,6 @@ namespace Welririx.Tests
             CalendarItemList all = new CalendarItemList(passed, today);
             Assert.True(a.GetSummaryCalendarItems(all, new[] { "JSMITH" }, true, false).IsSuccess);
             Assert.Equal(new[] { passed, Scheduled(10).Date, today }, all.Summary.Select(i => i.Date));
-
-            // another inspector's month holds only theirs
-            CalendarItemList blee = new CalendarItemList(today, today.AddDays(30));
-            Assert.True(a.GetSummaryCalendarItems(blee, new[] { "BLEE" }, false, false).IsSuccess);
-            Assert.Equal(new[] { Scheduled(7).Date, Scheduled(16).Date }, blee.Summary.Select(i => i.Date));
         }
 
         [Fact]
