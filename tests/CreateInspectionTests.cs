@@ -42,7 +42,7 @@ namespace Welririx.Tests
 
         private static string Row(long key)
         {
-            return (string)TestSite.Scalar("SELECT LICKEY || '|' || INSPTYPEKEY || '|' || SCHEDDTTM || '|' || ASSIGNEDTO || '|' || RESULT FROM LICINSP WHERE LICINSPKEY = " + key);
+            return (string)TestSite.Scalar("SELECT LICKEY || '|' || INSPTYPEKEY || '|' || SCHEDDTTM || '|' || ASSIGNEDTO || '|' || RESULT FROM LICINSP WHERE LICINSPKEY = @p0", key);
         }
 
         [Fact]

@@ -54,7 +54,7 @@ namespace Welririx.Tests
 
         private static void Revoke(string employeeId, string path)
         {
-            TestSite.Scalar("DELETE FROM ACCESSGRANT WHERE EMPLOYEEID = '" + employeeId + "' AND ACCESSID IN (SELECT ACCESSID FROM ACCESSPATH WHERE PATH = '" + path + "')");
+            TestSite.Scalar("DELETE FROM ACCESSGRANT WHERE EMPLOYEEID = @p0 AND ACCESSID IN (SELECT ACCESSID FROM ACCESSPATH WHERE PATH = @p1)", employeeId, path);
         }
 
         [Fact]

@@ -67,7 +67,7 @@ namespace Welririx.Tests
 
         private static string Column(string column, string table, string keyColumn, int key)
         {
-            return Convert.ToString(TestSite.Scalar("SELECT " + column + " FROM " + table + " WHERE " + keyColumn + " = " + key));
+            return Convert.ToString(TestSite.Scalar("SELECT " + column + " FROM " + table + " WHERE " + keyColumn + " = @p0", key));
         }
 
         [Fact]

@@ -53,12 +53,16 @@ namespace Welririx.Tests
             a.WriteBind(bind, value);
         }
 
-        /// <summary>The first column of the first row of a query on the test database.</summary>
-        public static object Scalar(string sql)
+        /// <summary>The first column of the first row of a query on the test database; args are bound to @p0, @p1, ...</summary>
+        public static object Scalar(string sql, params object[] args)
         {
             using (SqliteConnection c = new SqliteConnection("Data Source=" + ServerApplication.DatabasePath))
             using (SqliteCommand cmd = new SqliteCommand(sql, c))
             {
+                for (int i = 0; i < args.Length; i++)
+                {
+                    cmd.Parameters.AddWithValue("@p" + i, args[i]);
+                }
                 c.Open();
                 return cmd.ExecuteScalar();
             }

@@ -48,12 +48,12 @@ namespace Welririx.Tests
 
         private static DateTime Scheduled(int key)
         {
-            return DateTime.ParseExact((string)TestSite.Scalar("SELECT SCHEDDTTM FROM LICINSP WHERE LICINSPKEY = " + key), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            return DateTime.ParseExact((string)TestSite.Scalar("SELECT SCHEDDTTM FROM LICINSP WHERE LICINSPKEY = @p0", key), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
         }
 
-        private static void Exec(string sql)
+        private static void Exec(string sql, params object[] args)
         {
-            TestSite.Scalar(sql);
+            TestSite.Scalar(sql, args);
         }
 
         private VisualApplet LastChild(VisualApplet a)
@@ -179,7 +179,7 @@ namespace Welririx.Tests
                 saturday = saturday.AddDays(1);
             }
             // inspection 4 is FIRE, which refuses weekends; it now sits on a Saturday
-            Exec("UPDATE LICINSP SET SCHEDDTTM = '" + saturday.AddHours(9).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "' WHERE LICINSPKEY = 4");
+            Exec("UPDATE LICINSP SET SCHEDDTTM = @p0 WHERE LICINSPKEY = 4", saturday.AddHours(9).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
 
             CalendarItemList items = new CalendarItemList(saturday, saturday);
             Result refused = a.OnRescheduleItem("4", "JSMITH", saturday.AddDays(1).AddHours(10), items);
