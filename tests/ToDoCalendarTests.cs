@@ -113,10 +113,10 @@ namespace Welririx.Tests
         [Fact]
         public void GracePeriodEndingTodayOrBeforeDropsTheLicencesInspections()
         {
-            Exec("UPDATE LICAPP SET GRACEEXPDT = datetime('now','start of day','+1 days') WHERE LICKEY = 6");
+            Exec("UPDATE LICAPP SET GRACEEXPDT = datetime('now','localtime','start of day','+1 days') WHERE LICKEY = 6");
             LicenseInspectionCheckToDoListApplet a;
             Assert.Contains(12, Keys(StartToDo(out a)));
-            Exec("UPDATE LICAPP SET GRACEEXPDT = datetime('now','start of day') WHERE LICKEY = 6");
+            Exec("UPDATE LICAPP SET GRACEEXPDT = datetime('now','localtime','start of day') WHERE LICKEY = 6");
             Assert.DoesNotContain(12, Keys(StartToDo(out a)));
         }
 
