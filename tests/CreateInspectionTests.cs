@@ -21,10 +21,10 @@ namespace Welririx.Tests
         }
 
         /// <summary>The create applet started like the launcher does, the page's boxes typed, Save clicked.</summary>
-        private VisualApplet Save(string licence, string type, string assignee, string result = "")
+        private VisualApplet Save(string licence, string type, string assignee, string result = "", params object[] start)
         {
             AppletManager.Clear(m_Session);
-            VisualApplet a = TestSite.Start(m_Session, Create);
+            VisualApplet a = TestSite.Start(m_Session, Create, start);
             TestSite.Post(a, "ebApplicationNumber", "Inspection.LicenseApplication.LicenseNumber", licence);
             TestSite.Post(a, "ebInspectionType", "Inspection.InspectionType.Code", type);
             TestSite.Post(a, "ebInspectionDescription", "Inspection.InspectionType.Description", "");
@@ -59,6 +59,18 @@ namespace Welririx.Tests
             Assert.True(AppletManager.Invoke(status, "OnViewInspection", new object[0]).IsSuccess);
             VisualApplet viewer = m_Session.Applets.Values.OfType<LicenseInspectionViewerApplet>().Single();
             Assert.Equal(before + 1, ((IInspection)viewer.CompList.GetByID("Inspection")).InspectionKey);
+        }
+
+        [Fact]
+        public void StartedForAnEndorsementItSavesTheInspectionAndItsEndorsementActivity()
+        {
+            long before = LastKey();
+            // endorsement 2: outdoor patio of BL-2026-0004 (licence 5, Liquor); ENDORSE (10) is its endorsement type
+            Endorsement endorsement = new Endorsement { PrimaryKey = 2 };
+            Assert.True(endorsement.LoadByKey().IsSuccess);
+            Save("BL-2026-0004", "ENDORSE", "JSMITH", "", endorsement);
+            Assert.Equal("5|10|2026-12-16 10:00:00|JSMITH| ", Row(before + 1));
+            Assert.Equal("2|5", TestSite.Scalar("SELECT ENDORSEMENTKEY || '|' || LICKEY FROM ENDORSEACT WHERE LICINSPKEY = @p0", before + 1));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
-// Popups as their callers use them (issue 10): the rules of the type, result-code and detail-type popups, on the module's seed data.
+// Popups as their callers use them (issue 10): the rules of the type, inspection, result-code and detail-type popups, on the module's seed data.
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using Welririx.CDR.BusinessLicense;
 using Welririx.Core;
@@ -76,6 +77,24 @@ namespace Welririx.Tests
 
             Revoke("JSMITH", "CDR/Business License/Status Codes/Inspection/Create Inspection/Create/Status/ACTIVE");
             Assert.Equal(new[] { "INITIAL", "SIGNAGE" }, TypeCodes(Start("LicenseInspectionTypePopupApplet", args)));
+        }
+
+        [Fact]
+        public void InspectionPopup_ANumberRangeListsThoseInspections()
+        {
+            VisualApplet a = Start("LicenseInspectionPopupApplet", true);
+            Page page = new Page { AppletInstance = a };
+            a.VContext.Page = page;
+            SearchRange range = new SearchRange { ID = "srInspNo", Bind = "Inspection.InspectionKey", DataType = "int" };
+            page.Controls.Add(range);
+            range.FindControl("srInspNo_From"); // makes its From and To boxes, as the page's init does
+            Grid grid = new Grid { ID = "gdSearch", Bind = "Inspection", KeyColumn = "INSPKEY" };
+            grid.Columns.Add(new GridColumn("INSPKEY", "Inspection #", "Inspection.InspectionKey"));
+            page.Controls.Add(grid);
+            string id = a.VContext.InstanceId;
+            page.ApplyPosted(new NameValueCollection { { id + "_srInspNo_From", "4" }, { id + "_srInspNo_To", "6" } });
+            Assert.True(AppletManager.Invoke(a, "PerformSearch", new object[0]).IsSuccess);
+            Assert.Equal(new[] { 4, 5, 6 }, grid.State.Keys.Cast<int>().OrderBy(k => k));
         }
 
         /// <summary>The result-code popup's search with the effective-only box as given; the codes it lists.</summary>

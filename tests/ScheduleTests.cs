@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using Welririx.CDR.BusinessLicense;
 using Welririx.Core;
+using Welririx.Core.Business;
 using Welririx.Search;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
@@ -108,6 +109,19 @@ namespace Welririx.Tests
             Assert.Equal(before.CallDateTime, Load(13).CallDateTime);
             // closing re-ran the search: only 5 is still unscheduled
             Assert.Equal(new[] { 5 }, Grid(a).Keys.Cast<int>().ToArray());
+        }
+
+        [Fact]
+        public void ASelectionHandedFromTheDataViewIsScheduled()
+        {
+            SearchApplet a = StartSearch();
+            ComponentList selection = new ComponentList();
+            selection.Add(Load(6), "6");
+            selection.Add(Load(13), "13");
+            Assert.True(AppletManager.Invoke(a, "OnScheduleInspectionFromGIS", new object[] { selection }).IsSuccess);
+            DateTime when = new DateTime(2026, 12, 22, 9, 0, 0);
+            Assert.True(Save(TestSite.LastChild(a, m_Session), new[] { "cbScheduleDate" }, "Inspection.ScheduledDateTime", when).IsSuccess);
+            Assert.Equal(new[] { when, when }, new[] { Load(6).ScheduledDateTime, Load(13).ScheduledDateTime });
         }
 
         [Fact]

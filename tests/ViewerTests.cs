@@ -1,4 +1,4 @@
-// Job 4 (issue 8): view an inspection; run on the module's own seed data through LicenseInspectionViewerApplet.
+// Job 4 (issue 8): view an inspection through LicenseInspectionViewerApplet; job 8: an inspection detail with its log. Run on the module's own seed data.
 using System;
 using System.Linq;
 using Welririx.CDR.BusinessLicense;
@@ -125,6 +125,16 @@ namespace Welririx.Tests
             page = FirstLoad(a);
             Assert.True(SiteTabShown(a));
             Assert.True(((EditBox)page.FindWx("ebAddress")).Enabled);
+        }
+
+        [Fact]
+        public void DetailLogShowsTheDetailAndItsLogRows()
+        {
+            // detail 2 (Kitchen Hygiene Checklist of inspection 2) has log rows 2 and 3
+            VisualApplet a = TestSite.Start(m_Session, "Welririx.CDR.BusinessLicense.LicenseInspectionDetailLogApplet", 2);
+            Assert.EndsWith("/LicenseInspectionDetailLog.aspx", a.CurrentView);
+            Assert.Equal("Kitchen Hygiene Checklist", a.ResolveBind("Detail.InspectionDetailType.Description"));
+            Assert.Equal(new[] { 2, 3 }, ((InspectionDetailLogCollection)a.CompList.GetByID("DetailLog")).Select(l => l.InspectionDetailLogKey));
         }
 
         [Fact]
