@@ -32,7 +32,7 @@ namespace Welririx.CDR.BusinessLicense
     #region Inspection
     public interface IInspection : IInspectionBase, IComponent
     {
-        int InspectionKey { get; set; }
+        new int InspectionKey { get; set; }
         ILicenseApplication LicenseApplication { get; }
         IInspectionType InspectionType { get; }
         IInspectionResult InspectionResult { get; set; }
@@ -88,7 +88,7 @@ namespace Welririx.CDR.BusinessLicense
     public interface ILicenseApplication : ILicenseApplicationBase, IComponent
     {
         int LicenseKey { get; set; }
-        string LicenseNumber { get; set; }
+        new string LicenseNumber { get; set; }
         ILicenseType LicenseType { get; }
         ICodeValue BusinessLicenseStatus { get; }
         IProcessState ProcessState { get; }
