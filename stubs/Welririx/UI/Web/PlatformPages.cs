@@ -134,7 +134,7 @@ namespace Welririx.UI.Web
             { "7. Inspection type popup: Food (licence type 2)", BL + "LicenseInspectionTypePopupApplet", "true,2" },
             { "7. Inspection type popup: Liquor (4), show all types", BL + "LicenseInspectionTypePopupApplet", "true,4,'TRUE'" },
             { "7. Inspection type popup: Liquor (4), add-on process state 5 (an endorsement state: no rows unless for endorsements)", BL + "LicenseInspectionTypePopupApplet", "true,4,5" },
-            { "7. Inspection type popup: Retail (3), restricted to rights", BL + "LicenseInspectionTypePopupApplet", "true,3,true" },
+            { "7. Inspection type popup: inspection 7 (Retail, ACTIVE), restricted to rights (the type's or the status's create right keeps a type)", BL + "LicenseInspectionTypePopupApplet", "true,@Inspection=7,true,'','',false" },
             { "7. Inspection type popup: must have a licence type, none given (no rows)", BL + "LicenseInspectionTypePopupApplet", "true,1,false,true" },
             { "7. Inspection type popup: Liquor (4), for endorsements", BL + "LicenseInspectionTypePopupApplet", "true,4,false,false,true" },
             { "7. Inspection popup (search by inspection-number range)", BL + "LicenseInspectionPopupApplet", "true" },
