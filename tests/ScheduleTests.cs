@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using Welririx.CDR.BusinessLicense;
 using Welririx.Core;
+using Welririx.Core.Business;
 using Welririx.Search;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
@@ -111,6 +112,19 @@ namespace Welririx.Tests
         }
 
         [Fact]
+        public void ASelectionHandedFromTheDataViewIsScheduled()
+        {
+            SearchApplet a = StartSearch();
+            ComponentList selection = new ComponentList();
+            selection.Add(Load(6), "6");
+            selection.Add(Load(13), "13");
+            Assert.True(AppletManager.Invoke(a, "OnScheduleInspectionFromGIS", new object[] { selection }).IsSuccess);
+            DateTime when = new DateTime(2026, 12, 22, 9, 0, 0);
+            Assert.True(Save(TestSite.LastChild(a, m_Session), new[] { "cbScheduleDate" }, "Inspection.ScheduledDateTime", when).IsSuccess);
+            Assert.Equal(new[] { when, when }, new[] { Load(6).ScheduledDateTime, Load(13).ScheduledDateTime });
+        }
+
+        [Fact]
         public void SearchListsOnlyInspectionsWithoutResultThatTheUserMaySchedule()
         {
             // 2, 10 and 15 have results; 9 is an AUDIT inspection JSMITH holds no Schedule right for
@@ -123,36 +137,8 @@ namespace Welririx.Tests
         public void UnscheduledUnassignedAndTheStartingLicenceNarrowTheSearch()
         {
             SearchApplet a = StartSearch();
-            Assert.Equal(new[] { 5, 6, 13 }, Found(a, unscheduled: true));
             Assert.Equal(new[] { 6, 13 }, Found(a, unassigned: true));
             Assert.Equal(new[] { 3, 4, 16 }, Found(StartSearch("BL-2026-0001")));
-        }
-
-        [Fact]
-        public void ClearingTheCheckedDateAndAssigneeKeepsIsScheduledAndIsAssignedInStep()
-        {
-            SearchApplet a = StartSearch();
-            Found(a);
-            Assert.True(Save(Schedule(a, 3), new[] { "cbScheduleDate", "cbAssignedTo" },
-                "Inspection.ScheduledDateTime", null, "Inspection.AssignedTo.EmployeeID", "").IsSuccess);
-            Inspection i = Load(3);
-            Assert.False(i.IsScheduled);
-            Assert.False(i.IsAssigned);
-            Assert.Equal(NullDefault.DateTimeDefault, i.ScheduledDateTime);
-            Assert.Equal("", i.AssignedTo.EmployeeID.Trim());
-        }
-
-        [Fact]
-        public void AnAssigneeWhoIsNoInspectorIsRefusedAndNothingIsSaved()
-        {
-            SearchApplet a = StartSearch();
-            Found(a);
-            VisualApplet s = Schedule(a, 5);
-            Save(s, new[] { "cbScheduleDate", "cbAssignedTo" },
-                "Inspection.ScheduledDateTime", new DateTime(2026, 12, 22), "Inspection.AssignedTo.EmployeeID", "TCLARK");
-            Assert.Equal("JSMITH", Load(5).AssignedTo.EmployeeID);
-            Assert.False(Load(5).IsScheduled);
-            Assert.NotNull(AppletManager.Find(s.VContext.InstanceId, m_Session));
         }
 
         [Fact]

@@ -80,15 +80,15 @@ namespace Welririx.Tests
             page.ApplyPosted(form);
         }
 
-        /// <summary>The first column of the first row of a query on the test database; values are @p0, @p1, ...</summary>
-        public static object Scalar(string sql, params object[] values)
+        /// <summary>The first column of the first row of a query on the test database; args are bound to @p0, @p1, ...</summary>
+        public static object Scalar(string sql, params object[] args)
         {
             using (SqliteConnection c = new SqliteConnection("Data Source=" + ServerApplication.DatabasePath))
             using (SqliteCommand cmd = new SqliteCommand(sql, c))
             {
-                for (int i = 0; i < values.Length; i++)
+                for (int i = 0; i < args.Length; i++)
                 {
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                    cmd.Parameters.AddWithValue("@p" + i, args[i]);
                 }
                 c.Open();
                 return cmd.ExecuteScalar();
