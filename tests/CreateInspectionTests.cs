@@ -1,9 +1,11 @@
 // Job 1 (issue 5): create a licence inspection through CreateLicenseInspectionApplet; run on the module's own seed data.
 using System;
+using System.Collections.Specialized;
 using System.Linq;
 using Welririx.CDR.BusinessLicense;
 using Welririx.Core;
 using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
 using Xunit;
 
 namespace Welririx.Tests
@@ -110,6 +112,25 @@ namespace Welririx.Tests
             // the seed holds FIRE inspections 1 and 2 of BL-2026-0001
             Save("BL-2026-0001", "FIRE", "JSMITH");
             Assert.Equal(3L, TestSite.Scalar("SELECT INSPTYPENO FROM LICINSP ORDER BY LICINSPKEY DESC LIMIT 1"));
+        }
+
+        [Fact]
+        public void ALicencePickedInTheLicencePopupGoesIntoTheLicenceBox()
+        {
+            VisualApplet a = TestSite.Start(m_Session, Create);
+            a.VContext.SourceID = "ebApplicationNumber";
+            Assert.True(AppletManager.Invoke(a, "LicApplicationsPopup", new object[0]).IsSuccess);
+            VisualApplet popup = TestSite.LastChild(a, m_Session);
+            TestSite.PostView(popup, "LicensesPopup.ascx", new NameValueCollection { { popup.GetDecoratedKey("ebLicNumber"), "BL-2026-0003" } });
+            Grid grid = new Grid { ID = "gdLicenses", Bind = "LicenseApplication", KeyColumn = "LICNO" };
+            grid.Columns.Add(new GridColumn("LICNO", "License #", "LicenseApplication.LicenseNumber"));
+            popup.VContext.Page.Controls.Add(grid);
+            Assert.True(AppletManager.Invoke(popup, "PerformSearch", new object[0]).IsSuccess);
+            Assert.Equal(new object[] { "BL-2026-0003" }, grid.State.Keys.ToArray());
+
+            grid.State.Select(new[] { 0 });
+            Assert.True(AppletManager.Invoke(popup, "CloseModalView", new object[] { grid.State }).IsSuccess);
+            Assert.Equal("BL-2026-0003", a.GetControlValue("ebApplicationNumber"));
         }
 
         [Fact]
