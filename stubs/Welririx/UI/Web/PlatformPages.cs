@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Web;
 using System.Web.SessionState;
@@ -409,10 +410,10 @@ namespace Welririx.UI.Web
             return list.ToArray();
         }
 
-        /// <summary>Where a reschedule may drop an inspection: the employees the calendar shows, and unassigned (" ") when it shows that.</summary>
+        /// <summary>Where a reschedule may drop an inspection: the existing employees the calendar shows, and unassigned (" ") when it shows that.</summary>
         private List<string> Targets(VisualApplet a)
         {
-            List<string> list = new List<string>(Employees(a));
+            List<string> list = new List<string>(Employees(a).Where(id => new Resources.Employee { PrimaryKey = id }.LoadByKey() is Result r && r.IsSuccess && !r.IsNoDataFound));
             if (a.GetStateValue("Welririx.Calendar.Unassigned") is bool u && u)
             {
                 list.Add(" ");
