@@ -541,6 +541,7 @@ namespace Welririx.UI.Web
                     sb.Append("<p>No entries.</p>");
                 }
                 sb.Append("<table border=\"1\" cellpadding=\"4\" cellspacing=\"0\">");
+                List<string> targets = Targets(a);
                 foreach (Core.Calendar.DetailCalendarItem item in details.Details)
                 {
                     string k = HttpUtility.HtmlAttributeEncode(item.Key);
@@ -551,7 +552,7 @@ namespace Welririx.UI.Web
                     {
                         sb.Append("<td>" + HttpUtility.HtmlEncode(details.RescheduleLabel) + " <input type=\"text\" name=\"cal_start$" + k + "\" value=\""
                             + item.Start.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + "\" /> <select name=\"cal_emp$" + k + "\">");
-                        foreach (string emp in Targets(a))
+                        foreach (string emp in targets)
                         {
                             sb.Append("<option value=\"" + HttpUtility.HtmlAttributeEncode(emp) + "\"" + (emp == item.EmployeeId ? " selected=\"selected\"" : "") + ">"
                                 + HttpUtility.HtmlEncode(emp == " " ? "(unassigned)" : emp) + "</option>");
