@@ -72,7 +72,8 @@ namespace Welririx.Tests
                     System.Reflection.PropertyInfo p = typeof(EditBox).GetProperty(at.Groups[1].Value);
                     if (p != null && p.CanWrite)
                     {
-                        p.SetValue(eb, Convert.ChangeType(at.Groups[2].Value, p.PropertyType, CultureInfo.InvariantCulture));
+                        p.SetValue(eb, p.PropertyType.IsEnum ? Enum.Parse(p.PropertyType, at.Groups[2].Value)
+                            : Convert.ChangeType(at.Groups[2].Value, p.PropertyType, CultureInfo.InvariantCulture));
                     }
                 }
                 page.Controls.Add(eb);

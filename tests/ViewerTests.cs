@@ -1,5 +1,6 @@
 // Job 4 (issue 8): view an inspection through LicenseInspectionViewerApplet; job 8: an inspection detail with its log. Run on the module's own seed data.
 using System;
+using System.Collections.Specialized;
 using System.Linq;
 using Welririx.CDR.BusinessLicense;
 using Welririx.Core;
@@ -106,10 +107,23 @@ namespace Welririx.Tests
             Assert.True(AppletManager.Invoke(a, "UpdateRule", new object[0]).HasFailed);
             Assert.Equal("Back office", TestSite.Scalar("SELECT LOC FROM LICINSP WHERE LICINSPKEY = 9"));
 
-            // inspection 2: after Edit, Update saves once and the viewer is back to read-only
+            // inspection 2: after Edit, a scheduled date that is no date is refused and saves nothing
             a = Open(2);
             AppletManager.Invoke(a, "InfoEditButtonClicked", new object[] { "btEdit" });
-            TestSite.Post(a, "ebInspLocation", "Inspection.Location", "Moved");
+            NameValueCollection form = new NameValueCollection
+            {
+                { a.GetDecoratedKey("ebInspLocation"), "Moved" },
+                { a.GetDecoratedKey("ebInspScheduledDateTime"), "2026-13-45 99:00" }
+            };
+            TestSite.PostView(a, "LicenseInspViewerInspectionTab.ascx", form);
+            AppletManager.Invoke(a, "UpdateRule", new object[0]);
+            Assert.Equal("Scheduled Date/Time must be a valid datetime.", a.ValidationMessages["ebInspScheduledDateTime"]);
+            Assert.Equal("Kitchen and dining room", TestSite.Scalar("SELECT LOC FROM LICINSP WHERE LICINSPKEY = 2"));
+            Assert.DoesNotContain(a.PendingCommands, c => c is CmdUpdateRecordSuccess);
+
+            // corrected, still in edit mode: Update saves once and the viewer is back to read-only
+            form[a.GetDecoratedKey("ebInspScheduledDateTime")] = (string)TestSite.Scalar("SELECT SCHEDDTTM FROM LICINSP WHERE LICINSPKEY = 2");
+            TestSite.PostView(a, "LicenseInspViewerInspectionTab.ascx", form);
             Assert.True(AppletManager.Invoke(a, "UpdateRule", new object[0]).IsSuccess);
             Assert.Equal("Moved", TestSite.Scalar("SELECT LOC FROM LICINSP WHERE LICINSPKEY = 2"));
             Assert.True(AppletManager.Invoke(a, "UpdateRule", new object[0]).HasFailed);

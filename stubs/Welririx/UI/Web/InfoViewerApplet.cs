@@ -115,7 +115,10 @@ namespace Welririx.UI.Web
             return Result.Success;
         }
 
-        /// <summary>Update (UpdateRule) runs only in edit mode; once it succeeds the viewer is back in view mode.</summary>
+        /// <summary>
+        /// Update (UpdateRule) runs only in edit mode and with valid page controls (a bad value keeps
+        /// edit mode and gets its validation message); once it succeeds the viewer is back in view mode.
+        /// </summary>
         internal override object Run(MethodInfo m, object[] args)
         {
             if (m.Name != "UpdateRule")
@@ -125,6 +128,10 @@ namespace Welririx.UI.Web
             if (!Editing)
             {
                 return Result.Error("Click Edit before Update.");
+            }
+            if (!ValidatePageControls())
+            {
+                return Result.Success;
             }
             Result res = base.Run(m, args) as Result ?? Result.Success;
             if (res.IsSuccess)

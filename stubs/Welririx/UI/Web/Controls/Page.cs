@@ -409,7 +409,10 @@ namespace Welririx.UI.Web.Controls
             return AppletInstance.CompList.GetByID(bind.Substring(0, bind.IndexOf('.'))) != null;
         }
 
-        /// <summary>Controls with a Bind get the value of the CompList component it names (below the control withinId, or all).</summary>
+        /// <summary>
+        /// Controls with a Bind get the value of the CompList component it names (below the control withinId, or all);
+        /// one with a validation message keeps the value posted, so that it can be corrected.
+        /// </summary>
         internal void FillBoundControls(string withinId)
         {
             if (AppletInstance == null)
@@ -424,7 +427,7 @@ namespace Welririx.UI.Web.Controls
             foreach (Control c in All(root))
             {
                 IWxValueControl v = c as IWxValueControl;
-                if (v != null && HasBindRoot(v.Bind))
+                if (v != null && HasBindRoot(v.Bind) && !(c.ID != null && AppletInstance.ValidationMessages.ContainsKey(c.ID)))
                 {
                     v.WxValue = AppletInstance.ResolveBind(v.Bind);
                     continue;
