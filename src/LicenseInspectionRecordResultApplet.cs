@@ -531,12 +531,12 @@ namespace Welririx.CDR.BusinessLicense
                     // Resets the baseline result code for the newly shown inspection.
                     this.InitialResultCode = currInsp.InspectionResult.Code;
                 }
-                // The argument is true, so the save buttons are re-enabled even when the
-                // inspection type is unchanged.
+                // The argument is true, so the save buttons are set from the rights again even
+                // when the inspection type is unchanged.
                 isRes = isRes + this.SetAccessFromInspectionType(true);
             }
 
-            isRes = base.InfoPreviousButtonClicked(val, windowClosed);
+            isRes = isRes + base.InfoPreviousButtonClicked(val, windowClosed);
 
             //first make sure that its not a string because of labels and now it should be an inspection
 
@@ -566,7 +566,7 @@ namespace Welririx.CDR.BusinessLicense
                 isRes = isRes + this.SetAccessFromInspectionType(true);
             }
 
-            isRes =  base.InfoNextButtonClicked(val, windowClosed);
+            isRes = isRes + base.InfoNextButtonClicked(val, windowClosed);
             
             //first make sure that its not a string because of labels and now it should be an inspection
 
@@ -1221,7 +1221,7 @@ namespace Welririx.CDR.BusinessLicense
                 string sAccessPath = null;
 				// res is replaced on each loop pass by the LoadByKey result, so the returned value
 				// mostly reflects the last row processed.
-				foreach (int ndetailkey in gs.DeletedKeys)
+				foreach (int ndetailkey in gs.DeletedKeys.ToArray())
                 {
                     detail = (ILicenseDetail)this.NewComponent("Welririx.CDR.BusinessLicense.LicenseDetail");
                     detail.LicenseDetailKey = ndetailkey;
@@ -1243,6 +1243,9 @@ namespace Welririx.CDR.BusinessLicense
                                         "CDR/Business License/Status Codes/License Detail/Delete/Status/" + detail.LicenseApplication.BusinessLicenseStatus.Code);
                                 if (haveAccRight)
                                 {
+                                    // The base deletes every key in DeletedKeys, so it gets this row's key alone.
+                                    gs.DeletedKeys.Clear();
+                                    gs.DeletedKeys.Add(ndetailkey);
                                     res += base.DeleteGridRows(gs, compID);
                                 }
                                 else
@@ -1270,7 +1273,7 @@ namespace Welririx.CDR.BusinessLicense
             {
                 IInspectionDetail detail;
                 string sAccessPath = null;
-				foreach (int ndetailkey in gs.DeletedKeys)
+				foreach (int ndetailkey in gs.DeletedKeys.ToArray())
 				{
 					detail = (IInspectionDetail)this.NewComponent(LicenseInspectionRecordResultApplet.InspectionDetailMoniker);
                     detail.InspectionDetailKey = ndetailkey;
@@ -1290,6 +1293,9 @@ namespace Welririx.CDR.BusinessLicense
                                     "CDR/Business License/Status Codes/Inspection/Inspection Detail/Delete/Status/" + detail.Inspection.LicenseApplication.BusinessLicenseStatus.Code);
                                 if (haveAccRight)
                                 {
+                                    // The base deletes every key in DeletedKeys, so it gets this row's key alone.
+                                    gs.DeletedKeys.Clear();
+                                    gs.DeletedKeys.Add(ndetailkey);
                                     res += base.DeleteGridRows(gs, compID);
                                 }
                                 else
@@ -1461,8 +1467,8 @@ namespace Welririx.CDR.BusinessLicense
         }//SetAccessOnInspectionDetailArea()
 
         /// <summary>
-        /// Tab visibility and the save buttons are recomputed only when the license and inspection
-        /// type pair changes. Save needs both the type right and the status right.
+        /// Tab visibility is recomputed only when the license and inspection type pair changes, the
+        /// save buttons also on previous or next. Save needs both the type right and the status right.
         /// </summary>
         private Result SetAccessFromInspectionType(bool cameFromNextPrevious)
         {
@@ -1493,11 +1499,11 @@ namespace Welririx.CDR.BusinessLicense
                 }
                 else
                 {
-                    // For the same type, moving with previous or next re-enables save without
-                    // checking rights again.
+                    // For the same type, moving with previous or next sets save from the rights again.
                     if (cameFromNextPrevious)
                     {
-                        DisableSaveButton(false);
+                        DisableSaveButton(!this.CurrentUser.HaveAccRight("CDR/Business License/Application Types/" + sAp + "/Inspection/" + sIns + "/Record Inspection Results/Record Inspection Results",
+                            "CDR/Business License/Status Codes/Inspection/Record Inspection Results/View/Status/" + inspection.LicenseApplication.BusinessLicenseStatus.Code));
                     }
                 }
             }

@@ -84,7 +84,7 @@ namespace Welririx.CDR.BusinessLicense
                 dbOpCol.Add(new Welririx.Core.Data.IDOperativeByCommonID ("CDR.BusinessLicense", "Inspection.AssignedTo.EmployeeID", ComparisonOperator.ISEQUALTO, ((IEmployeeBase)CurrentUser.Employee).EmployeeID.ToString()));
             }
             //Call base InitView which calls PerformSearch
-            this.InitView(false, true, PagePath + "/LicenseInspectionRecordResultSearch.ascx", dbOpCol);
+            res = this.InitView(false, true, PagePath + "/LicenseInspectionRecordResultSearch.ascx", dbOpCol);
             return res;
         }
         /// <summary>

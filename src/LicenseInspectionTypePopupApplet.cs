@@ -79,9 +79,9 @@ namespace Welririx.CDR.BusinessLicense
             // The cast throws if no licence type key was stored, so an InitView overload that sets
             // it must run first.
             int nPrimaryKey = (int)VContext.Session[SessionApplTypeKey];
-            // Key 1 means no specific licence type, so the licence type column is shown for mixed
-            // results.
-            if (nPrimaryKey == 1)
+            // Keys of 1 or less mean no specific licence type, so the licence type column is shown
+            // for mixed results.
+            if (nPrimaryKey <= 1)
             {
                 GridColumn gcType = (GridColumn) this.FindControl("gcLicenseType");
                 if (gcType != null)
@@ -155,12 +155,12 @@ namespace Welririx.CDR.BusinessLicense
         
 
         /// <summary>
-        /// mustHaveLicType is accepted but not stored by this overload.
+        /// mustHaveLicType is stored as by the overload without bEndorsements.
         /// </summary>
         public Result InitView( bool modal, int nLicApplTypeKey, bool restrictResults, bool mustHaveLicType, bool bEndorsements)
         {
             this.ForEndorsements = bEndorsements;
-            return InitView(modal, nLicApplTypeKey, restrictResults);
+            return InitView(modal, nLicApplTypeKey, restrictResults, mustHaveLicType);
         }
         /// <summary>
         /// Code and description filters are added only when non-empty. Both strings must be

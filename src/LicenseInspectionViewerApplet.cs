@@ -1017,7 +1017,7 @@ namespace Welririx.CDR.BusinessLicense
                 IInspection objInspection = (IInspection)CompList.GetByID(m_INSP);
 
                 // Each deleted key is checked on its own.
-                foreach (int nLicAppDetailKey in gs.DeletedKeys)
+                foreach (int nLicAppDetailKey in gs.DeletedKeys.ToArray())
                 {
                     ILicenseDetail objAppDetail = (ILicenseDetail)NewComponent("Welririx.CDR.BusinessLicense.LicenseDetail");
                     objAppDetail.LicenseDetailKey = nLicAppDetailKey;
@@ -1048,9 +1048,10 @@ namespace Welririx.CDR.BusinessLicense
 
                                 if (bdcFormHasAccess)
                                 {
-                                    // base.DeleteGridRows is called once per permitted key inside
-                                    // the loop, so a grid with several deleted rows reaches the
-                                    // base call once for each one allowed.
+                                    // The base deletes every key in DeletedKeys, so it is handed
+                                    // this permitted key alone.
+                                    gs.DeletedKeys.Clear();
+                                    gs.DeletedKeys.Add(nLicAppDetailKey);
                                     result = result + base.DeleteGridRows(gs, compID);
                                 }
                                 else
@@ -1084,7 +1085,7 @@ namespace Welririx.CDR.BusinessLicense
             {
                 IInspection objInspection = (IInspection)CompList.GetByID(m_INSP);
                 // Each deleted key is checked on its own.
-                foreach (int nInspectionsDetailKey in gs.DeletedKeys)
+                foreach (int nInspectionsDetailKey in gs.DeletedKeys.ToArray())
                 {
                     IInspectionDetail objInspectionDetail = (IInspectionDetail)NewComponent(InspectionDetailMoniker);
                     objInspectionDetail.InspectionDetailKey = nInspectionsDetailKey;
@@ -1113,6 +1114,8 @@ namespace Welririx.CDR.BusinessLicense
 
                                 if (bdcFormHasAccess)
                                 {
+                                    gs.DeletedKeys.Clear();
+                                    gs.DeletedKeys.Add(nInspectionsDetailKey);
                                     result = result + base.DeleteGridRows(gs, compID);
                                 }
                                 else

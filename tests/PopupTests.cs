@@ -64,6 +64,8 @@ namespace Welririx.Tests
             // Liquor (4): ENDORSE has the endorsement add-on state, OLDCHECK has expired
             Assert.Equal(new[] { "INITIAL" }, TypeCodes(Start("LicenseInspectionTypePopupApplet", true, 4)));
             Assert.Equal(new[] { "ENDORSE", "INITIAL" }, TypeCodes(Start("LicenseInspectionTypePopupApplet", true, 4, false, false, true)));
+            // a licence type is required and none is given
+            Assert.Empty(TypeCodes(Start("LicenseInspectionTypePopupApplet", true, 1, false, true, true)));
         }
 
         [Fact]

@@ -219,5 +219,39 @@ namespace Welririx.Tests
             Assert.Equal("PASS|JSMITH", Column("RESULT||'|'||RESULTBY", "LICINSP", "LICINSPKEY", 4));
             Assert.Equal(new[] { 5, 8, 11, 12, 14, 17 }, Keys(a));
         }
+
+        [Fact]
+        public void NextToAnInspectionOfTheSameTypeKeepsSaveDisabledWithoutTheRecordRight()
+        {
+            // inspections 4 and 16 are both Food FIRE inspections; NORIGHTS may not record results
+            ServerApplication.SetCurrentUser("NORIGHTS");
+            VisualApplet a = StartRecord(4);
+            LicenseInspectionRecordResult page = new LicenseInspectionRecordResult { AppletInstance = a };
+            page.Controls.Add(new TabPane { ID = "tpResultInfo" });
+            a.VContext.Page = page;
+            a.CallInitialLoad();
+            AppletManager.Invoke(a, "InfoNextButtonClicked", new object[] { 16, false });
+            Assert.True(a.PendingCommands.OfType<CmdSetInternalButtonDisabled>().Last(c => c.ButtonId == "btnInspectionRecord").Disabled);
+        }
+
+        [Fact]
+        public void OfSeveralLicenceDetailsMarkedForDeletionOnlyThoseTheUserMayDeleteGo()
+        {
+            // licence 5 of inspection 11 holds Liquor Class (detail 5), which JSMITH may not delete; Seating Capacity is added
+            VisualApplet a = StartRecord(11);
+            a.VContext.Page = new Page { AppletInstance = a };
+            Grid grid = new Grid { ID = "gridApplicationDetails", Bind = "Inspection.LicenseApplication.LicenseDetails", KeyColumn = "LICDTLKEY" };
+            grid.Columns.Add(new GridColumn("LICDTLKEY", "Key", "LicenseDetail.LicenseDetailKey"));
+            a.VContext.Page.Controls.Add(grid);
+            GridState gs = grid.State;
+            AppletManager.Invoke(a, "DetailPopupClosed", new object[] { new object[] { null, null, "2" } });
+            Assert.Equal(2, gs.Rows.Count);
+
+            TestSite.SelectKeys(gs, gs.Keys.Cast<int>().ToArray());
+            gs.DeletedKeys.AddRange(gs.SelectedKeys);
+            a.CallDeleteGridRows(gs, grid.Bind);
+            Assert.Equal("User does not have access to delete Liquor Class application details.", a.ValidationMessages.Values.Last());
+            Assert.Equal("5", Column("group_concat(LICDTLKEY)", "LICDTL", "LICKEY", 5));
+        }
     }
 }

@@ -207,7 +207,8 @@ namespace Welririx.Tests
             Assert.Equal("User does not have access to delete Fire Extinguisher Check inspection details.", a.ValidationMessages.Values.Last());
             Assert.Equal(2L, TestSite.Scalar("SELECT COUNT(*) FROM LICINSPDTL WHERE LICINSPKEY = 2"));
 
-            TestSite.SelectKeys(gs, 2);
+            // both marked: only the one allowed goes
+            TestSite.SelectKeys(gs, fire, 2);
             gs.DeletedKeys.Clear();
             gs.DeletedKeys.AddRange(gs.SelectedKeys);
             a.CallDeleteGridRows(gs, grid.Bind);
