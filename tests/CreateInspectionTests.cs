@@ -134,6 +134,32 @@ namespace Welririx.Tests
         }
 
         [Fact]
+        public void ATypePickedInTheTypePopupPutsItsCodeAndDescriptionInTheirBoxes()
+        {
+            VisualApplet a = TestSite.Start(m_Session, Create);
+            TestSite.Post(a, "ebApplicationNumber", "Inspection.LicenseApplication.LicenseNumber", "BL-2026-0001");
+            TestSite.Post(a, "ebInspectionType", "Inspection.InspectionType.Code", "FOL");
+            TestSite.Post(a, "ebInspectionDescription", "Inspection.InspectionType.Description", "");
+            a.VContext.SourceID = "ebInspectionType";
+            Assert.True(AppletManager.Invoke(a, "LicInspectionTypePopup", new object[0]).IsSuccess);
+            VisualApplet popup = TestSite.LastChild(a, m_Session);
+            popup.VContext.Page = new Page { AppletInstance = popup };
+            Grid grid = new Grid { ID = "gdSearch", Bind = "InspectionType", KeyColumn = "INSPTYPEKEY" };
+            grid.Columns.Add(new GridColumn("INSPTYPEKEY", "Key", "InspectionType.InspectionTypeKey"));
+            grid.Columns.Add(new GridColumn("INSPTYPE", "Inspection Type", "InspectionType.Code"));
+            grid.Columns.Add(new GridColumn("DESCRIPT", "Description", "InspectionType.Description"));
+            popup.VContext.Page.Controls.Add(grid);
+            popup.VContext.ControlValues[popup.GetDecoratedKey("ckEffectiveOnly")] = true;
+            Assert.True(AppletManager.Invoke(popup, "PerformSearch", new object[0]).IsSuccess);
+            Assert.Equal(new object[] { 3 }, grid.State.Keys.ToArray());
+
+            grid.State.Select(new[] { 0 });
+            Assert.True(AppletManager.Invoke(popup, "CloseModalView", new object[] { grid.State }).IsSuccess);
+            Assert.Equal("FOLLOWUP", a.GetControlValue("ebInspectionType"));
+            Assert.Equal("Follow-up inspection", a.GetControlValue("ebInspectionDescription"));
+        }
+
+        [Fact]
         public void AnExpiredTypeIsRefusedAsInvalid4115003AndNothingIsSaved()
         {
             long before = LastKey();
