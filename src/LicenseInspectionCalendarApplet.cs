@@ -38,63 +38,63 @@ namespace Welririx.CDR.BusinessLicense
         public Result GetSummaryCalendarItems(ISummaryCalendarItemCollection oItems, string[] oEmployeeIds, bool showCompleted, bool showUnassigned)
         {
             Result result = Result.Success;
-            string str = "InspectionMonthAssignedDisplay";
+            string dayLabel = "InspectionMonthAssignedDisplay";
 
             // With no employee ids nothing is queried and the calendar stays empty, even when
             // showUnassigned is set.
             if (oEmployeeIds.Length > 0)
             {
-                ArrayList arrayList = new ArrayList();
+                ArrayList employeeIds = new ArrayList();
                 foreach (string value in oEmployeeIds)
                 {
-                    arrayList.Add(value);
+                    employeeIds.Add(value);
                 }
                 if (showUnassigned)
                 {
                     // A single space is the employee id used for unassigned inspections, so adding
                     // it pulls those in too.
-                    arrayList.Add((object)" ");
+                    employeeIds.Add(" ");
                 }
 
-                IInspectionCollection inspections = ((IInspectionCollection)(NewComponent("Welririx.CDR.BusinessLicense.InspectionCollection")));
+                IInspectionCollection inspections = (IInspectionCollection)NewComponent("Welririx.CDR.BusinessLicense.InspectionCollection");
                 ((IReadOnlyComponent)inspections).Clear();
-                DBOperativeCollection dBOperativeCollection = new DBOperativeCollection();
-                dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.AssignedTo.EmployeeID", ComparisonOperator.InArray, arrayList));
+                DBOperativeCollection where = new DBOperativeCollection();
+                where.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.AssignedTo.EmployeeID", ComparisonOperator.InArray, employeeIds));
                 // The range is widened to whole days: midnight on the first day through 23:59:59
                 // on the last.
-                dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.ScheduledDateTime", ComparisonOperator.GreaterThanEqual, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day, 0, 0, 0)));
-                dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.ScheduledDateTime", ComparisonOperator.LessThanEqual, new DateTime(oItems.EndRange.Year, oItems.EndRange.Month, oItems.EndRange.Day, 23, 59, 59)));
+                where.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.ScheduledDateTime", ComparisonOperator.GreaterThanEqual, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day, 0, 0, 0)));
+                where.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.ScheduledDateTime", ComparisonOperator.LessThanEqual, new DateTime(oItems.EndRange.Year, oItems.EndRange.Month, oItems.EndRange.Day, 23, 59, 59)));
                 if (!showCompleted)
                 {
                     // A single-space result code marks an inspection with no result yet; this
                     // filter is skipped when showCompleted is true.
-                    dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.InspectionResult.Code", ComparisonOperator.EqualTo, " "));
+                    where.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.InspectionResult.Code", ComparisonOperator.EqualTo, " "));
                 }
-                result += (inspections).Load(dBOperativeCollection);
+                result += inspections.Load(where);
                 if (result.IsSuccess && (inspections as ICollection).Count > 0)
                 {
                     // Every day of the range, EndRange included, is counted. Each day rescans
                     // every inspection, so the cost is days times inspections.
-                    for (DateTime dateTime = oItems.BeginRange; dateTime <= oItems.EndRange; dateTime = dateTime.AddDays(1.0))
+                    for (DateTime day = oItems.BeginRange; day <= oItems.EndRange; day = day.AddDays(1.0))
                     {
-                        int num = 0;
+                        int count = 0;
                         foreach (IInspection inspection in inspections)
                         {
-                            if (inspection.ScheduledDateTime.Date == dateTime.Date)
-                                num++;
+                            if (inspection.ScheduledDateTime.Date == day.Date)
+                                count++;
                         }
-                        if (num > 0)
+                        if (count > 0)
                         {
                             // The key is reset each time because LoadLocalString overwrites it
                             // through the ref argument.
-                            str = "InspectionMonthAssignedDisplay";
+                            dayLabel = "InspectionMonthAssignedDisplay";
                             // The day's count is the only format argument, so 3 inspections yields
                             // the localized text for "3".
-                            result += LoadLocalString(ref str, str, new string[1]
+                            result += LoadLocalString(ref dayLabel, dayLabel, new string[1]
                             {
-              num.ToString()
+                                count.ToString()
                             });
-                            oItems.Add(new SummaryCalendarItem(dateTime, str));
+                            oItems.Add(new SummaryCalendarItem(day, dayLabel));
                         }
                     }
                 }
@@ -109,54 +109,53 @@ namespace Welririx.CDR.BusinessLicense
         public Result GetDetailCalendarItems(IDetailCalendarItemCollection oItems, string[] oEmployeeIds, bool showCompleted, bool showUnassigned)
         {
             Result result = Result.Success;
-            string str1 = "InspectionAssignedDailyType";
-            string str2 = "InspectionAssignedDailyDesc";
+            string itemType = "InspectionAssignedDailyType";
+            string itemDesc = "InspectionAssignedDailyDesc";
             if (oEmployeeIds.Length > 0)
             {
-                ArrayList arrayList = new ArrayList();
+                ArrayList employeeIds = new ArrayList();
                 foreach (string value in oEmployeeIds)
                 {
-                    arrayList.Add(value);
+                    employeeIds.Add(value);
                 }
                 if (showUnassigned)
                 {
-                    arrayList.Add((object)" ");
+                    employeeIds.Add(" ");
                 }
-                IInspectionCollection inspections = ((IInspectionCollection)(NewComponent("Welririx.CDR.BusinessLicense.InspectionCollection")));
+                IInspectionCollection inspections = (IInspectionCollection)NewComponent("Welririx.CDR.BusinessLicense.InspectionCollection");
                 if (inspections != null)
                 {
                     ((IReadOnlyComponent)inspections).Clear();
-                    DBOperativeCollection dBOperativeCollection = new DBOperativeCollection();
-                    dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.ScheduledDateTime", ComparisonOperator.GreaterThanEqual, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day, 0, 0, 0)));
-                    dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.ScheduledDateTime", ComparisonOperator.LessThanEqual, new DateTime(oItems.EndRange.Year, oItems.EndRange.Month, oItems.EndRange.Day, 23, 59, 59)));
-                    dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.AssignedTo.EmployeeID", ComparisonOperator.InArray, arrayList));
+                    DBOperativeCollection where = new DBOperativeCollection();
+                    where.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.ScheduledDateTime", ComparisonOperator.GreaterThanEqual, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day, 0, 0, 0)));
+                    where.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.ScheduledDateTime", ComparisonOperator.LessThanEqual, new DateTime(oItems.EndRange.Year, oItems.EndRange.Month, oItems.EndRange.Day, 23, 59, 59)));
+                    where.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.AssignedTo.EmployeeID", ComparisonOperator.InArray, employeeIds));
                     if (!showCompleted)
                     {
-                        dBOperativeCollection.Add((IDOperative)new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.InspectionResult.Code", ComparisonOperator.EqualTo, " "));
+                        where.Add(new IDOperativeByCommonID("CDR.BusinessLicense", "Inspection.InspectionResult.Code", ComparisonOperator.EqualTo, " "));
                     }
-                    result += (inspections).Load(dBOperativeCollection);
+                    result += inspections.Load(where);
                     if (result.IsSuccess && (inspections as ICollection).Count > 0)
                     {
                         foreach (IInspection inspection in inspections)
                         {
                             // Both keys are reset because the previous iteration replaced them
                             // with localized text.
-                            str1 = "InspectionAssignedDailyType";
-                            str2 = "InspectionAssignedDailyDesc";
+                            itemType = "InspectionAssignedDailyType";
+                            itemDesc = "InspectionAssignedDailyDesc";
 
                             // The results of these lookups are not added to the returned result,
                             // so a missing string does not fail the load.
-                            LoadLocalString(ref str1, str1, new string[0]);
-                            LoadLocalString(ref str2, str2, new string[1]
+                            LoadLocalString(ref itemType, itemType, new string[0]);
+                            LoadLocalString(ref itemDesc, itemDesc, new string[1]
                             {
                                 inspection.InspectionType.Code
                             });
 
-                            DetailCalendarItem scheduledCalendarItem1 = new DetailCalendarItem(inspection.InspectionKey.ToString(), inspection.ScheduledDateTime, inspection.ScheduledDateTime, str1, inspection.AssignedTo.EmployeeID, str2, inspection);
-                            oItems.Add(scheduledCalendarItem1);
+                            oItems.Add(new DetailCalendarItem(inspection.InspectionKey.ToString(), inspection.ScheduledDateTime, inspection.ScheduledDateTime, itemType, inspection.AssignedTo.EmployeeID, itemDesc, inspection));
                         }
-                        // The label passed here is whatever str1 holds after the last inspection.
-                        oItems.SetCanReschedule(true, str1);
+                        // The label passed here is whatever itemType holds after the last inspection.
+                        oItems.SetCanReschedule(true, itemType);
                     }
                 }
             }
@@ -220,23 +219,23 @@ namespace Welririx.CDR.BusinessLicense
                     // The current user is recorded as the scheduler, so that user must have a
                     // linked employee.
                     inspection.ScheduledBy.EmployeeID = ((IAccessUser)CurrentUser).Employee.EmployeeID;
-                    result = (inspection).Update();
+                    result = inspection.Update();
                     if (result.IsSuccess)
                     {
-                        string str1 = "InspectionAssignedDailyType";
-                        string str2 = "InspectionAssignedDailyDesc";
+                        string itemType = "InspectionAssignedDailyType";
+                        string itemDesc = "InspectionAssignedDailyDesc";
 
-                        LoadLocalString(ref str1, str1, new string[0]);
-                        LoadLocalString(ref str2, str2, new string[1]
+                        LoadLocalString(ref itemType, itemType, new string[0]);
+                        LoadLocalString(ref itemDesc, itemDesc, new string[1]
                         {
                             inspection.InspectionType.Code
                         });
 
-                        DetailCalendarItem detailCalendarItem1 = new DetailCalendarItem(inspection.InspectionKey.ToString(), inspection.ScheduledDateTime, inspection.ScheduledDateTime, str1, inspection.AssignedTo.EmployeeID, str2, inspection);
+                        DetailCalendarItem detailItem = new DetailCalendarItem(inspection.InspectionKey.ToString(), inspection.ScheduledDateTime, inspection.ScheduledDateTime, itemType, inspection.AssignedTo.EmployeeID, itemDesc, inspection);
                         // The rebuilt entry is added so the calendar shows the new slot without a
                         // reload.
-                        detailCalendarItem1.CanReschedule = true;
-                        items.Add(detailCalendarItem1);
+                        detailItem.CanReschedule = true;
+                        items.Add(detailItem);
                     }
                 }
             }
