@@ -903,13 +903,13 @@ namespace Welririx.CDR.BusinessLicense
 
             //check access to see if the record results link should be visible
 
-            string appTypeCode = tmpInsp.InspectionType.Code;
+            string inspType = tmpInsp.InspectionType.Code;
             string appType = tmpInsp.LicenseApplication.LicenseType.LicenseType;
 
             // The record-results link on the history tab needs the type right and the status right
             // together, the same pairing used for every tab.
             bool recResultLinkVisible = (CurrentUser.HasAccess("CDR", "Business License", "Application Types",
-                                                appType, m_INSP, appTypeCode,
+                                                appType, m_INSP, inspType,
                                                     "View Inspection", "View History", "Record Results") &&
                                              CurrentUser.HasAccess("CDR", "Business License", "Status Codes",
                                                  m_INSP, "View Inspection",
@@ -1644,23 +1644,17 @@ namespace Welririx.CDR.BusinessLicense
 
         private Result SetAccessOnTabSwap()
         {
-            Result result = Result.Success;
-
-            return result;
+            return Result.Success;
         }
 
         private Result SetAccessGridItems(string apType, string inspType)
         {
-            Result result = Result.Success;
-
-            return result;
+            return Result.Success;
         }
 
         private Result SetAccessGridItemsInOnLoad(string apType, string inspType)
         {
-            Result result = Result.Success;
-
-            return result;
+            return Result.Success;
         }
 
         /// <summary>
@@ -2215,7 +2209,7 @@ namespace Welririx.CDR.BusinessLicense
 
             if (insp != null)
             {
-                if ((insp.LicenseApplication.ProcessState.ProcessStateKey > 1))
+                if (insp.LicenseApplication.ProcessState.ProcessStateKey > 1)
                 {
 
                     // A null constraint skips all checks.
