@@ -151,7 +151,7 @@ namespace Welririx.CDR.BusinessLicense
             	IFilterGroupCollection filterGroups 
             		= (IFilterGroupCollection)CompList.GetByID(filterGroup);
             	IInspectionTypeCollection inspectionTypes = (IInspectionTypeCollection)
-            		NewComponent("Welririx.CDR.BusinessLicense.InspectionTypeCollection", ((IComponent)CurrentUser).UserInfo);
+            		NewComponent("Welririx.CDR.BusinessLicense.InspectionTypeCollection", CurrentUser.UserInfo);
             	if (null != filterGroups && null != inspectionTypes)
             	{
 	            	foreach (IInspection inspection in objInspections)
@@ -190,7 +190,7 @@ namespace Welririx.CDR.BusinessLicense
 						DBOperativeCollection andFieldQuery 
 							= new DBOperativeCollection();
 						IFilterGroupCollection tempFilterGroups = (IFilterGroupCollection)
-		            		NewComponent("Welririx.CDR.BusinessLicense.FilterGroupCollection", ((IComponent)CurrentUser).UserInfo);
+		            		NewComponent("Welririx.CDR.BusinessLicense.FilterGroupCollection", CurrentUser.UserInfo);
 		            
 		            	if (null != filterGroups && null != tempFilterGroups)
 		            	{

@@ -305,7 +305,7 @@ namespace Welririx.CDR.BusinessLicense
                         {
                             // Takes the first cell bound to Inspection.InspectionKey in each row.
                             // int.Parse throws if that cell holds a non-numeric value.
-                            if (((System.Web.UI.Control)cell.Column).ID != null  &&  cell.Column.Bind.CompareTo("Inspection.InspectionKey") == 0)
+                            if (cell.Column.ID != null  &&  cell.Column.Bind.CompareTo("Inspection.InspectionKey") == 0)
                             {
                                 listKeys.Add(int.Parse(cell.Value.ToString()));
                                 break;
