@@ -202,9 +202,9 @@ namespace Welririx.CDR.BusinessLicense
             
             // A fresh component is always built here but is added only when the key is absent, so
             // on later passes it is thrown away.
-            IInspection iLicInspection = ServerApplication.NewComponent<IInspection>(CurrentUser);
+            IInspection iLicReInspection = ServerApplication.NewComponent<IInspection>(CurrentUser);
             if (this.CompList.GetByID(m_LicReInspection) == null)
-                this.CompList.Add(iLicInspection, m_LicReInspection);
+                this.CompList.Add(iLicReInspection, m_LicReInspection);
             IInspectionCodeViolation iComplianceInfo = ServerApplication.NewComponent<IInspectionCodeViolation>(CurrentUser);            
             if (this.CompList.GetByID(m_LicComplianceInfo) == null)
                 this.CompList.Add(iComplianceInfo, m_LicComplianceInfo);
@@ -403,7 +403,7 @@ namespace Welririx.CDR.BusinessLicense
                                    if (res.IsSuccess)
                                    {
                                        int appKey          = iLicInspection.LicenseApplication.LicenseKey;
-                                       string appNo		= iLicInspection.InspectionKey.ToString();
+                                       string inspNo		= iLicInspection.InspectionKey.ToString();
                                        int inspKey			= iLicInspection.InspectionKey;
 
                                        string strInspHours = Converter.CastToString(GetControlValueContaining("ebInspHrs"));
@@ -417,12 +417,12 @@ namespace Welririx.CDR.BusinessLicense
                                        }
                                        else if (this.ParentDelegate != null)
                                        {
-                                           CloseView(appKey, null, true, true, appKey, "Successfully created Inspection #", appNo, "", "Welririx.CDR.BusinessLicense.LicenseInspectionViewerApplet", inspKey);
+                                           CloseView(appKey, null, true, true, appKey, "Successfully created Inspection #", inspNo, "", "Welririx.CDR.BusinessLicense.LicenseInspectionViewerApplet", inspKey);
                                        }
                                        else
                                        {
                                            ReturnToHomePage();
-                                           CallChildApplet("Welririx.CDR.BusinessLicense.LicenseApplicationStatusApplet", null, true, true, appKey, "Successfully created Inspection #", appNo, "", "Welririx.CDR.BusinessLicense.LicenseInspectionViewerApplet", inspKey);
+                                           CallChildApplet("Welririx.CDR.BusinessLicense.LicenseApplicationStatusApplet", null, true, true, appKey, "Successfully created Inspection #", inspNo, "", "Welririx.CDR.BusinessLicense.LicenseInspectionViewerApplet", inspKey);
                                        }
                                    }
                                }
@@ -471,12 +471,12 @@ namespace Welririx.CDR.BusinessLicense
                 if (base.ValidatePageControls() && res.IsSuccess)
                 {
                     // Check that the user has the necessary access privileges to use this inspection type
-                    string inspType = objLicInspection.InspectionType.LicenseType.LicenseType;
+                    string appType = objLicInspection.InspectionType.LicenseType.LicenseType;
                     string inspTypeCode = objLicInspection.InspectionType.Code;
                     // The path goes category, product, "Application Types", license type,
                     // "Inspection", type code, action. A status path is also checked, and both
                     // must grant access.
-                    string[] securityArgs = { "CDR", "Business License", "Application Types", inspType, "Inspection", inspTypeCode, "Create Inspection", "Create Inspection" };
+                    string[] securityArgs = { "CDR", "Business License", "Application Types", appType, "Inspection", inspTypeCode, "Create Inspection", "Create Inspection" };
                     string[] statusSecurityArgs = {"CDR", "Business License", "Status Codes", "Inspection", "Create Inspection", "Create", "Status",
 	                                            objLicInspection.LicenseApplication.BusinessLicenseStatus.Code};
                     Result statusAccessIdResult;
@@ -506,7 +506,7 @@ namespace Welririx.CDR.BusinessLicense
 
                             // Recording a result needs a second pair of rights, "Record Inspection
                             // Results", which is checked only when a result code is present.
-                            securityArgs = new string[] { "CDR", "Business License", "Application Types", inspType, "Inspection", inspTypeCode, "Record Inspection Results", "Record Inspection Results" };
+                            securityArgs = new string[] { "CDR", "Business License", "Application Types", appType, "Inspection", inspTypeCode, "Record Inspection Results", "Record Inspection Results" };
                             statusSecurityArgs = new string[] {"CDR", "Business License", "Status Codes", "Inspection", "Record Inspection Results", "View", "Status",
 	                                            objLicInspection.LicenseApplication.BusinessLicenseStatus.Code};
 
@@ -767,7 +767,7 @@ namespace Welririx.CDR.BusinessLicense
 
             if (iLicInspResult != null)
             {
-                iLicInspResult.Code = ((string)base.GetControlValueContaining("ebInspectionResult"));
+                iLicInspResult.Code = (string)base.GetControlValueContaining("ebInspectionResult");
             }
 			
 			IInspection iLicInspection = (IInspection)CompList.GetByID("Inspection");
@@ -830,14 +830,14 @@ namespace Welririx.CDR.BusinessLicense
 
             if (base.ValidatePageControls())
             {
-                IInspection lic = (IInspection)CompList.GetByID(m_LicReInspection);
-                if (lic != null)
+                IInspection iLicReInspection = (IInspection)CompList.GetByID(m_LicReInspection);
+                if (iLicReInspection != null)
                 {
-                    if (lic.AssignedTo != null && lic.AssignedTo.EmployeeID.Length > 0 && lic.AssignedTo.EmployeeID.CompareTo(" ") != 0)
+                    if (iLicReInspection.AssignedTo != null && iLicReInspection.AssignedTo.EmployeeID.Length > 0 && iLicReInspection.AssignedTo.EmployeeID.CompareTo(" ") != 0)
                     {
-                        if (lic.AssignedTo.IsInspector)
+                        if (iLicReInspection.AssignedTo.IsInspector)
                         {
-                            lic.IsAssigned = true;
+                            iLicReInspection.IsAssigned = true;
                         }
                         else
                         {
@@ -847,7 +847,7 @@ namespace Welririx.CDR.BusinessLicense
                     }
                     else
                     {
-                        lic.IsAssigned = false;
+                        iLicReInspection.IsAssigned = false;
                     }
                  
                     if (blnSave)

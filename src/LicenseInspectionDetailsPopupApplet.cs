@@ -231,7 +231,7 @@ namespace Welririx.CDR.BusinessLicense
             {
                 // Select stays enabled only while at least one row is selected; with no grid state
                 // it is enabled.
-                SBtnDisabled = ((grid.SelectedRows.Count > 0 ? false : true));
+                SBtnDisabled = (grid.SelectedRows.Count > 0 ? false : true);
             }
             SelectBtnDisabled = SBtnDisabled;
 
