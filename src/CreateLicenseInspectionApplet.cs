@@ -782,7 +782,7 @@ namespace Welririx.CDR.BusinessLicense
                 iLicInspection.InspectionType.ValidateInspectionType();
                 InspectionCollection inspections = (InspectionCollection)NewComponent("Welririx.CDR.BusinessLicense.InspectionCollection");
                 inspections.Add(iLicInspection);
-                result = CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionResultCodePopupApplet", new EventDelegate(this.PopupClosed), iLicInspResult, (IInspectionCollection)inspections);
+                result = CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionResultCodePopupApplet", new EventDelegate(this.PopupClosed), iLicInspResult, inspections);
 			}
 			return result;
 		}

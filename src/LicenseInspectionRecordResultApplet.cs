@@ -14,7 +14,7 @@ using Welririx.UI.Web.Events;
 namespace Welririx.CDR.BusinessLicense
 {
     /// <summary>
-    /// 1.0: Backend logic for the Record Inspection Results window. The purpose of
+    /// Backend logic for the Record Inspection Results window. The purpose of
     /// this window is to allow the inspector to record the results of an inspection 
     /// from within the field.
     /// </summary>
@@ -139,9 +139,7 @@ namespace Welririx.CDR.BusinessLicense
         /// </summary>
         protected override Result RetrieveStateSettings()
         {
-            Result res = base.RetrieveStateSettings();
-
-            return res;
+            return base.RetrieveStateSettings();
         } //RetrieveStateSettings()
 
         /// <summary>
@@ -491,7 +489,7 @@ namespace Welririx.CDR.BusinessLicense
                 InspectionCollection inspections = (InspectionCollection)NewComponent("Welririx.CDR.BusinessLicense.InspectionCollection");
                 inspections.Add(inspection);
                 res = CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionResultCodePopupApplet", 
-                    new EventDelegate(this.PopupClosed), result, (IInspectionCollection)inspections);
+                    new EventDelegate(this.PopupClosed), result, inspections);
             }
             return res;
         }//OnResultCodePopup()
@@ -509,8 +507,7 @@ namespace Welririx.CDR.BusinessLicense
         /// </summary>
         public Result OnPreviousInspResult() //just need something that makes a buttonbar first button
         {
-            Result res = Result.Success;
-            return res;
+            return Result.Success;
         }//OnPreviousInspResult()
 
         /// <summary>
@@ -792,7 +789,7 @@ namespace Welririx.CDR.BusinessLicense
                                     this.SaveStateValue("CurrentAction", "Save");
                             }
                             // set the inspector of current user
-                            inspection.ResultBy.EmployeeID = ((IAccessUserBase)this.CurrentUser).Employee.EmployeeID; // user's
+                            inspection.ResultBy.EmployeeID = this.CurrentUser.Employee.EmployeeID; // user's
 
                             // finally retrieve the InspectionResult
                             res = inspection.InspectionResult.LoadByKey();

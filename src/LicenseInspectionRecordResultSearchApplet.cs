@@ -44,7 +44,7 @@ namespace Welririx.CDR.BusinessLicense
             {
                 // The key is prefixed with the instance id so two open copies of this search in
                 // one session do not overwrite each other's popup source.
-                return ((Welririx.Core.Context) this.VContext).InstanceId + "_SOURCE";
+                return this.VContext.InstanceId + "_SOURCE";
             }
         }
 
@@ -52,7 +52,7 @@ namespace Welririx.CDR.BusinessLicense
         {
             get
             {
-                return ((Welririx.Core.Context) this.VContext).InstanceId + "_InfoViewerInitVal";
+                return this.VContext.InstanceId + "_InfoViewerInitVal";
             }
         }
 
@@ -68,7 +68,7 @@ namespace Welririx.CDR.BusinessLicense
             Result res = new Result();
 
             //if there is key passed in, get set it.
-            string oldValue = (string) oKey;
+            string licenseNumber = (string) oKey;
             // Stored before the search runs because PerformSearch reads the licence number back
             // from session rather than from the InitView criteria.
             this.VContext.Session[this.KeyValue] = oKey;
@@ -147,8 +147,8 @@ namespace Welririx.CDR.BusinessLicense
             // InitView(object) and before CleanUpStateSettings.
             if (this.VContext.Session[this.KeyValue] != null)
             {
-                string devKey = this.VContext.Session[this.KeyValue].ToString();
-                dbOpColHold.Add(new Welririx.Core.Data.IDOperativeByCommonID ("CDR.BusinessLicense", "Inspection.LicenseApplication.LicenseNumber", ComparisonOperator.ISEQUALTO, devKey));
+                string licenseNumber = this.VContext.Session[this.KeyValue].ToString();
+                dbOpColHold.Add(new Welririx.Core.Data.IDOperativeByCommonID ("CDR.BusinessLicense", "Inspection.LicenseApplication.LicenseNumber", ComparisonOperator.ISEQUALTO, licenseNumber));
             }
                 
             res = this.PerformSearchAddingWhereOps(dbOpColHold);
@@ -165,7 +165,7 @@ namespace Welririx.CDR.BusinessLicense
             // The current group name is passed to the popup, presumably as its starting filter.
             grpName = this.GetControlValueContaining("ebGroupName").ToString();
            
-            res = res + base.CallChildApplet("Welririx.CDR.ApplicationGroupPopupApplet", new Welririx.UI.Web.Events.EventDelegate(this.OnGroupClosePopup), (object) true, (object) CDRProductFamily.BL, (object) grpName);
+            res = res + base.CallChildApplet("Welririx.CDR.ApplicationGroupPopupApplet", new Welririx.UI.Web.Events.EventDelegate(this.OnGroupClosePopup), true, CDRProductFamily.BL, grpName);
             return res;
         }
 
@@ -180,12 +180,12 @@ namespace Welririx.CDR.BusinessLicense
                 if (grid != null && grid.SelectedRows.Count > 0)
                 {
                     Welririx.UI.Web.Controls.GridState.GridRow gridRow;
-                    IEnumerator enumerator1 = grid.SelectedRows.GetEnumerator();
+                    IEnumerator rowEnumerator = grid.SelectedRows.GetEnumerator();
 
-                    while (enumerator1.MoveNext())
+                    while (rowEnumerator.MoveNext())
                     {
-                        gridRow = (Welririx.UI.Web.Controls.GridState.GridRow) enumerator1.Current;
-                        foreach (Welririx.UI.Web.Controls.GridState.GridCell gridCell in (CollectionBase) gridRow.Cells)
+                        gridRow = (Welririx.UI.Web.Controls.GridState.GridRow) rowEnumerator.Current;
+                        foreach (Welririx.UI.Web.Controls.GridState.GridCell gridCell in gridRow.Cells)
                         {
                             if (gridCell.Column.ID != null)
                             {
@@ -197,10 +197,10 @@ namespace Welririx.CDR.BusinessLicense
                                     // becomes the selected application group; the name cell is
                                     // still copied into the source control.
                                     if (appGroupKey > 1)//reject global setting
-                                        this.SaveStateValue("ApGroupKey", (object) int.Parse(gridCell.Value.ToString()));
+                                        this.SaveStateValue("ApGroupKey", int.Parse(gridCell.Value.ToString()));
                                 }
                                 else if (gridCell.Column.Bind.CompareTo("ApplicationGroup.ApplicationGroupName") == 0)
-                                    this.SetControlValue(this.VContext.SourceID, (object)gridCell.Value.ToString(), new object[0]);
+                                    this.SetControlValue(this.VContext.SourceID, gridCell.Value.ToString(), new object[0]);
                             }
                         }
                     }
@@ -221,7 +221,7 @@ namespace Welririx.CDR.BusinessLicense
             {
                 // only one inspection selected - open Record Result directly
                 if (insKey.Length == 1)
-                    this.CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionRecordResultApplet", new Welririx.UI.Web.Events.EventDelegate(this.OnUpdateGrid), (object) insKey[0]);
+                    this.CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionRecordResultApplet", new Welririx.UI.Web.Events.EventDelegate(this.OnUpdateGrid), insKey[0]);
                     // several inspections selected - open Group Record Result
                 else
                     this.CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionRecordResultGroupApplet", new Welririx.UI.Web.Events.EventDelegate(this.OnUpdateGrid), (object) insKey);
@@ -272,9 +272,9 @@ namespace Welririx.CDR.BusinessLicense
                 int[] inspKeysArray = inspKeys.ToArray();
 
                 if (inspKeysArray.Length > 1)
-                    res = res + base.CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionRecordResultGroupApplet", (EventDelegate)null, (object) inspKeysArray);
+                    res = res + base.CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionRecordResultGroupApplet", null, (object) inspKeysArray);
                 else
-                    res = res + base.CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionRecordResultApplet", (EventDelegate)null, (object) inspKeysArray[0]);
+                    res = res + base.CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionRecordResultApplet", null, inspKeysArray[0]);
             }
             return res;
         }
@@ -306,13 +306,13 @@ namespace Welririx.CDR.BusinessLicense
                     if (grid.SelectedRows.Count > 0)
                     {
                         Welririx.UI.Web.Controls.GridState.GridRow gridRow;
-                        IEnumerator enumerator1 = grid.SelectedRows.GetEnumerator();
+                        IEnumerator rowEnumerator = grid.SelectedRows.GetEnumerator();
 
-                        while (enumerator1.MoveNext())
+                        while (rowEnumerator.MoveNext())
                         {
-                            gridRow = (Welririx.UI.Web.Controls.GridState.GridRow) enumerator1.Current;
+                            gridRow = (Welririx.UI.Web.Controls.GridState.GridRow) rowEnumerator.Current;
 
-                            foreach (Welririx.UI.Web.Controls.GridState.GridCell gridCell in (CollectionBase) gridRow.Cells)
+                            foreach (Welririx.UI.Web.Controls.GridState.GridCell gridCell in gridRow.Cells)
                             {
                                 if (gridCell.Column.ID != null && gridCell.Column.Bind.CompareTo("Inspection.InspectionKey") == 0)
                                 {
@@ -350,13 +350,13 @@ namespace Welririx.CDR.BusinessLicense
                 {
                     inspKey = new int[grid.SelectedRows.Count];
                     Welririx.UI.Web.Controls.GridState.GridRow gridRow;
-                    IEnumerator enumerator1 = grid.SelectedRows.GetEnumerator();
+                    IEnumerator rowEnumerator = grid.SelectedRows.GetEnumerator();
 
-                    while (enumerator1.MoveNext())
+                    while (rowEnumerator.MoveNext())
                     {
-                        gridRow = (Welririx.UI.Web.Controls.GridState.GridRow) enumerator1.Current;
+                        gridRow = (Welririx.UI.Web.Controls.GridState.GridRow) rowEnumerator.Current;
 
-                        foreach (Welririx.UI.Web.Controls.GridState.GridCell gridCell in (CollectionBase) gridRow.Cells)
+                        foreach (Welririx.UI.Web.Controls.GridState.GridCell gridCell in gridRow.Cells)
                         {
                             if (gridCell.Column.ID != null && gridCell.Column.Bind.CompareTo("Inspection.InspectionKey") == 0)
                             {
