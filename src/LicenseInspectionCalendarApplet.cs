@@ -169,11 +169,7 @@ namespace Welririx.CDR.BusinessLicense
         public Result OnZoom(string sKey)
         {
             Result result = Result.Success;
-            result += CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionViewerApplet", new EventDelegate(this.ViewerClosed), new object[2]
-            {
-                Converter.CastToInt(sKey),
-        true
-            });
+            result += CallChildApplet("Welririx.CDR.BusinessLicense.LicenseInspectionViewerApplet", new EventDelegate(this.ViewerClosed), Converter.CastToInt(sKey), true);
             return result;
         }
 
