@@ -198,11 +198,7 @@ namespace Welririx.CDR.BusinessLicense
                 inspection.ScheduledDateTime = startDate;
                 // Runs the type's schedule-condition handler with the licence application and the
                 // inspection (at its new start) as arguments.
-                result = ServerApplication.InvokeSpecificEvent(inspection.InspectionType.ScheduleConditionFormula.HandlerKey, CurrentUser.UserInfo, out retVal, new object[2]
-                {
-                    inspection.LicenseApplication,
-                    inspection
-                });
+                result = ServerApplication.InvokeSpecificEvent(inspection.InspectionType.ScheduleConditionFormula.HandlerKey, CurrentUser.UserInfo, out retVal, inspection.LicenseApplication, inspection);
                 // Scheduling is blocked only when the handler explicitly returns false; a null or
                 // non-bool return value allows it.
                 if (result.IsSuccess && retVal != null && (retVal.GetType() == typeof(bool) && !(bool)retVal))
@@ -214,7 +210,7 @@ namespace Welririx.CDR.BusinessLicense
                     inspection.AssignedTo.EmployeeID = empid;
                     // The current user is recorded as the scheduler, so that user must have a
                     // linked employee.
-                    inspection.ScheduledBy.EmployeeID = ((IAccessUser)CurrentUser).Employee.EmployeeID;
+                    inspection.ScheduledBy.EmployeeID = CurrentUser.Employee.EmployeeID;
                     result = inspection.Update();
                     if (result.IsSuccess)
                     {
